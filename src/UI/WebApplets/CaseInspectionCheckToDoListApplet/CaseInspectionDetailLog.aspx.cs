@@ -1,0 +1,48 @@
+namespace Welririx.CDR.CodeEnforcement
+{
+	using System;
+	using System.ComponentModel;
+	using System.Web;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+	using Welririx.UI.Web;
+	using Welririx.UI.Web.Controls;
+
+	using Welririx.CDR.CodeEnforcement;
+	public class CaseInspectionDetailLog : Welririx.UI.Web.Controls.Page
+	{
+		protected Welririx.UI.Web.Controls.EditBox ebDescription;
+		protected Welririx.UI.Web.Controls.NavigationBar nbDetail;
+		protected Welririx.UI.Web.Controls.GroupBox GroupBox1;
+		protected Welririx.UI.Web.Controls.GridColumn gridColumn1;
+		protected Welririx.UI.Web.Controls.GridColumn gridColumn2;
+		protected Welririx.UI.Web.Controls.GridColumn gridColumn3;
+		protected Welririx.UI.Web.Controls.Button button1;
+		protected Welririx.UI.Web.Controls.Grid gDetailsLog;
+	
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{
+			this.Load += new System.EventHandler(this.Page_Load);
+
+		}
+		#endregion
+	}
+}
