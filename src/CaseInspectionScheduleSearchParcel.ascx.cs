@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using Welririx.UI.Web;
 using Welririx.Core;
 using Welririx.Core.Data;
-using Welririx.Core.Data.Transaction;
 using Welririx.UI.Web.Events;
 using Welririx.Search; //for search applet and layout 
 using Welririx.UI.Web.Controls;

@@ -10,16 +10,12 @@ using System.Web.UI.HtmlControls;
 
 using Welririx.Core;
 using Welririx.Core.AccessControl;
-using Welririx.Core.Config;
-using Welririx.Core.Workflows;
 
 using Welririx.Core.Business;
 
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 
-using Welririx.CDR.UI.Web;
-using Welririx.CDR.UI.Web.Controls;
 
 using Welririx.CDR.CodeEnforcement;
 

@@ -2,9 +2,7 @@ using System;
 
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.Security;
 using Welririx.Core.Data;
-using Welririx.Core.Localization;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 

@@ -1,12 +1,9 @@
 using System;
 using System.ComponentModel;
 
-using Welririx.CDR.UI.Web.Controls;
 using Welririx.UI.Web.Controls;
 
 using Welririx.Core;
-using Welririx.Core.Config;
-using Welririx.Core.Exceptions;
 using Welririx.UI.Web;
 
 namespace Welririx.CDR.CodeEnforcement

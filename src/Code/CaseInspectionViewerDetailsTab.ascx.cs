@@ -1,16 +1,10 @@
 using System;
-using Welririx.Core.Exceptions.ApplicationExceptions;
 
-using Welririx.CDR.UI.Web;
-using Welririx.CDR.UI.Web.Controls;
 using Welririx.CDR.CodeEnforcement;
 
 
 using Welririx.Core;
 using Welririx.Core.AccessControl;
-using Welririx.Core.Config;
-using Welririx.Core.Exceptions;
-using Welririx.Core.Exceptions.ExceptionLogger;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Welririx.Core;
-using Welririx.Core.Threading;
 using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;

@@ -4,7 +4,6 @@ using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.UI;
 using Welririx.UI.Web;
-using Welririx.Core.Threading;
 
 
 namespace Welririx.CDR.CodeEnforcement

@@ -1,6 +1,5 @@
 using System;
 using Welririx.Core;
-using Welririx.CDR.Common;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.Search;

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Resources.Client;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;

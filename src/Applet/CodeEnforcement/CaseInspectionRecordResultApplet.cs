@@ -5,12 +5,9 @@ namespace Welririx.CDR.CodeEnforcement
     using Welririx.Core;
     using Welririx.Core.AccessControl;
     using Welririx.Core.Business;
-    using Welririx.Core.Exceptions;
     using Welririx.Resources;
     using Welririx.UI.Web;
-    using Welririx.UI.Web.Attributes;
     using Welririx.UI.Web.Controls;
-    using Welririx.UI.Web.Controls.EntityBinders;
     using Welririx.UI.Web.Events;
 
     public class CaseInspectionRecordResultApplet : InfoViewerApplet

@@ -3,13 +3,10 @@ using System.Collections;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
-using Welririx.Core.Search;
 using Welririx.Core.Calendar;
 using Welririx.Resources;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Local;
-using Welririx.UserFramework;
 using Welririx.UI.Web.Controls;
 using Welririx.CDR.CodeEnforcement;
 

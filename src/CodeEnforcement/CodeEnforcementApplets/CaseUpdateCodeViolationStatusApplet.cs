@@ -2,24 +2,10 @@ using System;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
-using Welririx.Core.Local;
-using Welririx.Core.Search;
-using Welririx.Evidence;
-using Welririx.Fees;
-using Welririx.Fees.Collection.Billing;
-using Welririx.Fees.Collection.Payment;
-using Welririx.Fees.Collection.Receipt;
-using Welririx.Fees.FeeProcessing;
-using Welririx.Fees.Payables;
-using Welririx.Fees.Payables.Payment;
-using Welririx.HandleManagement;
 using Welririx.Resources;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Local;
-using Welririx.UI.Web.TreeNode;
-using Welririx.UserFramework;
 
 
 namespace Welririx.CDR.CodeEnforcement

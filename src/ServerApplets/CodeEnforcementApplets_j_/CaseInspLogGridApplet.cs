@@ -174,7 +174,7 @@ public class CaseInspLogGridApplet : ContainedVisualApplet
 	{
 		Result result = base.InitialLoad();
 			
-		int nAppletID = ParentDelegate.AppletID;
+		string nAppletID = ParentDelegate.AppletID;
 		Grid gridEventLog =  (Grid)FindControl("gEventLog");
 
 		if (gridEventLog != null)

@@ -4,7 +4,6 @@ namespace Welririx.CDR.CodeEnforcement {
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web.Events;
 	using Welririx.Core;
-	using Welririx.Core.Utility;
 
 	/// <summary>
 	/// Summary description for CaseInspCodeViolation.

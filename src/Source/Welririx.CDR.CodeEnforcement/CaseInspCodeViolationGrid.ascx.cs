@@ -4,7 +4,6 @@ namespace Welririx.CDR.CodeEnforcement
 	using System.Web;
 	using Welririx.Core.Business;
 	using Welririx.Core;
-	using Welririx.Core.DataIF;
 	using System.Web.UI;
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;

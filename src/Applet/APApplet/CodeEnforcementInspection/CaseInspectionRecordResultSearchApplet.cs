@@ -3,15 +3,11 @@ using System.Linq;
 
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.CDR.FrameWorkBase;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
-using Welririx.Core.Controllers;
 using Welririx.Core.Data;
-using Welririx.Core.Service;
 using Welririx.Search;
-using Welririx.Resources.Client;
 
 namespace Welririx.CDR.CodeEnforcement
 {

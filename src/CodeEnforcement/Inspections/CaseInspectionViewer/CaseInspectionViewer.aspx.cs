@@ -5,11 +5,7 @@ using System.Web.UI.WebControls;
 
 using Welririx.UI;
 using Welririx.UI.Web;
-using Welririx.UI.Web.CProf;
 using Welririx.UI.Web.Controls;
-using Welririx.DbUtilities;
-using Welririx.ValueList;
-using Welririx.Web.Xml;
 
 namespace Welririx.CDR.CodeEnforcement
 {

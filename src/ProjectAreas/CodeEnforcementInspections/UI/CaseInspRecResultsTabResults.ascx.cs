@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Welririx.CDR.CommonApplet;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;

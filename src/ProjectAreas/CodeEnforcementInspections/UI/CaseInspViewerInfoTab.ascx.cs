@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Welririx.CDR.CommonApplet;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
 using System.Web;

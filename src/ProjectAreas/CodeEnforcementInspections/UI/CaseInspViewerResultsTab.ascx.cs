@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Web;
-using Welririx.CDR.CommonApplet;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Welririx.UI.Web.Controls;

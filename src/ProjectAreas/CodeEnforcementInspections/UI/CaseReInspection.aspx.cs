@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Welririx.CDR.CommonApplet;
 using Welririx.UI.Web.Controls;
 
 namespace Welririx.CDR.CodeEnforcement

@@ -11,11 +11,10 @@ using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.UI.Web.Util;
 using Welririx.CDR.CodeEnforcement;
 using Welririx.Property;
 using Welririx.Resources;
-using CDRI.UI;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.CDR.CodeEnforcement
 {

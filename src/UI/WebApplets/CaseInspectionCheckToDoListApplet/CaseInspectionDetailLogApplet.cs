@@ -4,13 +4,11 @@ namespace Welririx.CDR.CodeEnforcement
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
 	using Welririx.UI.Web;
-	using Welririx.UI.Web.Util.Controls;
 	using Welririx.UI.Web.Controls;
 	using Welririx.Core.AccessControl;
     using Welririx.Core.Data.Paging;
 	using Welririx.CDR.CodeEnforcement;
 using Welririx.Core;
-	using CDRI.Core.UI;
 	public class CaseInspectionDetailLogApplet : Welririx.UI.Web.ChildVisualApplet
 	{
 		private const string m_DETAIL = "Detail";

@@ -7,7 +7,6 @@ using System.Web.UI.HtmlControls;
 using Welririx.CDR.CodeEnforcement;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web;
-using Welririx.UI.Web.Util.Controls;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Data.Paging;
 namespace Welririx.CDR.CodeEnforcement

@@ -1,0 +1,416 @@
+// Stand-in for the Welririx platform: the page base classes and the host pages that run applets in the browser.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using Welririx.Core;
+using Welririx.UI.Web;
+using Welririx.Core.Data;
+using WC = System.Web.UI.WebControls;
+
+namespace Welririx.UI.Web.Controls
+{
+	/// <summary>
+	/// Page of an applet (?aid=instance): first load runs InitialLoad, a postback copies the posted values into the
+	/// applet's control values and bound components and runs the method of the clicked control; then the values,
+	/// messages and commands are shown, or the browser goes where the applet asked.
+	/// </summary>
+	public class Page : System.Web.UI.Page
+	{
+		private Dictionary<string, string> m_validation = new Dictionary<string, string>();
+
+		public string HeaderTitle { get; set; }
+		/// <summary>The moniker of the applet the page starts when it is opened without one.</summary>
+		public string Applet { get; set; }
+		public VisualApplet HostedApplet { get; private set; }
+
+		public Result AddCommand(PageCommand cmd)
+		{
+			if (HostedApplet != null) HostedApplet.Commands.Add(cmd);
+			return Result.Success;
+		}
+
+		public static Control FindDeep(Control root, string id)
+		{
+			if (root == null || id == null) return null;
+			foreach (Control c in root.Controls)
+			{
+				if (c.ID == id || c.UniqueID == id) return c;
+				Control f = FindDeep(c, id);
+				if (f != null) return f;
+			}
+			return null;
+		}
+
+		public static IEnumerable<T> All<T>(Control root) where T : class
+		{
+			foreach (Control c in root.Controls)
+			{
+				if (c is T) yield return (T)(object)c;
+				foreach (T t in All<T>(c)) yield return t;
+			}
+		}
+
+		public override Control FindControl(string id) { return base.FindControl(id) ?? FindDeep(this, id); }
+		public T FindControl<T>(string id) where T : Control { return FindControl(id) as T; }
+		public Control FindByName(string name) { return FindDeep(this, name); }
+		public void ShowValidation(string control, string message) { m_validation[control] = message; }
+
+		/// <summary>The applet whose view this control belongs to: a contained applet's container, else the page's.</summary>
+		public VisualApplet AppletOf(Control c)
+		{
+			for (Control p = c; p != null; p = p.Parent)
+			{
+				UserControlContainer ucc = p as UserControlContainer;
+				if (ucc != null && ucc.AppletId != null && AppletHost.Get(ucc.AppletId) != null) return AppletHost.Get(ucc.AppletId);
+			}
+			return HostedApplet;
+		}
+
+		protected virtual string ViewPath { get { return AppRelativeVirtualPath; } }
+
+		protected override void OnInit(EventArgs e)
+		{
+			HostedApplet = AppletHost.Get(Request["aid"]);
+			if (HostedApplet != null)
+			{
+				HostedApplet.VContext.Page = this;
+				Title = HostedApplet.Title ?? HostedApplet.DefaultTitle;
+			}
+			base.OnInit(e);
+			if (HostedApplet != null) LoadContents(this);
+		}
+
+		/// <summary>Reloads the user controls that tabs and containers showed, so their posted values arrive.</summary>
+		private void LoadContents(Control root)
+		{
+			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
+				foreach (DictionaryEntry de in a.Contents.Cast<DictionaryEntry>().ToList())
+				{
+					TabPage tp = FindDeep(this, (string)de.Key) as TabPage;
+					if (tp != null) tp.Load((string)de.Value);
+					UserControlContainer ucc = FindDeep(this, (string)de.Key) as UserControlContainer;
+					if (ucc != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadControl((string)de.Value));
+				}
+		}
+
+		private IEnumerable<VisualApplet> Contained()
+		{
+			foreach (object o in AppletHost.Items.Values.Cast<object>().ToList())
+			{
+				VisualApplet a = o as VisualApplet;
+				if (a != null && a.Parent == HostedApplet && a is ContainedVisualApplet) yield return a;
+			}
+		}
+
+		private void Register(VisualApplet a, Control root)
+		{
+			foreach (Control c in Descendants(root))
+			{
+				if (c.ID == null) continue;
+				a.DecoratedNames[c.ID] = c.UniqueID;
+				if (c.ID != c.UniqueID && a.VContext.ControlValues.Contains(c.ID))
+				{
+					a.VContext.ControlValues[c.UniqueID] = a.VContext.ControlValues[c.ID];
+					a.VContext.ControlValues.Remove(c.ID);
+				}
+			}
+		}
+
+		private static IEnumerable<Control> Descendants(Control root)
+		{
+			foreach (Control c in root.Controls)
+			{
+				yield return c;
+				foreach (Control d in Descendants(c)) yield return d;
+			}
+		}
+
+		protected override void OnLoad(EventArgs e)
+		{
+			if (HostedApplet == null)
+			{
+				Controls.Add(new LiteralControl("<p class=\"messages\">This applet is no longer open. <a href=\"" + ResolveUrl("~/Default.aspx") + "\">Start page</a></p>"));
+				base.OnLoad(e);
+				return;
+			}
+			Register(HostedApplet, this);
+			StartContained();
+			string view = ViewPath;
+			if (!IsPostBack)
+			{
+				if (!HostedApplet.IsLoaded(view))
+				{
+					HostedApplet.MarkLoaded(view);
+					HostedApplet.Commands.Clear();
+					Check(HostedApplet.CallRetrieveStateSettings());
+					Check(HostedApplet.CallInitialLoad());
+					Check(HostedApplet.AfterInitialLoad());
+					foreach (VisualApplet c in Contained()) { c.VContext.Page = this; Register(c, this); }
+					Register(HostedApplet, this);
+				}
+			}
+			else
+			{
+				Collect();
+				Dispatch();
+			}
+			base.OnLoad(e);
+		}
+
+		/// <summary>Starts the contained applets named by containers (InitViewEx with the parent's key) once.</summary>
+		private void StartContained()
+		{
+			foreach (UserControlContainer ucc in All<UserControlContainer>(this).ToList())
+			{
+				if (string.IsNullOrEmpty(ucc.AppletMoniker)) continue;
+				string known = (string)HostedApplet.Contents["ucc:" + ucc.UniqueID];
+				VisualApplet child = AppletHost.Get(known);
+				if (child == null)
+				{
+					child = AppletHost.Create(ucc.AppletMoniker, HostedApplet);
+					child.ParentDelegate = new AppletDelegate(HostedApplet, null);
+					child.VContext.Page = this;
+					HostedApplet.Contents["ucc:" + ucc.UniqueID] = child.AppletID;
+					Check(child.CallSetDefaultValues());
+					Check(child.InitViewEx(HostedApplet.PrimaryKey, ucc));
+					if (child.ViewPage != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadControl(child.ViewPage));
+					child.NextUrl = null;
+					ucc.AppletId = child.AppletID;
+					Register(child, ucc);
+					if (!child.IsLoaded("ucc")) { child.MarkLoaded("ucc"); Check(child.CallInitialLoad()); }
+				}
+				else
+				{
+					ucc.AppletId = child.AppletID;
+					child.VContext.Page = this;
+					if (child.ViewPage != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadControl(child.ViewPage));
+					Register(child, ucc);
+				}
+			}
+		}
+
+		private void Check(Result r)
+		{
+			if (r != null && r.HasFailed && !string.IsNullOrEmpty(r.Message)) HostedApplet.Messages.Add(r.Message);
+		}
+
+		/// <summary>Posted values into the control values (and bound components) of the applet that owns each control.</summary>
+		private void Collect()
+		{
+			foreach (Control c in Descendants(this).ToList())
+			{
+				if (c.ID == null) continue;
+				VisualApplet a = AppletOf(c);
+				object value = null;
+				if (c is CheckBox) value = ((CheckBox)c).Checked;
+				else if (c is WC.TextBox) value = ((WC.TextBox)c).Text;
+				else if (c is Grid) value = CollectGrid(a, (Grid)c);
+				else if (c is SearchRange) value = new[] { ((SearchRange)c).From, ((SearchRange)c).To };
+				else continue;
+				a.VContext.ControlValues[c.UniqueID] = value;
+				IBoundControl b = c as IBoundControl;
+				if (b != null && !string.IsNullOrEmpty(b.Bind) && c.Visible && !(c is WC.WebControl && !((WC.WebControl)c).Enabled))
+					PathBinder.SetPath(a.CompList, b.Bind, value);
+			}
+		}
+
+		private GridState CollectGrid(VisualApplet a, Grid g)
+		{
+			GridState s = a.VContext.ControlValues[g.UniqueID] as GridState ?? g.State;
+			s.ID = g.ID;
+			s.Grid = g;
+			g.State = s;
+			var posted = g.Posted ?? Request.Form;
+			string[] sel = posted.GetValues(g.UniqueID + "$sel") ?? new string[0];
+			foreach (GridState.GridRow r in s.Rows) r.Selected = sel.Contains(Converter.CastToString(r.Key));
+			string[] del = posted.GetValues(g.UniqueID + "$del") ?? new string[0];
+			s.DeletedKeys = new ArrayList(s.Rows.Where(r => del.Contains(Converter.CastToString(r.Key))).Select(r => r.Key).ToList());
+			List<GridState.GridRow> updated = new List<GridState.GridRow>();
+			int i = 0;
+			foreach (GridState.GridRow r in s.Rows)
+			{
+				bool changed = false;
+				foreach (GridState.GridCell cell in r.Cells)
+				{
+					string v = posted[g.UniqueID + "$r" + i + "$" + cell.Column.ID];
+					if (v != null && v != Converter.CastToString(cell.Value)) { cell.Value = v; changed = true; }
+				}
+				if (changed) updated.Add(r);
+				i++;
+			}
+			s.UpdatedRows = new GridState.GridRowCollection(updated);
+			GridState.GridRow added = new GridState.GridRow(s);
+			foreach (GridColumn c in g.AllColumns)
+			{
+				string v = posted[g.UniqueID + "$new$" + (c.ID ?? c.Bind)];
+				if (!string.IsNullOrEmpty(v)) added.Cells.Add(new GridState.GridCell(s.Columns.Ensure(c.ID ?? c.Bind, c.Bind), v));
+			}
+			s.AddedRows = new GridState.GridRowCollection(added.Cells.Count > 0 ? new[] { added } : new GridState.GridRow[0]);
+			return s;
+		}
+
+		/// <summary>Runs the applet method named by the clicked control (button, picker, grid zoom).</summary>
+		private void Dispatch()
+		{
+			foreach (string key in Request.Form.AllKeys.Where(k => k != null).ToList())
+			{
+				Control c = FindDeep(this, key);
+				if (c is IMethodControl && !string.IsNullOrEmpty(((IMethodControl)c).Method))
+				{
+					Run(AppletOf(c), c, ((IMethodControl)c).Method, new object[0]);
+					return;
+				}
+				int z = key.IndexOf("$zoom$");
+				if (z > 0)
+				{
+					Grid g = FindDeep(this, key.Substring(0, z)) as Grid;
+					GridColumn col = g == null ? null : g.AllColumns.FirstOrDefault(x => (x.ID ?? x.Bind) == key.Substring(z + 6));
+					if (col == null) continue;
+					VisualApplet a = AppletOf(g);
+					object rowKey = g.State.Rows.Select(r => r.Key).FirstOrDefault(k => Converter.CastToString(k) == Request.Form[key]);
+					g.State.ClearSelections();
+					g.State.SelectRow(rowKey);
+					a.VContext.SourceID = g.UniqueID;
+					if (!string.IsNullOrEmpty(col.Method)) Run(a, g, col.Method, new object[] { rowKey });
+					else Check(a.CallChildApplet(col.Zoom, null, rowKey, true));
+					return;
+				}
+				if (key.EndsWith("$pick"))
+				{
+					Control box = FindDeep(this, key.Substring(0, key.Length - 5));
+					if (box != null) { Run(AppletOf(box), box, Request.Form[key], new object[0]); return; }
+				}
+			}
+			string target = Request.Form["__EVENTTARGET"];
+			Control t = string.IsNullOrEmpty(target) ? null : FindDeep(this, target);
+			if (t is IMethodControl) Run(AppletOf(t), t, ((IMethodControl)t).Method, new object[0]);
+		}
+
+		private void Run(VisualApplet a, Control source, string method, object[] args)
+		{
+			a.VContext.SourceID = source.UniqueID;
+			a.ValidationMessages.Clear();
+			MethodInfo m = AppletHost.FindMethod(a.GetType(), method, args);
+			if (m == null && args.Length > 0) m = AppletHost.FindMethod(a.GetType(), method, args = new object[0]);
+			if (m == null) { a.Messages.Add("The applet has no method " + method + "."); return; }
+			try { Check((Result)AppletHost.Invoke(a, m, args)); }
+			catch (Exception ex) { a.Messages.Add("Error: " + ex.Message); }
+		}
+
+		protected override void OnPreRender(EventArgs e)
+		{
+			base.OnPreRender(e);
+			if (HostedApplet == null) return;
+			VisualApplet next = new[] { HostedApplet }.Concat(Contained()).FirstOrDefault(a => a.NextUrl != null);
+			if (next != null || HostedApplet.Closed)
+			{
+				string url = next != null ? next.NextUrl : "~/Default.aspx";
+				foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained())) a.NextUrl = null;
+				Response.Redirect(url, false);
+				Context.ApplicationInstance.CompleteRequest();
+				return;
+			}
+			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained())) { a.CallSaveStateSettings(false); Show(a); }
+			foreach (PageCommand cmd in HostedApplet.Commands.Cast<PageCommand>().Concat(Contained().SelectMany(a => a.Commands.Cast<PageCommand>())).ToList()) cmd.Apply(this);
+			string msgs = string.Join("", HostedApplet.Messages.Concat(Contained().SelectMany(a => a.Messages)).Select(m => "<li>" + HttpUtility.HtmlEncode(m) + "</li>"));
+			HostedApplet.Messages.Clear();
+			foreach (VisualApplet a in Contained()) a.Messages.Clear();
+			HtmlForm form = All<HtmlForm>(this).FirstOrDefault();
+			Control host = (Control)form ?? this;
+			if (msgs.Length > 0) host.Controls.AddAt(0, new LiteralControl("<ul class=\"messages\">" + msgs + "</ul>"));
+			if (!string.IsNullOrEmpty(HeaderTitle)) host.Controls.AddAt(0, new LiteralControl("<h2>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h2>"));
+			foreach (var v in m_validation) HostedApplet.ValidationMessages[v.Key] = v.Value;
+			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
+				foreach (DictionaryEntry de in a.ValidationMessages)
+				{
+					Control c = FindDeep(this, (string)de.Key);
+					if (c != null && c.Parent != null)
+						c.Parent.Controls.AddAt(c.Parent.Controls.IndexOf(c) + 1, new LiteralControl(" <span class=\"validation\">" + HttpUtility.HtmlEncode(Converter.CastToString(de.Value)) + "</span>"));
+				}
+		}
+
+		/// <summary>Shows the applet's control values and bound component values in its controls.</summary>
+		private void Show(VisualApplet a)
+		{
+			foreach (Control c in Descendants(this).ToList())
+			{
+				if (c.ID == null || AppletOf(c) != a) continue;
+				IBoundControl b = c as IBoundControl;
+				object value = a.VContext.ControlValues.Contains(c.UniqueID) ? a.VContext.ControlValues[c.UniqueID] : null;
+				bool set = a.WasSet(c.UniqueID);
+				if (b != null && !string.IsNullOrEmpty(b.Bind) && !set)
+				{
+					object v;
+					if (PathBinder.TryGetPath(a.CompList, b.Bind, out v)) { value = v; a.VContext.ControlValues[c.UniqueID] = c is CheckBox ? (object)Converter.ToBoolean(v) : Converter.CastToString(v); }
+				}
+				if (c is Grid)
+				{
+					Grid g = (Grid)c;
+					GridState s = value as GridState;
+					if (s == null && !string.IsNullOrEmpty(g.Bind))
+					{
+						object coll;
+						if (PathBinder.TryGetPath(a.CompList, g.Bind, out coll) && coll is IEnumerable)
+						{
+							s = new GridState(g.ID) { Grid = g, KeyColumn = g.KeyColumn };
+							GridState bound = s;
+							s.AddData(PathBinder.ToTable((IEnumerable)coll, g.AllColumns));
+							s.Source = () => { object o; PathBinder.TryGetPath(a.CompList, g.Bind, out o); return PathBinder.ToTable((IEnumerable)o, g.AllColumns); };
+						}
+					}
+					if (s == null) s = g.State;
+					s.ID = g.ID;
+					s.Grid = g;
+					g.State = s;
+					a.VContext.ControlValues[c.UniqueID] = s;
+				}
+				else if (value != null)
+				{
+					if (c is CheckBox) ((CheckBox)c).Checked = Converter.ToBoolean(value);
+					else if (c is ITextControl && !(value is GridState)) ((ITextControl)c).Text = Converter.CastToString(value);
+				}
+			}
+			a.ClearSet();
+		}
+	}
+
+	public class InfoViewerPage : Page {}
+
+	/// <summary>The page that shows an applet whose view is a user control (Host.axd?aid=instance).</summary>
+	public class HostPage : Page
+	{
+		private VisualApplet m_applet;
+		protected override string ViewPath { get { return m_applet == null ? "" : m_applet.ViewPage; } }
+
+		protected override void FrameworkInitialize()
+		{
+			base.FrameworkInitialize();
+			m_applet = AppletHost.Get(Request["aid"]);
+			HtmlForm form = new HtmlForm { ID = "form1" };
+			Controls.Add(new LiteralControl("<!DOCTYPE html><html><head><title>" + HttpUtility.HtmlEncode(m_applet == null ? "Welririx" : m_applet.Title ?? m_applet.DefaultTitle) + "</title></head><body>"));
+			Controls.Add(form);
+			Controls.Add(new LiteralControl("</body></html>"));
+			if (m_applet != null && m_applet.ViewPage != null) form.Controls.Add(LoadControl(m_applet.ViewPage));
+		}
+	}
+}
+
+namespace Welririx.UI.Web
+{
+	/// <summary>Agency page extensions (plug-in user controls); the stand-in has none.</summary>
+	public class AgencyPageExtensionColl : List<string> {}
+
+	public static class ServerControlUtils
+	{
+		public static Result AddPageExtensionCollection(AgencyPageExtensionColl extensions, string page, System.Web.UI.Control container)
+		{
+			if (extensions != null) foreach (string url in extensions) container.Controls.Add(container.Page.LoadControl(url));
+			return Result.Success;
+		}
+	}
+}

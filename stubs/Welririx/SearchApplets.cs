@@ -1,0 +1,321 @@
+// Stand-in for the Welririx platform: the search, info-viewer and schedule applet bases, and the calendar and to-do interfaces.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Welririx.Core;
+using Welririx.Core.Data;
+using Welririx.Core.Data.Paging;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.UI.Web
+{
+	/// <summary>An applet that shows one component and its tabs; next and previous move through the caller's grid rows.</summary>
+	public abstract class InfoViewerApplet : ChildVisualApplet
+	{
+		private const string m_KEYS = "InfoViewer.Keys";
+		private const string m_COMP = "InfoViewer.Comp";
+
+		/// <summary>Remembers the key shown and the keys of the caller's grid (the grid the zoom came from).</summary>
+		public virtual Result InitInfoViewer(object key, string componentName)
+		{
+			SaveStateValue(m_COMP, componentName);
+			SaveStateValue("InfoViewer.Key", key);
+			if (GetStateValue(m_KEYS) == null)
+			{
+				GridState gs = Parent == null || VContext.SourceID == null ? null : Parent.GetControlValue(VContext.SourceID) as GridState;
+				SaveStateValue(m_KEYS, gs == null ? new ArrayList { key } : new ArrayList(gs.Rows.Select(r => r.Key).ToList()));
+			}
+			return Result.Success;
+		}
+
+		private object Step(int by)
+		{
+			ArrayList keys = (ArrayList)GetStateValue(m_KEYS) ?? new ArrayList();
+			object cur = GetStateValue("InfoViewer.Key");
+			int i = keys.Cast<object>().ToList().FindIndex(k => Converter.CastToString(k) == Converter.CastToString(cur));
+			int n = i + by;
+			return n < 0 || n >= keys.Count ? null : keys[n];
+		}
+
+		/// <summary>The Next button: the next key of the caller's grid.</summary>
+		public Result InfoNext() { object k = Step(1); return k == null ? OpenMessageBox("This is the last record.") : InfoNextButtonClicked(k, false); }
+		public Result InfoPrevious() { object k = Step(-1); return k == null ? OpenMessageBox("This is the first record.") : InfoPreviousButtonClicked(k, false); }
+		public Result InfoEdit() { return InfoEditButtonClicked(VContext.SourceID); }
+
+		public virtual Result InfoNextButtonClicked(object val, bool windowClosed) { return Show(val); }
+		public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed) { return Show(val); }
+		public virtual Result InfoEditButtonClicked(string editID) { return Result.Success; }
+		protected virtual Result InitialLoad(string id) { return Result.Success; }
+
+		private Result Show(object key)
+		{
+			SaveStateValue("InfoViewer.Key", key);
+			ReloadView();
+			return Result.Success;
+		}
+	}
+
+}
+
+namespace Welririx.Search
+{
+	/// <summary>A search: criteria controls bound to paths build the where-operatives, the matches fill the grid.</summary>
+	public abstract class SearchApplet : ChildVisualApplet
+	{
+		public const string EditBoxGridName = "EditBoxGridName";
+		public const string Family = "CDR.CodeEnforcement";
+		private const string m_PRESET = "Search.Preset";
+		private const string m_ONOPEN = "Search.OnOpen";
+
+		public virtual Result InitView(bool modal, string page) { return InitView(modal, false, page, null); }
+		public virtual Result InitView(bool modal, bool searchOnOpen, string page) { return InitView(modal, searchOnOpen, page, null); }
+		public virtual Result InitView(bool modal, string page, DBOperativeCollection wheres) { return InitView(modal, true, page, wheres); }
+		public virtual Result InitView(bool modal, bool searchOnOpen, string page, DBOperativeCollection wheres)
+		{
+			SaveStateValue(m_PRESET, wheres);
+			SaveStateValue(m_ONOPEN, searchOnOpen);
+			return modal ? OpenModalWindow(page, 800, 600, DefaultTitle) : OpenWindow(page, 800, 600);
+		}
+
+		internal override Result AfterInitialLoad()
+		{
+			return true.Equals(GetStateValue(m_ONOPEN)) ? PerformSearch() : Result.Success;
+		}
+
+		private Grid ResultGrid
+		{
+			get { return VContext.Page == null ? null : Welririx.UI.Web.Controls.Page.All<Grid>(VContext.Page).FirstOrDefault(g => AppletOfGrid(g)); }
+		}
+		private bool AppletOfGrid(Grid g) { Welririx.UI.Web.Controls.Page p = VContext.Page as Welririx.UI.Web.Controls.Page; return p == null || p.AppletOf(g) == this; }
+
+		private object Posted(System.Web.UI.Control c, object fallback)
+		{
+			return VContext.ControlValues.Contains(c.UniqueID) ? VContext.ControlValues[c.UniqueID] : fallback;
+		}
+
+		/// <summary>One operative per criterion control with a Bind (empty ones too, with an empty value).</summary>
+		protected DBOperativeCollection CriteriaOperatives()
+		{
+			DBOperativeCollection ops = new DBOperativeCollection();
+			if (VContext.Page == null) return ops;
+			foreach (System.Web.UI.Control c in Welririx.UI.Web.Controls.Page.All<System.Web.UI.Control>(VContext.Page))
+			{
+				Welririx.UI.Web.Controls.Page p = VContext.Page as Welririx.UI.Web.Controls.Page;
+				if (p != null && p.AppletOf(c) != this || !c.Visible) continue;
+				if (c is EditBox && !string.IsNullOrEmpty(((EditBox)c).Bind))
+				{
+					EditBox eb = (EditBox)c;
+					string v = Converter.CastToString(Posted(c, eb.Text)).Trim();
+					ops.Add(new IDOperativeByCommonID(Family, eb.Bind, eb.DataType == DataType.String ? ComparisonOperator.Like : ComparisonOperator.Equal, v));
+				}
+				else if (c is Welririx.UI.Web.Controls.CheckBox && !string.IsNullOrEmpty(((Welririx.UI.Web.Controls.CheckBox)c).Bind))
+				{
+					if (Converter.ToBoolean(Posted(c, ((Welririx.UI.Web.Controls.CheckBox)c).Checked)))
+						ops.Add(new IDOperativeByCommonID(Family, ((Welririx.UI.Web.Controls.CheckBox)c).Bind, ComparisonOperator.Equal, true));
+				}
+				else if (c is SearchRange && !string.IsNullOrEmpty(((SearchRange)c).Bind))
+				{
+					SearchRange sr = (SearchRange)c;
+					string[] v = Posted(c, new[] { sr.From, sr.To }) as string[] ?? new string[2];
+					bool dates = sr.DataType == DataType.DateTime;
+					if (!string.IsNullOrWhiteSpace(v[0])) ops.Add(new IDOperativeByCommonID(Family, sr.Bind, ComparisonOperator.GreaterEqual, dates ? (object)Converter.CastToDateTime(v[0]) : v[0].Trim()));
+					if (!string.IsNullOrWhiteSpace(v[1])) ops.Add(new IDOperativeByCommonID(Family, sr.Bind, ComparisonOperator.LessEqual, dates ? (object)Converter.CastToDateTime(v[1]).Date.AddDays(1).AddTicks(-1) : v[1].Trim()));
+				}
+			}
+			return ops;
+		}
+
+		public virtual Result PerformSearch() { return PerformSearch(CriteriaOperatives(), false); }
+
+		public Result PerformSearchAddingWhereOps(DBOperativeCollection extra)
+		{
+			DBOperativeCollection ops = CriteriaOperatives();
+			ops.AddRange(extra);
+			return PerformSearch(ops, false);
+		}
+
+		/// <summary>Runs the query over the grid's root component with the preset and given operatives and loads the grid.</summary>
+		protected virtual Result PerformSearch(DBOperativeCollection wheres, bool substitute)
+		{
+			Grid grid = ResultGrid;
+			if (grid == null) return Result.NoDataFound;
+			DBOperativeCollection all = new DBOperativeCollection();
+			all.AddRange(GetStateValue(m_PRESET) as DBOperativeCollection);
+			all.AddRange(wheres);
+			List<string> cols = grid.AllColumns.Select(c => c.Bind).Where(b => !string.IsNullOrEmpty(b)).ToList();
+			string root = cols.Select(b => b.Split('.')[0]).FirstOrDefault();
+			DataTablePager pager = new DataTablePager(Store.Select(root, cols, all, null));
+			GridState gs = GetControlValue(grid.UniqueID) as GridState ?? grid.State;
+			gs.Grid = grid;
+			gs.ID = grid.ID;
+			SetControlValue(grid.UniqueID, gs);
+			return LoadGridData(pager, gs);
+		}
+
+		protected virtual Result LoadGridData(DataTablePager table, GridState gridState)
+		{
+			gridState.AddData(table);
+			return Result.Success;
+		}
+
+		/// <summary>Empties the criteria and the grid.</summary>
+		public Result ClearSearch()
+		{
+			foreach (string k in VContext.ControlValues.Keys.Cast<string>().ToList())
+			{
+				object v = VContext.ControlValues[k];
+				if (v is string) SetControlValue(k, "");
+				else if (v is bool) SetControlValue(k, false);
+				else if (v is string[]) SetControlValue(k, new string[2]);
+				else if (v is GridState) ((GridState)v).Rows.Clear();
+			}
+			return Result.Success;
+		}
+
+		/// <summary>Hands the grid state with the selected rows back to the caller.</summary>
+		public Result SelectRow()
+		{
+			Grid grid = ResultGrid;
+			GridState gs = grid == null ? null : GetControlValue(grid.UniqueID) as GridState;
+			if (gs == null || gs.SelectedRows.Count == 0) return OpenMessageBox(LoadLocalString("GridEntryMustBeSelected"));
+			return CloseView(new object[] { gs });
+		}
+
+		public Result CancelSearch() { return CloseView(false); }
+	}
+}
+
+namespace Welririx.CDR
+{
+	/// <summary>Schedules a set of inspections: the page's ticked fields are written to each of them.</summary>
+	public abstract class InspectionScheduleBaseApplet : ChildVisualApplet
+	{
+		protected abstract string CompListID { get; }
+		protected abstract Type ComponentType { get; }
+		protected abstract int Height { get; }
+		protected abstract string Title { get; }
+		protected abstract string ViewPage { get; }
+		protected abstract int Width { get; }
+
+		public Result InitView(ArrayList keys)
+		{
+			SaveStateValue("Schedule.Keys", keys);
+			int i = 0;
+			foreach (object k in keys)
+			{
+				Welririx.Core.Business.ComponentBase c = (Welririx.Core.Business.ComponentBase)ServerApplication.NewComponent(ComponentType, CurrentUser);
+				c.PrimaryKey = k;
+				c.LoadByKey();
+				CompList.Add(c, i++ == 0 ? CompListID : CompListID + i);
+			}
+			return OpenModalWindow(ViewPage, Width, Height, Title);
+		}
+
+		/// <summary>Save: each field whose "apply" box is ticked is written to every inspection.</summary>
+		public Result OnSave()
+		{
+			Result ret = Result.Success;
+			string[][] fields = {
+				new[] { "cbCallDate", "ebCallDateTime", "CallDateTime" }, new[] { "cbScheduleDate", "ebScheduledDateTime", "ScheduledDateTime" },
+				new[] { "cbTimePref", "ebTimePreference", "TimePreference" }, new[] { "cbAssignedTo", "ebAssignedTo", "AssignedTo.EmployeeID" },
+				new[] { "cbComments", "hcComments", "Comments" } };
+			foreach (System.Collections.DictionaryEntry de in CompList)
+			{
+				foreach (string[] f in fields)
+					if (Converter.ToBoolean(GetControlValue(f[0])))
+					{
+						ComponentList one = new ComponentList();
+						one.Add(de.Value, "X");
+						PathBinder.SetPath(one, "X." + f[2], GetControlValue(f[1]));
+					}
+				ret += ((Welririx.Core.Business.ComponentBase)de.Value).Update();
+			}
+			return ret.IsSuccess ? CloseView(true) : ret;
+		}
+
+		public Result OnCancel() { return CloseView(false); }
+	}
+}
+
+namespace Welririx.Core.Calendar
+{
+	public interface ICalendarPopulator
+	{
+		Result GetSummaryCalendarItems(ISummaryCalendarItemCollection items, string[] employeeIds, bool showCompleted, bool showUnassigned);
+		Result GetDetailCalendarItems(IDetailCalendarItemCollection items, string[] employeeIds, bool showCompleted, bool showUnassigned);
+		Result OnZoom(string key);
+		Result OnRescheduleItem(string key, string employeeId, DateTime start, IDetailCalendarItemCollection items);
+	}
+
+	public interface ISummaryCalendarItemCollection
+	{
+		DateTime BeginRange { get; }
+		DateTime EndRange { get; }
+		void Add(SummaryCalendarItem item);
+	}
+
+	public interface IDetailCalendarItemCollection
+	{
+		DateTime BeginRange { get; }
+		DateTime EndRange { get; }
+		void Add(DetailCalendarItem item);
+		void SetCanReschedule(bool can, string displayName);
+	}
+
+	public class SummaryCalendarItem
+	{
+		public SummaryCalendarItem(DateTime day, string text) { Day = day; Text = text; }
+		public DateTime Day { get; private set; }
+		public string Text { get; private set; }
+	}
+
+	public class DetailCalendarItem
+	{
+		public DetailCalendarItem(string key, DateTime start, DateTime end, string type, string employeeId, string description, object tag)
+		{
+			Key = key; Start = start; End = end; Type = type; EmployeeID = employeeId; Description = description; Tag = tag;
+		}
+		public string Key { get; private set; }
+		public DateTime Start { get; private set; }
+		public DateTime End { get; private set; }
+		public string Type { get; private set; }
+		public string EmployeeID { get; private set; }
+		public string Description { get; private set; }
+		public object Tag { get; private set; }
+		public bool CanReschedule { get; set; }
+	}
+
+	/// <summary>The items of one calendar request.</summary>
+	public class CalendarItems : ISummaryCalendarItemCollection, IDetailCalendarItemCollection
+	{
+		public CalendarItems(DateTime begin, DateTime end) { BeginRange = begin; EndRange = end; }
+		public DateTime BeginRange { get; private set; }
+		public DateTime EndRange { get; private set; }
+		public List<SummaryCalendarItem> Summary { get; } = new List<SummaryCalendarItem>();
+		public List<DetailCalendarItem> Details { get; } = new List<DetailCalendarItem>();
+		public bool CanReschedule { get; private set; }
+		public void Add(SummaryCalendarItem item) { Summary.Add(item); }
+		public void Add(DetailCalendarItem item) { Details.Add(item); }
+		public void SetCanReschedule(bool can, string displayName) { CanReschedule = can; }
+	}
+}
+
+namespace Welririx.UI.Web.Controls
+{
+	public interface IToDoList
+	{
+		Result UpdateToDoListGrid(string gridId, GridState gstate, Welririx.Core.AccessControl.IAccessUser user, System.Collections.Specialized.StringDictionary parameters);
+		Result SetToDoListGridId(string gridId);
+		Result InitializeToDoListGrid(Grid grid, Welririx.Core.AccessControl.IAccessUser user, System.Collections.Specialized.StringDictionary parameters);
+		Result PopulateToDoListActionCommands(MenuCommandCollection commands);
+	}
+}
+
+namespace Welririx.Search
+{
+	/// <summary>The search a custom search window runs over its view.</summary>
+	public class CustomSearchApplet : SearchApplet {}
+}

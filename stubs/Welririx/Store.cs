@@ -1,0 +1,304 @@
+// Stand-in for the Welririx platform: the in-memory store behind the business components, and their common base.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Welririx.Core.AccessControl;
+using Welririx.Core.Data;
+
+namespace Welririx.Core.Business
+{
+	public static class NullDefault
+	{
+		public static string StringDefault { get { return ""; } }
+		public static DateTime DateTimeDefault { get { return DateTime.MinValue; } }
+		public static int IntDefault { get { return 0; } }
+	}
+
+	public interface IComponentBase
+	{
+		object PrimaryKey { get; set; }
+	}
+
+	public interface IComponent : IComponentBase
+	{
+		UserInfo UserInfo { get; }
+		Result LoadByKey();
+		Result LoadByID();
+		Result Update();
+	}
+
+	/// <summary>
+	/// A business component: a plain object whose stored copy lives in the store under its key.
+	/// LoadByKey copies the stored values in; Update and Add copy them back.
+	/// </summary>
+	public abstract class ComponentBase : IComponent
+	{
+		public UserInfo UserInfo { get; set; }
+		public bool ProcessCollectionsRecursively { get; set; }
+		/// <summary>The property that holds the key.</summary>
+		protected abstract string KeyName { get; }
+
+		public object PrimaryKey
+		{
+			get { return GetType().GetProperty(KeyName).GetValue(this, null); }
+			set
+			{
+				PropertyInfo p = GetType().GetProperty(KeyName);
+				object v;
+				if (PathBinder.TryConvert(value, p.PropertyType, out v)) p.SetValue(this, v, null);
+			}
+		}
+
+		public virtual Result LoadByKey()
+		{
+			ComponentBase stored = Store.Find(GetType(), PrimaryKey);
+			if (stored == null) return Result.NoDataFound;
+			Store.Copy(stored, this);
+			return Result.Success;
+		}
+
+		public virtual Result LoadByID() { return LoadByKey(); }
+		public Result Load() { return LoadByKey(); }
+
+		public virtual Result Update()
+		{
+			ComponentBase stored = Store.Find(GetType(), PrimaryKey);
+			if (stored == null) return Add();
+			Store.Copy(this, stored);
+			return Result.Success;
+		}
+
+		public virtual Result Add()
+		{
+			Store.Insert(this);
+			return Result.Success;
+		}
+
+		public virtual Result Delete()
+		{
+			return Store.Remove(this) ? Result.Success : Result.NoDataFound;
+		}
+
+		public Result Clear()
+		{
+			foreach (PropertyInfo p in Store.Fields(GetType()))
+				p.SetValue(this, p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : p.PropertyType == typeof(string) ? " " : null, null);
+			return Result.Success;
+		}
+
+		public Result BeginTransaction() { return Result.Success; }
+		public Result CommitTransaction() { return Result.Success; }
+		public Result RollBackTransaction() { return Result.Success; }
+		public ComponentBase Clone() { return (ComponentBase)MemberwiseClone(); }
+	}
+
+	/// <summary>A collection of components loaded from the store by where-operatives.</summary>
+	public abstract class ComponentCollection<T> : IEnumerable where T : ComponentBase
+	{
+		protected List<T> m_items = new List<T>();
+		public UserInfo UserInfo { get; set; }
+		public int Count { get { return m_items.Count; } }
+		public T this[int i] { get { return m_items[i]; } }
+
+		public virtual Result Load() { return Load((DBOperativeCollection)null); }
+		public Result Load(DBOperativeCollection where) { return Load(null, where, null); }
+		public Result Load(DBOperativeCollection from, DBOperativeCollection where) { return Load(from, where, null); }
+		public virtual Result Load(DBOperativeCollection from, DBOperativeCollection where, DBOperativeCollection order)
+		{
+			m_items = Store.All<T>().Where(x => where == null || where.Matches(x)).Select(x => (T)Store.Copy(x, (T)x.Clone())).ToList();
+			return m_items.Count == 0 ? Result.NoDataFound : Result.Success;
+		}
+
+		public Result Add(object item) { m_items.Add((T)item); return Result.Success; }
+		public Result Remove(object item) { m_items.Remove((T)item); return Result.Success; }
+		public Result Clear() { m_items.Clear(); return Result.Success; }
+		public Result Update() { Result r = Result.Success; foreach (T t in m_items) r += t.Update(); return r; }
+
+		public bool FindByKey<TItem>(object key, ref TItem found)
+		{
+			T t = m_items.FirstOrDefault(x => Compare.Eq(x.PrimaryKey, key));
+			if (t == null) return false;
+			found = (TItem)(object)t;
+			return true;
+		}
+
+		public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
+	}
+}
+
+namespace Welririx.Core
+{
+	using Welririx.Core.Business;
+
+	/// <summary>
+	/// The in-memory store: one list of components per class, keys assigned on insert. The seed data
+	/// (App_Data/seed.txt beside the site, or Store.SeedPath) fills it at the first use.
+	/// </summary>
+	public static class Store
+	{
+		private static Dictionary<Type, List<ComponentBase>> s_tables;
+		private static Dictionary<Type, int> s_next = new Dictionary<Type, int>();
+		private static readonly object s_lock = new object();
+		public static string SeedPath { get; set; }
+		public static Dictionary<int, string> AccessPaths { get; } = new Dictionary<int, string>();
+		public static string DemoEmployee { get; set; }
+		public static List<string> DemoRights { get; } = new List<string>();
+
+		private static Dictionary<Type, List<ComponentBase>> Tables
+		{
+			get
+			{
+				lock (s_lock)
+				{
+					if (s_tables == null)
+					{
+						s_tables = new Dictionary<Type, List<ComponentBase>>();
+						string path = SeedPath ?? (System.Web.HttpContext.Current != null ? System.Web.HttpContext.Current.Server.MapPath("~/App_Data/seed.txt") : null);
+						if (path != null && File.Exists(path)) Seed.Load(path);
+					}
+					return s_tables;
+				}
+			}
+		}
+
+		/// <summary>Empties the store (tests arrange their own data).</summary>
+		public static void Reset()
+		{
+			lock (s_lock) { s_tables = new Dictionary<Type, List<ComponentBase>>(); s_next.Clear(); AccessPaths.Clear(); DemoRights.Clear(); DemoEmployee = null; }
+		}
+
+		private static Type Root(Type t)
+		{
+			while (t.BaseType != null && t.BaseType != typeof(ComponentBase) && !t.BaseType.IsAbstract) t = t.BaseType;
+			return t;
+		}
+
+		private static List<ComponentBase> Table(Type t)
+		{
+			List<ComponentBase> list;
+			if (!Tables.TryGetValue(Root(t), out list)) Tables[Root(t)] = list = new List<ComponentBase>();
+			return list;
+		}
+
+		public static IEnumerable<T> All<T>() where T : ComponentBase { return Table(typeof(T)).Cast<T>().ToList(); }
+		public static IEnumerable<ComponentBase> All(Type t) { return Table(t).ToList(); }
+
+		public static ComponentBase Find(Type t, object key)
+		{
+			if (Compare.Blank(key)) return null;
+			return Table(t).FirstOrDefault(c => Compare.Eq(c.PrimaryKey, key));
+		}
+
+		public static T Get<T>(object key) where T : ComponentBase
+		{
+			ComponentBase c = Find(typeof(T), key);
+			return c == null ? null : (T)Copy(c, c.Clone());
+		}
+
+		/// <summary>Stores a copy; an int key of 1 or less gets the next free key.</summary>
+		public static void Insert(ComponentBase c)
+		{
+			List<ComponentBase> table = Table(c.GetType());
+			object key = c.PrimaryKey;
+			if (key is int && (int)key <= 1 || Compare.Blank(key))
+			{
+				Type r = Root(c.GetType());
+				int next;
+				s_next.TryGetValue(r, out next);
+				next = Math.Max(next, table.Select(x => x.PrimaryKey).OfType<int>().DefaultIfEmpty(1).Max()) + 1;
+				s_next[r] = next;
+				c.PrimaryKey = next;
+			}
+			table.RemoveAll(x => Compare.Eq(x.PrimaryKey, c.PrimaryKey));
+			table.Add(Copy(c, c.Clone()));
+		}
+
+		public static bool Remove(ComponentBase c)
+		{
+			return Table(c.GetType()).RemoveAll(x => Compare.Eq(x.PrimaryKey, c.PrimaryKey)) > 0;
+		}
+
+		/// <summary>The value properties of a component type (components referred to are kept by reference to a copy).</summary>
+		public static IEnumerable<PropertyInfo> Fields(Type t)
+		{
+			return t.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.Name != "UserInfo" && p.Name != "PrimaryKey");
+		}
+
+		/// <summary>Copies the stored values of one component onto another of the same class; referred components are copied too.</summary>
+		public static ComponentBase Copy(ComponentBase from, ComponentBase to)
+		{
+			foreach (PropertyInfo p in Fields(from.GetType()))
+			{
+				object v = p.GetValue(from, null);
+				ComponentBase cv = v as ComponentBase;
+				if (cv != null)
+				{
+					ComponentBase fresh = Find(cv.GetType(), cv.PrimaryKey);
+					v = fresh != null && fresh != cv ? Copy(fresh, fresh.Clone()) : cv.Clone();
+				}
+				p.SetValue(to, v, null);
+			}
+			return to;
+		}
+
+		public static string AccessPath(int id) { string p; return AccessPaths.TryGetValue(id, out p) ? p : null; }
+		public static int AccessId(string path) { return AccessPaths.Where(kv => kv.Value == path).Select(kv => kv.Key).FirstOrDefault(); }
+
+		public static AccessUser DemoUser()
+		{
+			object t = Tables;
+			return new AccessUser(DemoEmployee ?? "DEMO", DemoRights.Count == 0 ? new[] { "CDR" } : DemoRights.ToArray());
+		}
+
+		/// <summary>The raw column names the project's code reads from query rows, as paths below the root component.</summary>
+		private static readonly Dictionary<string, string> s_raw = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+		{
+			{ "INSPTYPE", "InspectionType.Code" }, { "CASETYPE", "Case.CaseType.CaseType" }, { "CASEINFOSTATUS", "Case.CaseInfoStatus.Code" },
+			{ "INSPDETAILTYPEKEY", "InspectionDetailTypeKey" }, { "ACCESSID", "AccessItem.AccessId" }, { "RESULT", "InspectionResult.Code" },
+			{ "CASEINSPKEY", "CaseInspectionKey" }, { "CODE", "Code" },
+		};
+
+		public static string RawColumn(object root, string column)
+		{
+			string path;
+			return s_raw.TryGetValue(column, out path) ? path : null;
+		}
+
+		/// <summary>Selects the components named by the root whose values pass the where-operatives.</summary>
+		public static DataTable Select(string root, IEnumerable<string> columns, DBOperativeCollection where, DBOperativeCollection order)
+		{
+			Type t = typeof(Store).Assembly.GetTypes().FirstOrDefault(x => x.Name == root && typeof(ComponentBase).IsAssignableFrom(x));
+			IEnumerable<ComponentBase> rows = t == null ? new ComponentBase[0] : All(t).Where(c => where == null || where.Matches(c));
+			if (order != null)
+				foreach (string o in order.Columns.Reverse())
+					rows = rows.OrderBy(c => Converter.CastToString(Compare.Key(PathBinder.GetPath(c, PathBinder.Relative(o)))));
+			List<string> cols = columns.ToList();
+			DataTable table = PathBinder.ToTable(rows.ToList(), cols);
+			foreach (var raw in s_raw)
+				if (!table.Columns.Contains(raw.Key))
+				{
+					table.Columns.Add(raw.Key, typeof(object));
+					int i = 0;
+					foreach (ComponentBase c in rows)
+					{
+						object v = Compare.Key(PathBinder.GetPath(c, raw.Value));
+						table.Rows[i++][raw.Key] = v ?? DBNull.Value;
+					}
+				}
+			return table;
+		}
+	}
+}
+
+namespace Welririx.Core
+{
+	/// <summary>Reads the seed data file into the store (filled in with the seed data).</summary>
+	public static class Seed
+	{
+		public static void Load(string path) {}
+	}
+}
