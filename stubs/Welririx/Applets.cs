@@ -589,8 +589,9 @@ namespace Welririx.UI.Web
 			return OpenWindow("~/HostApplet.axd", 600, 400);
 		}
 
-		public Result ReturnValue(string value)
+		public Result ReturnValue()
 		{
+			string value = Converter.CastToString(GetControlValue("ebValue")).Trim();
 			GridState gs = new GridState("intName");
 			gs.AddRow(value, new[] { "intName", "Code" }, new object[] { value, value });
 			gs.SelectRow(value);

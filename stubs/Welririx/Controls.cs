@@ -283,7 +283,7 @@ namespace Welririx.UI.Web.Controls
 	{
 		private List<GridRow> m_rows = new List<GridRow>();
 
-		public GridState(string id) { ID = id; Columns = new ColumnCollection(); DeletedKeys = new ArrayList(); CanAdd = true; CanDelete = true; }
+		public GridState(string id) { ID = id; Columns = new ColumnCollection(); DeletedKeys = new ArrayList(); }
 
 		public string ID { get; set; }
 		public string ClientID { get { return ID; } }

@@ -19,7 +19,7 @@ namespace Welririx.UI.Web.Controls
 	/// applet's control values and bound components and runs the method of the clicked control; then the values,
 	/// messages and commands are shown, or the browser goes where the applet asked.
 	/// </summary>
-	public class Page : System.Web.UI.Page
+	public class Page : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 	{
 		private Dictionary<string, string> m_validation = new Dictionary<string, string>();
 
@@ -134,7 +134,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (HostedApplet == null)
 			{
-				Controls.Add(new LiteralControl("<p class=\"messages\">This applet is no longer open. <a href=\"" + ResolveUrl("~/Default.aspx") + "\">Start page</a></p>"));
+				Controls.Add(new LiteralControl("<p class=\"messages\">This applet is no longer open. <a href=\"" + VirtualPathUtility.ToAbsolute("~/Default.aspx") + "\">Start page</a></p>"));
 				base.OnLoad(e);
 				return;
 			}
@@ -412,5 +412,76 @@ namespace Welririx.UI.Web
 			if (extensions != null) foreach (string url in extensions) container.Controls.Add(container.Page.LoadControl(url));
 			return Result.Success;
 		}
+	}
+}
+
+namespace Welririx.UI.Web
+{
+	/// <summary>
+	/// Starts an applet from a link: Applet.axd?moniker=Full.Name&amp;args=a,b (numbers, true/false, text; "[1;2]" is a
+	/// list of numbers), then shows the view it opened.
+	/// </summary>
+	public class AppletStartHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
+	{
+		public bool IsReusable { get { return true; } }
+
+		public static object[] ParseArgs(string args)
+		{
+			if (string.IsNullOrEmpty(args)) return new object[0];
+			return args.Split(',').Select(ParseArg).ToArray();
+		}
+
+		private static object ParseArg(string a)
+		{
+			int i;
+			bool b;
+			if (a.StartsWith("[") && a.EndsWith("]")) return new ArrayList(a.Trim('[', ']').Split(';').Where(x => x.Length > 0).Select(ParseArg).ToList());
+			if (int.TryParse(a, out i)) return i;
+			if (bool.TryParse(a, out b)) return b;
+			return a;
+		}
+
+		public void ProcessRequest(HttpContext context)
+		{
+			VisualApplet applet = AppletHost.Create(context.Request["moniker"], null);
+			Result r;
+			try { r = AppletHost.Start(applet, ParseArgs(context.Request["args"])); }
+			catch (Exception e) { r = new Result(1004, ResultSeverity.Error, e.Message); }
+			if (!r.IsSuccess && !string.IsNullOrEmpty(r.Message)) applet.Messages.Add(r.Message);
+			string url = applet.NextUrl ?? applet.ViewUrl;
+			applet.NextUrl = null;
+			if (url == null)
+			{
+				context.Response.Write("<html><body><p>" + HttpUtility.HtmlEncode(applet.AppletMoniker) + " opened no view. " + HttpUtility.HtmlEncode(string.Join(" ", applet.Messages)) + "</p><a href=\"Default.aspx\">Start page</a></body></html>");
+				return;
+			}
+			context.Response.Redirect(url, false);
+		}
+	}
+
+	/// <summary>The plain page of an applet of another module: its moniker and arguments, and a value to hand back.</summary>
+	public class HostAppletPage : Welririx.UI.Web.Controls.Page
+	{
+		private System.Web.UI.WebControls.TextBox m_value;
+
+		protected override void FrameworkInitialize()
+		{
+			base.FrameworkInitialize();
+			HostApplet a = AppletHost.Get(Request["aid"]) as HostApplet;
+			HtmlForm form = new HtmlForm { ID = "form1" };
+			Controls.Add(new LiteralControl("<!DOCTYPE html><html><head><title>Host applet</title></head><body>"));
+			Controls.Add(form);
+			Controls.Add(new LiteralControl("</body></html>"));
+			if (a == null) return;
+			form.Controls.Add(new LiteralControl("<h2>Applet of another module</h2><p>Moniker: <span id=\"moniker\">" + HttpUtility.HtmlEncode(a.AppletMoniker)
+				+ "</span></p><p>Arguments: <span id=\"args\">" + HttpUtility.HtmlEncode(string.Join(", ", (a.Arguments ?? new object[0]).Select(x => x is ICollection && !(x is string) ? "[" + string.Join(";", ((ICollection)x).Cast<object>()) + "]" : Converter.CastToString(x)))) + "</span></p>"));
+			form.Controls.Add(new LiteralControl("<p>Value to return: "));
+			form.Controls.Add(m_value = new System.Web.UI.WebControls.TextBox { ID = "ebValue" });
+			form.Controls.Add(new LiteralControl("</p>"));
+			form.Controls.Add(new Welririx.UI.Web.Controls.Button { ID = "btnReturn", Text = "Return", Method = "ReturnValue" });
+			form.Controls.Add(new Welririx.UI.Web.Controls.Button { ID = "btnCancel", Text = "Cancel", Method = "Cancel" });
+		}
+
+		protected override string ViewPath { get { return "~/HostApplet.axd"; } }
 	}
 }

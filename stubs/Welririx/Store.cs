@@ -136,7 +136,7 @@ namespace Welririx.Core
 
 	/// <summary>
 	/// The in-memory store: one list of components per class, keys assigned on insert. The seed data
-	/// (App_Data/seed.txt beside the site, or Store.SeedPath) fills it at the first use.
+	/// (the *.txt files of App_Data/seed beside the site, or of the folder WELRIRIX_SEED names) fills it at the first use.
 	/// </summary>
 	public static class Store
 	{
@@ -157,8 +157,9 @@ namespace Welririx.Core
 					if (s_tables == null)
 					{
 						s_tables = new Dictionary<Type, List<ComponentBase>>();
-						string path = SeedPath ?? (System.Web.HttpContext.Current != null ? System.Web.HttpContext.Current.Server.MapPath("~/App_Data/seed.txt") : null);
-						if (path != null && File.Exists(path)) Seed.Load(path);
+						string path = SeedPath ?? Environment.GetEnvironmentVariable("WELRIRIX_SEED") ?? (System.Web.HttpContext.Current != null ? System.Web.HttpContext.Current.Server.MapPath("~/App_Data/seed") : null);
+						if (path != null && Directory.Exists(path)) foreach (string f in Directory.GetFiles(path, "*.txt").OrderBy(f => f, StringComparer.Ordinal)) Seed.Load(f);
+						else if (path != null && File.Exists(path)) Seed.Load(path);
 					}
 					return s_tables;
 				}
@@ -296,9 +297,48 @@ namespace Welririx.Core
 
 namespace Welririx.Core
 {
-	/// <summary>Reads the seed data file into the store (filled in with the seed data).</summary>
+	using Welririx.Core.Business;
+
+	/// <summary>
+	/// Reads a seed data file into the store. Each line is "Class|Property=value|...": a property that holds a
+	/// component takes its key; "Access|id=path" names access items; "User|employee|right|right..." is the demo user.
+	/// </summary>
 	public static class Seed
 	{
-		public static void Load(string path) {}
+		public static void Load(string path)
+		{
+			foreach (string raw in File.ReadAllLines(path))
+			{
+				string line = raw.Trim();
+				if (line.Length == 0 || line.StartsWith("#")) continue;
+				string[] parts = line.Split('|');
+				if (parts[0] == "User") { Store.DemoEmployee = parts[1]; Store.DemoRights.AddRange(parts.Skip(2)); continue; }
+				if (parts[0] == "Access") { foreach (string a in parts.Skip(1)) { int i = a.IndexOf('='); Store.AccessPaths[int.Parse(a.Substring(0, i))] = a.Substring(i + 1); } continue; }
+				Type t = typeof(Store).Assembly.GetTypes().First(x => x.Name == parts[0] && typeof(ComponentBase).IsAssignableFrom(x));
+				ComponentBase c = (ComponentBase)Activator.CreateInstance(t);
+				foreach (string a in parts.Skip(1))
+				{
+					int i = a.IndexOf('=');
+					Set(c, a.Substring(0, i), a.Substring(i + 1));
+				}
+				Store.Insert(c);
+			}
+		}
+
+		public static void Set(object c, string name, string value)
+		{
+			PropertyInfo p = c.GetType().GetProperty(name);
+			Type pt = p.PropertyType;
+			if (typeof(ComponentBase).IsAssignableFrom(pt) || pt.IsInterface)
+			{
+				ComponentBase r = (ComponentBase)ServerApplication.NewComponent(pt, null);
+				r.PrimaryKey = value;
+				ComponentBase stored = Store.Find(r.GetType(), r.PrimaryKey);
+				p.SetValue(c, stored != null ? Store.Copy(stored, stored.Clone()) : r, null);
+				return;
+			}
+			object v;
+			if (PathBinder.TryConvert(value, pt, out v)) p.SetValue(c, v, null);
+		}
 	}
 }
