@@ -136,10 +136,27 @@ namespace Welririx.UI.Web.Controls
 		public string Src { get; set; }
 	}
 
+	/// <summary>Tabs: a header button per visible tab page (clicking runs the page's Method); only the current tab is shown.</summary>
 	[ParseChildren(false), PersistChildren(true)]
 	public class TabPane : WC.Panel
 	{
 		public string Method { get; set; }
+		/// <summary>The ID of the tab shown.</summary>
+		public string Current { get; set; }
+
+		public IEnumerable<TabPage> Pages { get { return Controls.OfType<TabPage>(); } }
+
+		protected override void Render(HtmlTextWriter w)
+		{
+			List<TabPage> pages = Pages.Where(p => p.Visible).ToList();
+			TabPage cur = pages.FirstOrDefault(p => p.ID == Current) ?? pages.FirstOrDefault();
+			w.Write("<div class=\"tabpane\" id=\"" + ClientID + "\"><div class=\"tabs\">");
+			foreach (TabPage p in pages)
+				w.Write("<button type=\"submit\" name=\"" + UniqueID + "$tab\" value=\"" + p.ID + "\"" + (p == cur ? " class=\"current\"" : "") + ">" + HttpUtility.HtmlEncode(p.Text ?? p.ID) + "</button> ");
+			w.Write("</div>");
+			if (cur != null) cur.RenderControl(w);
+			w.Write("</div>");
+		}
 	}
 
 	/// <summary>One tab: its content is loaded when the tab is shown (the applet's Method runs) or by LoadContent.</summary>

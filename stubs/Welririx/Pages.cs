@@ -280,6 +280,17 @@ namespace Welririx.UI.Web.Controls
 					else Check(a.CallChildApplet(col.Zoom, null, rowKey, true));
 					return;
 				}
+				if (key.EndsWith("$tab"))
+				{
+					TabPane pane = FindDeep(this, key.Substring(0, key.Length - 4)) as TabPane;
+					TabPage tp = pane == null ? null : FindDeep(pane, Request.Form[key]) as TabPage;
+					if (tp == null) continue;
+					VisualApplet a = AppletHost.Get(tp.AppletId) ?? AppletOf(pane);
+					a.Contents["tab:" + pane.UniqueID] = tp.ID;
+					pane.Current = tp.ID;
+					if (!string.IsNullOrEmpty(tp.Method)) { tp.AppletId = a.AppletID; Run(a, pane, tp.Method, new object[] { tp.ID }); }
+					return;
+				}
 				if (key.EndsWith("$pick"))
 				{
 					Control box = FindDeep(this, key.Substring(0, key.Length - 5));
@@ -316,6 +327,9 @@ namespace Welririx.UI.Web.Controls
 				return;
 			}
 			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained())) { a.CallSaveStateSettings(false); Show(a); }
+			foreach (TabPane pane in All<TabPane>(this))
+				foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
+					if (a.Contents.Contains("tab:" + pane.UniqueID)) pane.Current = (string)a.Contents["tab:" + pane.UniqueID];
 			foreach (PageCommand cmd in HostedApplet.Commands.Cast<PageCommand>().Concat(Contained().SelectMany(a => a.Commands.Cast<PageCommand>())).ToList()) cmd.Apply(this);
 			string msgs = string.Join("", HostedApplet.Messages.Concat(Contained().SelectMany(a => a.Messages)).Select(m => "<li>" + HttpUtility.HtmlEncode(m) + "</li>"));
 			HostedApplet.Messages.Clear();
