@@ -92,7 +92,7 @@ namespace Welririx.Core
 					?? typeof(ServerApplication).Assembly.GetTypes().First(c => c.IsClass && !c.IsAbstract && t.IsAssignableFrom(c));
 			object o = Activator.CreateInstance(t);
 			ComponentBase cb = o as ComponentBase;
-			if (cb != null) cb.UserInfo = user is UserInfo ? (UserInfo)user : new UserInfo(user as AccessUser ?? AccessUser.Current);
+			if (cb != null && user != null) cb.UserInfo = user is UserInfo ? (UserInfo)user : new UserInfo(user as AccessUser);
 			return o;
 		}
 

@@ -37,7 +37,15 @@ namespace Welririx.Core.Business
 	/// </summary>
 	public abstract class ComponentBase : IComponent
 	{
-		public UserInfo UserInfo { get; set; }
+		/// <summary>A new component holds blank components in its component properties, as the platform's do.</summary>
+		protected ComponentBase()
+		{
+			foreach (PropertyInfo p in Store.Fields(GetType()))
+				if (Store.IsComponent(p.PropertyType)) p.SetValue(this, ServerApplication.NewComponent(p.PropertyType, null), null);
+		}
+
+		private UserInfo m_userInfo;
+		public UserInfo UserInfo { get { return m_userInfo ?? new UserInfo(AccessUser.Current); } set { m_userInfo = value; } }
 		public bool ProcessCollectionsRecursively { get; set; }
 		/// <summary>The property that holds the key.</summary>
 		protected abstract string KeyName { get; }
@@ -86,7 +94,8 @@ namespace Welririx.Core.Business
 		public Result Clear()
 		{
 			foreach (PropertyInfo p in Store.Fields(GetType()))
-				p.SetValue(this, p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : p.PropertyType == typeof(string) ? " " : null, null);
+				p.SetValue(this, p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : p.PropertyType == typeof(string) ? " "
+					: Store.IsComponent(p.PropertyType) ? ServerApplication.NewComponent(p.PropertyType, null) : null, null);
 			return Result.Success;
 		}
 
@@ -221,6 +230,11 @@ namespace Welririx.Core
 		public static bool Remove(ComponentBase c)
 		{
 			return Table(c.GetType()).RemoveAll(x => Compare.Eq(x.PrimaryKey, c.PrimaryKey)) > 0;
+		}
+
+		public static bool IsComponent(Type t)
+		{
+			return typeof(ComponentBase).IsAssignableFrom(t) || t.IsInterface && t.Namespace != null && t.Namespace.StartsWith("Welririx") && typeof(IComponent).IsAssignableFrom(t) || t == typeof(Welririx.Resources.IEmployee);
 		}
 
 		/// <summary>The value properties of a component type (components referred to are kept by reference to a copy).</summary>
