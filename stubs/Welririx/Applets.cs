@@ -74,7 +74,7 @@ namespace Welririx.UI.Web
 			Type t = FindType(moniker, parent == null ? "" : parent.GetType().Namespace);
 			VisualApplet applet = t != null && typeof(VisualApplet).IsAssignableFrom(t) ? (VisualApplet)Activator.CreateInstance(t) : new HostApplet();
 			applet.AppletMoniker = t == null ? moniker : t.FullName;
-			applet.VContext = new Context((++s_next).ToString() + "_" + Guid.NewGuid().ToString("N").Substring(0, 6));
+			applet.VContext = new Context(applet.GetType().Name + "_" + (++s_next).ToString() + "_" + Guid.NewGuid().ToString("N").Substring(0, 6));
 			applet.Parent = parent;
 			applet.CurrentUser = parent != null ? parent.CurrentUser : AccessUser.Current;
 			Items[applet.VContext.InstanceId] = applet;
@@ -213,6 +213,8 @@ namespace Welririx.UI.Web
 			{
 				string v = ViewPage;
 				if (v == null) return null;
+				// a contained applet's own view is shown in its container on the parent's page
+				if (m_views.Count == 1 && Parent != null && ((Hashtable)Parent.Contents).ContainsValue(AppletID)) return Parent.ViewUrl;
 				return v.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase) ? AppletHost.HostUrl + "?aid=" + AppletID : v + "?aid=" + AppletID;
 			}
 		}
@@ -272,7 +274,9 @@ namespace Welririx.UI.Web
 		{
 			if (id == null) return null;
 			if (m_names.ContainsKey(id)) return (string)m_names[id];
-			return m_names.ContainsValue(id) ? id : null;
+			if (m_names.ContainsValue(id)) return id;
+			foreach (DictionaryEntry de in m_names) if (((string)de.Value).Replace('$', '_') == id) return (string)de.Value;
+			return null;
 		}
 
 		private string KeyOf(string key)
@@ -576,12 +580,23 @@ namespace Welririx.UI.Web
 	}
 
 	/// <summary>An applet that lives inside another applet's page (a user control container).</summary>
-	public abstract class ContainedVisualApplet : ChildVisualApplet {}
+	public abstract class ContainedVisualApplet : ChildVisualApplet
+	{
+		/// <summary>Shows the applet's user control (PageUrl) in the container.</summary>
+		public override Result InitViewEx(object key, UserControlContainer ucc)
+		{
+			Result r = InitView();
+			return r.IsSuccess && ViewPage == null && PageUrl != null ? SetViewPage(PageUrl) : r;
+		}
+	}
 
 	/// <summary>The plain host-applet page for applets of other modules: shows the moniker and arguments and returns what the user types.</summary>
 	public class HostApplet : ChildVisualApplet
 	{
 		public object[] Arguments { get; private set; }
+
+		public override Result InitView() { return InitView(new object[0]); }
+		public override Result InitView(object key) { return InitView(new object[] { key }); }
 
 		public Result InitView(params object[] args)
 		{

@@ -275,8 +275,10 @@ namespace Welririx.CDR.CodeEnforcement
 		public bool IsLoaded { get { return m_original != null; } }
 		public InspectionDetailCollection InspectionDetails { get { return new InspectionDetailCollection { Inspection = CaseInspectionKey }; } }
 		public AttachmentCollection InspectionAttachments { get { return new AttachmentCollection(); } }
-		public ViolatedCodeCollection InspectionCodeViolations { get { return new ViolatedCodeCollection { Inspection = CaseInspectionKey }; } }
-		public LogCollection Logs { get { return new LogCollection { Inspection = CaseInspectionKey }; } }
+		/// <summary>The code violations the inspection found, loaded when got.</summary>
+		public ViolatedCodeCollection InspectionCodeViolations { get { ViolatedCodeCollection c = new ViolatedCodeCollection { Inspection = CaseInspectionKey }; if (CaseInspectionKey > 1) c.Load(); return c; } }
+		/// <summary>The inspection's log entries, loaded when got.</summary>
+		public LogCollection Logs { get { LogCollection c = new LogCollection { Inspection = CaseInspectionKey }; if (CaseInspectionKey > 1) c.Load(); return c; } }
 
 		public override Result LoadByKey()
 		{
@@ -356,6 +358,7 @@ namespace Welririx.CDR.CodeEnforcement
 
 	public class ViolatedCode : ComponentBase, IViolatedCode
 	{
+		public ViolatedCode() { ViolationStatus = new CodeComponent(); }
 		protected override string KeyName { get { return "CaseInspectionCodeViolationKey"; } }
 		public int CaseInspectionCodeViolationKey { get; set; }
 		public ICase Case { get; set; }
@@ -421,6 +424,7 @@ namespace Welririx.CDR.CodeEnforcement
 
 	public class Log : ComponentBase, ILog
 	{
+		public Log() { Inspection = new Inspection(); Case = new Case(); StartedBy = new Employee(); StoppedBy = new Employee(); }
 		protected override string KeyName { get { return "CaseEventLogKey"; } }
 		public int CaseEventLogKey { get; set; }
 		public IInspection Inspection { get; set; }
@@ -430,8 +434,16 @@ namespace Welririx.CDR.CodeEnforcement
 		public DateTime LogDateTime { get; set; }
 		public string Description { get; set; }
 		public string Comments { get; set; }
-		public Result AddLog() { if (LogDateTime == NullDefault.DateTimeDefault) LogDateTime = DateTime.Now; CaseEventLogKey = 0; return Add(); }
-		public Result UpdateLog() { return Update(); }
+		/// <summary>An inspection log entry: its type, from (LogDateTime) and to times, total hours, and who started and stopped it.</summary>
+		public string LogType { get; set; }
+		public DateTime LogToDateTime { get; set; }
+		public decimal TotalTime { get; set; }
+		public Employee StartedBy { get; set; }
+		public Employee StoppedBy { get; set; }
+		public Result AddLog() { if (LogDateTime == NullDefault.DateTimeDefault) LogDateTime = DateTime.Now; CaseEventLogKey = 0; SetTotalTime(); return Add(); }
+		public Result UpdateLog() { SetTotalTime(); return Update(); }
+		/// <summary>A blank total time is the hours from the from time to the to time.</summary>
+		private void SetTotalTime() { if (TotalTime == 0 && LogToDateTime > LogDateTime) TotalTime = Math.Round((decimal)(LogToDateTime - LogDateTime).TotalHours, 2); }
 	}
 
 	public class Constraint : ComponentBase, IConstraint

@@ -48,6 +48,8 @@ namespace Welririx.UI.Web.Controls
 	public class HTMLComments : EditBox
 	{
 		public HTMLComments() { TextMode = WC.TextBoxMode.MultiLine; }
+		/// <summary>No indent inside the text area: it would become part of the posted text.</summary>
+		protected override void Render(HtmlTextWriter w) { int i = w.Indent; w.Indent = 0; base.Render(w); w.Indent = i; }
 	}
 
 	public class CheckBox : WC.CheckBox, IBoundControl
@@ -222,7 +224,11 @@ namespace Welririx.UI.Web.Controls
 		public int EditAccessID { get; set; }
 		public int DeleteAccessID { get; set; }
 		public int ViewAccessID { get; set; }
-		public bool CanEdit { get; set; }
+		public bool CanEdit { get { return State.CanEdit; } set { State.CanEdit = value; } }
+		/// <summary>Applet methods of the grid's add and delete commands and of a row's edit command (given the row key).</summary>
+		public string AddMethod { get; set; }
+		public string EditMethod { get; set; }
+		public string DeleteMethod { get; set; }
 		public string SortColumn { get; set; }
 		public bool UseBindForId { get; set; }
 		public bool CanAdd { get { return State.CanAdd; } set { State.CanAdd = value; } }
@@ -250,10 +256,13 @@ namespace Welririx.UI.Web.Controls
 		protected override void Render(HtmlTextWriter w)
 		{
 			GridState s = State;
+			if (!Allowed(ViewAccessID)) return;
+			bool canAdd = s.CanAdd && Allowed(AddAccessID), canEdit = s.CanEdit && Allowed(EditAccessID) && !string.IsNullOrEmpty(EditMethod), canDelete = s.CanDelete && Allowed(DeleteAccessID);
 			List<GridColumn> cols = AllColumns.Where(c => !c.HideAlways && !c.Hidden).ToList();
 			w.Write("<table class=\"grid\" id=\"" + ClientID + "\"><tr><th></th>");
 			foreach (GridColumn c in cols) w.Write("<th>" + HttpUtility.HtmlEncode(c.HeaderText ?? c.Bind ?? c.ID) + "</th>");
-			if (s.CanDelete) w.Write("<th>Delete</th>");
+			if (canEdit) w.Write("<th>Edit</th>");
+			if (canDelete) w.Write("<th>Delete</th>");
 			w.Write("</tr>");
 			int r = 0;
 			foreach (GridState.GridRow row in s.Rows)
@@ -270,17 +279,41 @@ namespace Welririx.UI.Web.Controls
 						w.Write("<td><button type=\"submit\" name=\"" + UniqueID + "$zoom$" + (c.ID ?? c.Bind) + "\" value=\"" + k + "\">" + (v.Length == 0 ? "&gt;" : v) + "</button></td>");
 					else w.Write("<td>" + v + "</td>");
 				}
-				if (s.CanDelete) w.Write("<td><input type=\"checkbox\" name=\"" + UniqueID + "$del\" value=\"" + k + "\"/></td>");
+				if (canEdit) w.Write("<td><button type=\"submit\" name=\"" + UniqueID + "$edit\" value=\"" + k + "\">Edit</button></td>");
+				if (canDelete) w.Write("<td><input type=\"checkbox\" name=\"" + UniqueID + "$del\" value=\"" + k + "\"/></td>");
 				w.Write("</tr>");
 				r++;
 			}
-			if (Editable && s.CanAdd)
+			if (Editable && canAdd)
 			{
 				w.Write("<tr class=\"newrow\"><td>new</td>");
 				foreach (GridColumn c in cols) w.Write("<td><input name=\"" + UniqueID + "$new$" + (c.ID ?? c.Bind) + "\"/></td>");
 				w.Write("</tr>");
 			}
 			w.Write("</table>");
+			if (canAdd && !string.IsNullOrEmpty(AddMethod)) w.Write("<button type=\"submit\" name=\"" + UniqueID + "$cmd\" value=\"add\">Add</button> ");
+			if (canDelete && !string.IsNullOrEmpty(DeleteMethod)) w.Write("<button type=\"submit\" name=\"" + UniqueID + "$cmd\" value=\"delete\">Delete</button>");
+		}
+
+		/// <summary>The method of a command the grid offers ("add", "delete", "edit"), or null.</summary>
+		public string CommandMethod(string command)
+		{
+			if (!Visible || !Allowed(ViewAccessID)) return null;
+			switch (command)
+			{
+				case "add": return State.CanAdd && Allowed(AddAccessID) ? AddMethod : null;
+				case "edit": return State.CanEdit && Allowed(EditAccessID) ? EditMethod : null;
+				case "delete": return State.CanDelete && Allowed(DeleteAccessID) ? DeleteMethod : null;
+			}
+			return null;
+		}
+
+		/// <summary>An access ID of 0 allows, -1 denies; another ID allows when the user has the right of its access path.</summary>
+		public static bool Allowed(int accessId)
+		{
+			if (accessId == 0) return true;
+			string path = accessId > 0 ? Store.AccessPath(accessId) : null;
+			return path != null && Welririx.Core.AccessControl.AccessUser.Current.HaveAccRight(path);
 		}
 	}
 

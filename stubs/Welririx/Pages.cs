@@ -22,6 +22,7 @@ namespace Welririx.UI.Web.Controls
 	public class Page : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 	{
 		private Dictionary<string, string> m_validation = new Dictionary<string, string>();
+		private List<Action> m_inserts = new List<Action>();
 
 		public string HeaderTitle { get; set; }
 		/// <summary>The moniker of the applet the page starts when it is opened without one.</summary>
@@ -178,7 +179,7 @@ namespace Welririx.UI.Web.Controls
 					HostedApplet.Contents["ucc:" + ucc.UniqueID] = child.AppletID;
 					Check(child.CallSetDefaultValues());
 					Check(child.InitViewEx(HostedApplet.PrimaryKey, ucc));
-					if (child.ViewPage != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadControl(child.ViewPage));
+					if (child.ViewPage != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadView(ucc, child.ViewPage));
 					child.NextUrl = null;
 					ucc.AppletId = child.AppletID;
 					Register(child, ucc);
@@ -188,10 +189,18 @@ namespace Welririx.UI.Web.Controls
 				{
 					ucc.AppletId = child.AppletID;
 					child.VContext.Page = this;
-					if (child.ViewPage != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadControl(child.ViewPage));
+					if (child.ViewPage != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadView(ucc, child.ViewPage));
 					Register(child, ucc);
 				}
 			}
+		}
+
+		/// <summary>The user control of a contained applet, with an ID that stays the same on every request.</summary>
+		private Control LoadView(UserControlContainer ucc, string url)
+		{
+			Control c = LoadControl(url);
+			c.ID = ucc.ID + "View";
+			return c;
 		}
 
 		private void Check(Result r)
@@ -280,6 +289,17 @@ namespace Welririx.UI.Web.Controls
 					else Check(a.CallChildApplet(col.Zoom, null, rowKey, true));
 					return;
 				}
+				if (key.EndsWith("$cmd") || key.EndsWith("$edit"))
+				{
+					Grid g = FindDeep(this, key.Substring(0, key.LastIndexOf('$'))) as Grid;
+					bool edit = key.EndsWith("$edit");
+					string method = g == null ? null : g.CommandMethod(edit ? "edit" : Request.Form[key]);
+					if (method == null) continue;
+					object rowKey = edit ? g.State.Rows.Select(r => r.Key).FirstOrDefault(k => Converter.CastToString(k) == Request.Form[key]) : null;
+					if (edit) { g.State.ClearSelections(); g.State.SelectRow(rowKey); }
+					Run(AppletOf(g), g, method, edit ? new object[] { rowKey } : new object[0]);
+					return;
+				}
 				if (key.EndsWith("$tab"))
 				{
 					TabPane pane = FindDeep(this, key.Substring(0, key.Length - 4)) as TabPane;
@@ -317,6 +337,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			base.OnPreRender(e);
 			if (HostedApplet == null) return;
+			if (!HostedApplet.Closed) StartContained(); // containers the applet's methods loaded (tabs) start now
 			VisualApplet next = new[] { HostedApplet }.Concat(Contained()).FirstOrDefault(a => a.NextUrl != null);
 			if (next != null || HostedApplet.Closed)
 			{
@@ -336,16 +357,24 @@ namespace Welririx.UI.Web.Controls
 			foreach (VisualApplet a in Contained()) a.Messages.Clear();
 			HtmlForm form = All<HtmlForm>(this).FirstOrDefault();
 			Control host = (Control)form ?? this;
-			if (msgs.Length > 0) host.Controls.AddAt(0, new LiteralControl("<ul class=\"messages\">" + msgs + "</ul>"));
-			if (!string.IsNullOrEmpty(HeaderTitle)) host.Controls.AddAt(0, new LiteralControl("<h2>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h2>"));
+			if (msgs.Length > 0) m_inserts.Add(() => host.Controls.AddAt(0, new LiteralControl("<ul class=\"messages\">" + msgs + "</ul>")));
+			if (!string.IsNullOrEmpty(HeaderTitle)) m_inserts.Add(() => host.Controls.AddAt(0, new LiteralControl("<h2>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h2>")));
 			foreach (var v in m_validation) HostedApplet.ValidationMessages[v.Key] = v.Value;
 			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
 				foreach (DictionaryEntry de in a.ValidationMessages)
 				{
 					Control c = FindDeep(this, (string)de.Key);
+					string text = " <span class=\"validation\">" + HttpUtility.HtmlEncode(Converter.CastToString(de.Value)) + "</span>";
 					if (c != null && c.Parent != null)
-						c.Parent.Controls.AddAt(c.Parent.Controls.IndexOf(c) + 1, new LiteralControl(" <span class=\"validation\">" + HttpUtility.HtmlEncode(Converter.CastToString(de.Value)) + "</span>"));
+						m_inserts.Add(() => c.Parent.Controls.AddAt(c.Parent.Controls.IndexOf(c) + 1, new LiteralControl(text)));
 				}
+		}
+
+		/// <summary>Messages and validation texts join the page after its view state is saved, so the next postback finds the same controls.</summary>
+		protected override void Render(HtmlTextWriter writer)
+		{
+			foreach (Action insert in m_inserts) insert();
+			base.Render(writer);
 		}
 
 		/// <summary>Shows the applet's control values and bound component values in its controls.</summary>
@@ -371,7 +400,7 @@ namespace Welririx.UI.Web.Controls
 						object coll;
 						if (PathBinder.TryGetPath(a.CompList, g.Bind, out coll) && coll is IEnumerable)
 						{
-							s = new GridState(g.ID) { Grid = g, KeyColumn = g.KeyColumn };
+							s = new GridState(g.ID) { Grid = g, KeyColumn = g.KeyColumn, CanAdd = g.State.CanAdd, CanEdit = g.State.CanEdit, CanDelete = g.State.CanDelete };
 							GridState bound = s;
 							s.AddData(PathBinder.ToTable((IEnumerable)coll, g.AllColumns));
 							s.Source = () => { object o; PathBinder.TryGetPath(a.CompList, g.Bind, out o); return PathBinder.ToTable((IEnumerable)o, g.AllColumns); };

@@ -83,10 +83,14 @@ namespace Welririx.Core.Business
 			return Store.Remove(this) ? Result.Success : Result.NoDataFound;
 		}
 
+		/// <summary>Empties the values; a component referred to is replaced by an empty one of its class.</summary>
 		public Result Clear()
 		{
 			foreach (PropertyInfo p in Store.Fields(GetType()))
-				p.SetValue(this, p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : p.PropertyType == typeof(string) ? " " : null, null);
+			{
+				object v = p.GetValue(this, null);
+				p.SetValue(this, p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : p.PropertyType == typeof(string) ? " " : v is ComponentBase ? Activator.CreateInstance(v.GetType()) : null, null);
+			}
 			return Result.Success;
 		}
 

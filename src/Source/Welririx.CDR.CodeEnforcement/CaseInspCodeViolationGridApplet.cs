@@ -223,7 +223,7 @@ namespace Welririx.CDR.CodeEnforcement {
 
 		public Result ReloadCodeViolGrid(params object[] keys) {
 			Result res = Result.Success;
-			GridState state = GetControlValue(GetDecoratedName("grdViolatedCode")) as GridState;
+			GridState state = GetControlValue(GetDecoratedName("gInspCodeViolations")) as GridState;
 			if (state != null)
 				res = RefreshGrids(state);
 
@@ -244,13 +244,13 @@ namespace Welririx.CDR.CodeEnforcement {
 
 		private Result RefreshComplist() {
 			Result lresult = Result.Success;
-			IViolatedCode compViolation = (IViolatedCode)CompList.GetByID(m_CaseInsp);
+			IInspection compViolation = (IInspection)CompList.GetByID(m_CaseInsp);
 			if (compViolation != null) {
-				if(compViolation.CaseInspectionCodeViolationKey > 1) {
-					int lInspCVKey = compViolation.CaseInspectionCodeViolationKey;
+				if(compViolation.CaseInspectionKey > 1) {
+					int lInspCVKey = compViolation.CaseInspectionKey;
 					lresult = lresult + compViolation.Clear();
 					if(lresult.IsSuccess) {
-						compViolation.CaseInspectionCodeViolationKey = lInspCVKey;
+						compViolation.CaseInspectionKey = lInspCVKey;
 						lresult = lresult + compViolation.LoadByKey();
 					}
 				}
