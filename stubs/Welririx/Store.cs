@@ -91,6 +91,7 @@ namespace Welririx.Core.Business
 			return Store.Remove(this) ? Result.Success : Result.NoDataFound;
 		}
 
+		/// <summary>Empties the values; a component referred to is replaced by an empty one of its class.</summary>
 		public Result Clear()
 		{
 			foreach (PropertyInfo p in Store.Fields(GetType()))
