@@ -5,5 +5,11 @@
 <h1>Code Enforcement: case inspections</h1>
 <ul>
 	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionPopupApplet">Case inspection popup</a></li>
+	<li><a href="ToDo.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionCheckToDoListApplet">Inspector's to-do list</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionDetailsPopupApplet">Inspection detail types</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionViewerDetailApplet&amp;args=13001">Inspection detail 13001</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionViewerDetailApplet&amp;args=13002">Inspection detail 13002</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionViewerDetailApplet&amp;args=13003">Inspection detail 13003 (no update right)</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionDetailLogApplet&amp;args=13001">Inspection detail log 13001</a></li>
 </ul>
 </body></html>

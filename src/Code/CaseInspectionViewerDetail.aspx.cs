@@ -19,7 +19,7 @@ namespace Welririx.CDR.CodeEnforcement
 		
 		#region Server Controls
 		protected Welririx.UI.Web.Controls.NavigationBar nbDetail;
-		protected Welririx.UI.Web.Controls.TabPane tpApplicationDetail;
+		protected Welririx.UI.Web.Controls.TabPane tpViewerDetail;
 		#endregion
 
 		#region Class methods

@@ -139,7 +139,7 @@ namespace Welririx.UI.Web
 				call[ps.Length - 1] = args.Skip(ps.Length - 1).ToArray();
 			}
 			try { return m.Invoke(target, call); }
-			catch (TargetInvocationException e) { throw e.InnerException; }
+			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
 		}
 	}
 
@@ -520,7 +520,7 @@ namespace Welririx.UI.Web
 					MethodInfo m = AppletHost.FindMethod(parent.GetType(), method, info);
 					if (m != null) ret = (Result)AppletHost.Invoke(parent, m, info);
 				}
-				else if (ParentDelegate != null && ParentDelegate.Callback != null) ret = ParentDelegate.Callback(info);
+				else if (info != null && ParentDelegate != null && ParentDelegate.Callback != null) ret = ParentDelegate.Callback(info);
 				NextUrl = parent.NextUrl ?? parent.ViewUrl;
 			}
 			else NextUrl = "~/Default.aspx";
@@ -530,6 +530,8 @@ namespace Welririx.UI.Web
 		public Result CloseView(bool updated, params object[] info) { return Close(false, null, info != null && info.Length > 0 ? info : new object[] { updated }); }
 		public Result CloseView(params object[] info) { return Close(false, null, info ?? new object[0]); }
 		public Result CloseView() { return Close(false, null, new object[0]); }
+		/// <summary>Closes the applet without handing anything back (the window's close box).</summary>
+		public Result CancelView() { return Close(false, null, null); }
 		public Result CloseModalView() { return Close(true, null, new object[0]); }
 		public Result CloseModalView(bool updated, params object[] info) { return Close(true, null, new object[] { updated }.Concat(info ?? new object[0]).ToArray()); }
 		public Result CloseModalView(object[] info) { return Close(true, null, info); }

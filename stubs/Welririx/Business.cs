@@ -128,7 +128,7 @@ namespace Welririx.CDR.CodeEnforcement
 		public ICaseType CaseType { get; set; }
 		public CodeComponent CaseInfoStatus { get; set; }
 		public ProcessState ProcessState { get; set; }
-		public DateTime ExpireDateTime { get; set; }
+		public DateTime? ExpireDateTime { get; set; }
 		public IEmployee AssignedTo { get; set; }
 		public SiteReference Parcel { get; set; }
 		public SiteReference Property { get; set; }
@@ -183,8 +183,19 @@ namespace Welririx.CDR.CodeEnforcement
 
 	public class InspectionType : ComponentBase, IInspectionType
 	{
+		private int m_key;
 		protected override string KeyName { get { return "CaseInspTypeKey"; } }
-		public int CaseInspTypeKey { get; set; }
+		/// <summary>Setting the key of a stored type makes its case type known (loaded on demand, as the platform does).</summary>
+		public int CaseInspTypeKey
+		{
+			get { return m_key; }
+			set
+			{
+				m_key = value;
+				InspectionType t = Store.Find(typeof(InspectionType), value) as InspectionType;
+				if (t != null && t != this && (CaseType == null || CaseType.CaseTypeKey <= 1) && t.CaseType is ComponentBase) CaseType = (ICaseType)((ComponentBase)t.CaseType).Clone();
+			}
+		}
 		public string Code { get; set; }
 		public string Description { get; set; }
 		public ICaseType CaseType { get; set; }

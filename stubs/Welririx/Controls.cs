@@ -68,6 +68,8 @@ namespace Welririx.UI.Web.Controls
 	public class Button : WC.Button, IMethodControl
 	{
 		public string Method { get; set; }
+		/// <summary>The arguments the method is called with (none when not set).</summary>
+		public object[] Arguments { get; set; }
 		public Button() { UseSubmitBehavior = true; }
 	}
 
@@ -181,7 +183,9 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (Content == url && Controls.Count > 0) return;
 			Controls.Clear();
-			Controls.Add(Page.LoadControl(url));
+			Control uc = Page.LoadControl(url);
+			uc.ID = ID + "_content";
+			Controls.Add(uc);
 			Content = url;
 		}
 	}
@@ -216,6 +220,8 @@ namespace Welririx.UI.Web.Controls
 		private List<GridColumn> m_added = new List<GridColumn>();
 		public string KeyColumn { get; set; }
 		public string Bind { get; set; }
+		/// <summary>The applet method run when a row is picked with its select button.</summary>
+		public string SelectMethod { get; set; }
 		public bool Editable { get; set; }
 		public bool MultiSelect { get; set; } = true;
 		public int AddAccessID { get; set; }
@@ -259,7 +265,8 @@ namespace Welririx.UI.Web.Controls
 			foreach (GridState.GridRow row in s.Rows)
 			{
 				string k = HttpUtility.HtmlAttributeEncode(Converter.CastToString(row.Key));
-				w.Write("<tr><td><input type=\"" + (MultiSelect ? "checkbox" : "radio") + "\" name=\"" + UniqueID + "$sel\" value=\"" + k + "\"" + (row.Selected ? " checked" : "") + "/></td>");
+				w.Write("<tr><td><input type=\"" + (MultiSelect ? "checkbox" : "radio") + "\" name=\"" + UniqueID + "$sel\" value=\"" + k + "\"" + (row.Selected ? " checked" : "") + "/>"
+					+ (string.IsNullOrEmpty(SelectMethod) ? "" : "<button type=\"submit\" name=\"" + UniqueID + "$pickrow\" value=\"" + k + "\">select</button>") + "</td>");
 				foreach (GridColumn c in cols)
 				{
 					GridState.GridCell cell = row.Cells.GetByInternalColumnID(c.ID ?? c.Bind);
@@ -343,9 +350,9 @@ namespace Welririx.UI.Web.Controls
 					object v = table.Columns.Contains(c.Bind ?? "") ? dr[c.Bind] : table.Columns.Contains(c.ID ?? "") ? dr[c.ID] : null;
 					row.Cells.Add(new GridCell(c, v is DBNull ? null : v));
 				}
-				object key = keyCol != null && table.Columns.Contains(keyCol) ? dr[keyCol] : dr[0];
 				GridCell kc = keyCol == null ? null : row.Cells.GetByInternalColumnID(keyCol);
-				row.Key = key is DBNull ? (kc == null ? null : kc.Value) : key;
+				object key = keyCol != null && table.Columns.Contains(keyCol) ? dr[keyCol] : kc != null ? kc.Value : dr[0];
+				row.Key = key is DBNull ? null : key;
 				m_rows.Add(row);
 			}
 			return table.Rows.Count == 0 ? Result.NoDataFound : Result.Success;

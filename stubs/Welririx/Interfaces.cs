@@ -96,7 +96,7 @@ namespace Welririx.CDR.CodeEnforcement
 	{
 		CodeComponent CaseInfoStatus { get; set; }
 		ProcessState ProcessState { get; set; }
-		DateTime ExpireDateTime { get; set; }
+		DateTime? ExpireDateTime { get; set; }
 		IEmployee AssignedTo { get; set; }
 		SiteReference Parcel { get; set; }
 		SiteReference Property { get; set; }

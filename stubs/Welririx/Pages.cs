@@ -94,7 +94,7 @@ namespace Welririx.UI.Web.Controls
 					TabPage tp = FindDeep(this, (string)de.Key) as TabPage;
 					if (tp != null) tp.Load((string)de.Value);
 					UserControlContainer ucc = FindDeep(this, (string)de.Key) as UserControlContainer;
-					if (ucc != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadControl((string)de.Value));
+					if (ucc != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadNamed(ucc, (string)de.Value));
 				}
 		}
 
@@ -150,6 +150,7 @@ namespace Welririx.UI.Web.Controls
 					Check(HostedApplet.CallRetrieveStateSettings());
 					Check(HostedApplet.CallInitialLoad());
 					Check(HostedApplet.AfterInitialLoad());
+					FillFirstTabs();
 					foreach (VisualApplet c in Contained()) { c.VContext.Page = this; Register(c, this); }
 					Register(HostedApplet, this);
 				}
@@ -160,6 +161,27 @@ namespace Welririx.UI.Web.Controls
 				Dispatch();
 			}
 			base.OnLoad(e);
+		}
+
+		/// <summary>Loads a user control with a name that stays the same from one request to the next.</summary>
+		protected Control LoadNamed(Control container, string url)
+		{
+			Control uc = LoadControl(url);
+			uc.ID = container.ID + "_content";
+			return uc;
+		}
+
+		/// <summary>Tabs fill on demand: a tab pane's first tab whose content is not loaded runs its method.</summary>
+		private void FillFirstTabs()
+		{
+			foreach (TabPane pane in All<TabPane>(this).ToList())
+			{
+				TabPage tp = pane.Pages.FirstOrDefault(p => p.Visible);
+				if (tp == null || string.IsNullOrEmpty(tp.Method) || tp.Controls.OfType<UserControl>().Any()) continue;
+				VisualApplet a = AppletHost.Get(tp.AppletId) ?? AppletOf(pane);
+				tp.AppletId = a.AppletID;
+				Run(a, pane, tp.Method, new object[] { tp.ID });
+			}
 		}
 
 		/// <summary>Starts the contained applets named by containers (InitViewEx with the parent's key) once.</summary>
@@ -178,7 +200,7 @@ namespace Welririx.UI.Web.Controls
 					HostedApplet.Contents["ucc:" + ucc.UniqueID] = child.AppletID;
 					Check(child.CallSetDefaultValues());
 					Check(child.InitViewEx(HostedApplet.PrimaryKey, ucc));
-					if (child.ViewPage != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadControl(child.ViewPage));
+					if (child.ViewPage != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadNamed(ucc, child.ViewPage));
 					child.NextUrl = null;
 					ucc.AppletId = child.AppletID;
 					Register(child, ucc);
@@ -188,7 +210,7 @@ namespace Welririx.UI.Web.Controls
 				{
 					ucc.AppletId = child.AppletID;
 					child.VContext.Page = this;
-					if (child.ViewPage != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadControl(child.ViewPage));
+					if (child.ViewPage != null && ucc.Controls.Count == 0) ucc.Controls.Add(LoadNamed(ucc, child.ViewPage));
 					Register(child, ucc);
 				}
 			}
@@ -214,7 +236,7 @@ namespace Welririx.UI.Web.Controls
 				else continue;
 				a.VContext.ControlValues[c.UniqueID] = value;
 				IBoundControl b = c as IBoundControl;
-				if (b != null && !string.IsNullOrEmpty(b.Bind) && c.Visible && !(c is WC.WebControl && !((WC.WebControl)c).Enabled))
+				if (b != null && !string.IsNullOrEmpty(b.Bind) && c.Visible && !(c is WC.WebControl && !((WC.WebControl)c).Enabled) && !(c is WC.TextBox && ((WC.TextBox)c).ReadOnly))
 					PathBinder.SetPath(a.CompList, b.Bind, value);
 			}
 		}
@@ -262,7 +284,17 @@ namespace Welririx.UI.Web.Controls
 				Control c = FindDeep(this, key);
 				if (c is IMethodControl && !string.IsNullOrEmpty(((IMethodControl)c).Method))
 				{
-					Run(AppletOf(c), c, ((IMethodControl)c).Method, new object[0]);
+					Run(AppletOf(c), c, ((IMethodControl)c).Method, (c is Button ? ((Button)c).Arguments : null) ?? new object[0]);
+					return;
+				}
+				if (key.EndsWith("$pickrow"))
+				{
+					Grid g = FindDeep(this, key.Substring(0, key.Length - 8)) as Grid;
+					if (g == null) continue;
+					GridState s = AppletOf(g).VContext.ControlValues[g.UniqueID] as GridState ?? g.State;
+					if (!g.MultiSelect) s.ClearSelections();
+					s.SelectRow(Request.Form[key]);
+					Run(AppletOf(g), g, g.SelectMethod, new object[0]);
 					return;
 				}
 				int z = key.IndexOf("$zoom$");
@@ -272,12 +304,15 @@ namespace Welririx.UI.Web.Controls
 					GridColumn col = g == null ? null : g.AllColumns.FirstOrDefault(x => (x.ID ?? x.Bind) == key.Substring(z + 6));
 					if (col == null) continue;
 					VisualApplet a = AppletOf(g);
-					object rowKey = g.State.Rows.Select(r => r.Key).FirstOrDefault(k => Converter.CastToString(k) == Request.Form[key]);
+					GridState.GridRow row = g.State.Rows.FirstOrDefault(r => Converter.CastToString(r.Key) == Request.Form[key]);
+					if (row == null) continue;
 					g.State.ClearSelections();
-					g.State.SelectRow(rowKey);
+					row.Selected = true;
+					GridState.GridCell zc = string.IsNullOrEmpty(col.ZoomColumn) ? null : row.Cells.GetByInternalColumnID(col.ZoomColumn);
+					object rowKey = zc != null ? zc.Value : row.Key;
 					a.VContext.SourceID = g.UniqueID;
 					if (!string.IsNullOrEmpty(col.Method)) Run(a, g, col.Method, new object[] { rowKey });
-					else Check(a.CallChildApplet(col.Zoom, null, rowKey, true));
+					else Check(a.CallChildApplet(col.Zoom, null, rowKey));
 					return;
 				}
 				if (key.EndsWith("$tab"))
@@ -310,7 +345,7 @@ namespace Welririx.UI.Web.Controls
 			if (m == null && args.Length > 0) m = AppletHost.FindMethod(a.GetType(), method, args = new object[0]);
 			if (m == null) { a.Messages.Add("The applet has no method " + method + "."); return; }
 			try { Check((Result)AppletHost.Invoke(a, m, args)); }
-			catch (Exception ex) { a.Messages.Add("Error: " + ex.Message); }
+			catch (Exception ex) { a.Messages.Add("Error: " + ex.Message); Console.Error.WriteLine(ex); }
 		}
 
 		protected override void OnPreRender(EventArgs e)
@@ -409,7 +444,7 @@ namespace Welririx.UI.Web.Controls
 			Controls.Add(new LiteralControl("<!DOCTYPE html><html><head><title>" + HttpUtility.HtmlEncode(m_applet == null ? "Welririx" : m_applet.Title ?? m_applet.DefaultTitle) + "</title></head><body>"));
 			Controls.Add(form);
 			Controls.Add(new LiteralControl("</body></html>"));
-			if (m_applet != null && m_applet.ViewPage != null) form.Controls.Add(LoadControl(m_applet.ViewPage));
+			if (m_applet != null && m_applet.ViewPage != null) form.Controls.Add(LoadNamed(form, m_applet.ViewPage));
 		}
 	}
 }

@@ -50,9 +50,16 @@ namespace Welririx.UI.Web
 		public virtual Result InfoEditButtonClicked(string editID) { return Result.Success; }
 		protected virtual Result InitialLoad(string id) { return Result.Success; }
 
+		/// <summary>Loads the component InitInfoViewer named with the key, and shows the view again.</summary>
 		private Result Show(object key)
 		{
 			SaveStateValue("InfoViewer.Key", key);
+			Welririx.Core.Business.ComponentBase comp = CompList.GetByID((string)GetStateValue(m_COMP) ?? "") as Welririx.Core.Business.ComponentBase;
+			if (comp != null && !(key is string))
+			{
+				comp.PrimaryKey = key;
+				comp.LoadByKey();
+			}
 			ReloadView();
 			return Result.Success;
 		}

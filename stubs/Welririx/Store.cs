@@ -37,11 +37,12 @@ namespace Welririx.Core.Business
 	/// </summary>
 	public abstract class ComponentBase : IComponent
 	{
-		/// <summary>A new component holds blank components in its component properties, as the platform's do.</summary>
+		/// <summary>A new component holds blank components and empty strings, as the platform's do.</summary>
 		protected ComponentBase()
 		{
 			foreach (PropertyInfo p in Store.Fields(GetType()))
 				if (Store.IsComponent(p.PropertyType)) p.SetValue(this, ServerApplication.NewComponent(p.PropertyType, null), null);
+				else if (p.PropertyType == typeof(string) && p.Name != KeyName) p.SetValue(this, NullDefault.StringDefault, null);
 		}
 
 		private UserInfo m_userInfo;

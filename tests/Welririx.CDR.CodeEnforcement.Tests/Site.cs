@@ -60,7 +60,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		public Browser Start(string moniker, string args = null)
 		{
 			Open("Default.aspx");
-			string link = Regex.Matches(Html, "href=\"(Applet\\.axd[^\"]*)\"").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value))
+			string link = Regex.Matches(Html, "href=\"([A-Za-z]+\\.axd[^\"]*)\"").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value))
 				.FirstOrDefault(h => h.Contains("moniker=" + moniker + (args == null ? "" : "&args=" + args)) && (args != null || !h.Contains("&args=")));
 			Assert.True(link != null, "no start link for " + moniker + " " + args);
 			return Open(link);
