@@ -119,6 +119,7 @@ namespace Welririx.UI.Web
 					Type pt = ps[i].ParameterType;
 					if (args[i] == null) { if (pt.IsValueType) return isParams && i == ps.Length - 1 ? 0 : -1; continue; }
 					if (pt.IsInstanceOfType(args[i])) { score += pt == args[i].GetType() ? 2 : 1; continue; }
+					if (pt.IsArray && args[i] is ArrayList && !(isParams && i == ps.Length - 1) && ((ArrayList)args[i]).Cast<object>().All(x => pt.GetElementType().IsInstanceOfType(x))) { score += pt == typeof(object[]) ? 1 : 2; continue; }
 					if (isParams && i == ps.Length - 1) return 0;
 					return -1;
 				}
@@ -138,6 +139,8 @@ namespace Welririx.UI.Web
 				Array.Copy(args, call, ps.Length - 1);
 				call[ps.Length - 1] = args.Skip(ps.Length - 1).ToArray();
 			}
+			for (int i = 0; i < ps.Length && i < call.Length; i++)
+				if (ps[i].ParameterType.IsArray && call[i] is ArrayList) call[i] = ((ArrayList)call[i]).ToArray(ps[i].ParameterType.GetElementType());
 			try { return m.Invoke(target, call); }
 			catch (TargetInvocationException e) { throw e.InnerException; }
 		}
@@ -325,6 +328,7 @@ namespace Welririx.UI.Web
 
 		private IEnumerable<string> ControlKeysContaining(string part)
 		{
+			if (m_names.ContainsKey(part)) yield return (string)m_names[part];
 			foreach (DictionaryEntry de in m_names)
 				if (((string)de.Key).Contains(part)) yield return (string)de.Value;
 			foreach (DictionaryEntry de in VContext.ControlValues)
@@ -458,6 +462,11 @@ namespace Welririx.UI.Web
 		{
 			cmd = new CmdSwapView(containerId, url);
 			Commands.Add(cmd);
+			UserControlContainer ucc = FindControl(containerId) as UserControlContainer;
+			if (ucc == null) return Result.NoDataFound;
+			Contents[ucc.UniqueID] = url;
+			ucc.Controls.Clear();
+			ucc.Controls.Add(ucc.Page.LoadControl(url));
 			return Result.Success;
 		}
 		#endregion
@@ -514,6 +523,8 @@ namespace Welririx.UI.Web
 			Result ret = Result.Success;
 			if (parent != null)
 			{
+				foreach (string m in m_messages) parent.Messages.Add(m);
+				m_messages.Clear();
 				parent.NextUrl = parent.ViewUrl;
 				if (method != null)
 				{

@@ -206,7 +206,7 @@ namespace Welririx.CDR.CodeEnforcement
 
 		public Result ValidateInspectionType()
 		{
-			return Store.Find(typeof(InspectionType), CaseInspTypeKey) != null || Load().IsSuccess ? Result.Success : new Result(3507003, ResultSeverity.Error, "Invalid inspection type.");
+			return Store.Find(typeof(InspectionType), CaseInspTypeKey) != null || Load().ResultCode == 0 ? Result.Success : new Result(3507003, ResultSeverity.Error, "Invalid inspection type.");
 		}
 	}
 
@@ -281,7 +281,7 @@ namespace Welririx.CDR.CodeEnforcement
 		public override Result LoadByKey()
 		{
 			Result r = base.LoadByKey();
-			m_original = r.IsSuccess ? (Inspection)Store.Copy(this, new Inspection()) : null;
+			m_original = r.IsSuccess && !r.IsNoDataFound ? (Inspection)Store.Copy(this, new Inspection()) : null;
 			return r;
 		}
 
@@ -327,7 +327,7 @@ namespace Welririx.CDR.CodeEnforcement
 		{
 			if (template != null)
 			{
-				InspectionResult = template.InspectionResult; InspectedBy = template.InspectedBy; ResultBy = template.ResultBy;
+				InspectionResult = template.InspectionResult; InspectedBy = template.InspectedBy; ResultBy = Compare.Blank(template.ResultBy) ? ResultBy : template.ResultBy;
 				StartDateTime = template.StartDateTime; CompletedDateTime = template.CompletedDateTime; ResultDateTime = template.ResultDateTime;
 				InspectionHours = template.InspectionHours; Comments = template.Comments; IsPartial = template.IsPartial;
 			}
@@ -335,10 +335,15 @@ namespace Welririx.CDR.CodeEnforcement
 			if (Store.Find(typeof(InspectionResult), InspectionResult.Code.Trim()) == null) return new Result(3507001, ResultSeverity.Error, "Invalid Inspection Result");
 			if (ResultDateTime == NullDefault.DateTimeDefault) ResultDateTime = DateTime.Now;
 			Result r = Update();
-			if (r.IsSuccess && reInspection != null && Case != null)
+			if (r.IsSuccess && reInspection != null && Case != null && (reInspection.ScheduledDateTime != NullDefault.DateTimeDefault || IsPartial
+				|| InspectionResult.ResultAction == CaseInspectionResultAction.ReSchedule || InspectionResult.ResultAction == CaseInspectionResultAction.CreateReinspection))
 			{
-				if (reInspection.InspectionType == null || reInspection.InspectionType.CaseInspTypeKey <= 1) reInspection.InspectionType = InspectionType;
-				r += Case.AddInspection(reInspection);
+				// the re-inspection is a template: each recorded inspection schedules its own copy
+				Inspection re = (Inspection)Store.Copy((ComponentBase)reInspection, new Inspection());
+				re.CaseInspectionKey = 0;
+				if (re.InspectionType == null || re.InspectionType.CaseInspTypeKey <= 1) re.InspectionType = InspectionType;
+				r += Case.AddInspection(re);
+				reInspection.CaseInspectionKey = re.CaseInspectionKey;
 			}
 			CodeComponent status = complianceInfo != null && complianceInfo.ViolationStatus != null && !Compare.Blank(complianceInfo.ViolationStatus.Code) ? complianceInfo.ViolationStatus
 				: InspectionResult.AutoComplianceCodeViolationStatus != null && !Compare.Blank(InspectionResult.AutoComplianceCodeViolationStatus.Code) ? InspectionResult.AutoComplianceCodeViolationStatus : null;

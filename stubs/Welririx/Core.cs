@@ -37,7 +37,8 @@ namespace Welririx.Core
 		public long ResultCode { get { return m_code; } }
 		public ResultSeverity Severity { get { return m_severity; } }
 		public string Message { get { return m_message; } }
-		public bool IsSuccess { get { return m_severity == ResultSeverity.Success || m_severity == ResultSeverity.Information && m_code == 0; } }
+		/// <summary>No data found is a success too (the project's code tests "IsSuccess &amp;&amp; IsNoDataFound").</summary>
+		public bool IsSuccess { get { return m_severity == ResultSeverity.Success || m_severity == ResultSeverity.Information && (m_code == 0 || IsNoDataFound); } }
 		public bool HasFailed { get { return m_severity == ResultSeverity.Error || m_severity == ResultSeverity.FatalError; } }
 		public bool IsNoDataFound { get { return m_code == (long)ReturnCode.NoDataFound; } }
 

@@ -234,6 +234,7 @@ namespace Welririx.Core.Data
 			object v;
 			if (!TryConvert(value, p.PropertyType, out v)) return false;
 			p.SetValue(parent, v, null);
+			if (parent != list.GetByID(bind.Substring(0, i)) && parent is ComponentBase) ((ComponentBase)parent).LoadReferenced(p.Name);
 			return true;
 		}
 

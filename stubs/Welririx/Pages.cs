@@ -22,6 +22,14 @@ namespace Welririx.UI.Web.Controls
 	public class Page : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 	{
 		private Dictionary<string, string> m_validation = new Dictionary<string, string>();
+		/// <summary>Header, messages and validation texts: added after the view state is saved, so the control tree posted back matches.</summary>
+		private List<Action> m_late = new List<Action>();
+
+		protected override void OnSaveStateComplete(EventArgs e)
+		{
+			base.OnSaveStateComplete(e);
+			foreach (Action a in m_late) a();
+		}
 
 		public string HeaderTitle { get; set; }
 		/// <summary>The moniker of the applet the page starts when it is opened without one.</summary>
@@ -306,6 +314,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			a.VContext.SourceID = source.UniqueID;
 			a.ValidationMessages.Clear();
+			foreach (CmdSetValidationMsg v in a.Commands.OfType<CmdSetValidationMsg>().ToList()) a.Commands.Remove(v);
 			MethodInfo m = AppletHost.FindMethod(a.GetType(), method, args);
 			if (m == null && args.Length > 0) m = AppletHost.FindMethod(a.GetType(), method, args = new object[0]);
 			if (m == null) { a.Messages.Add("The applet has no method " + method + "."); return; }
@@ -336,15 +345,15 @@ namespace Welririx.UI.Web.Controls
 			foreach (VisualApplet a in Contained()) a.Messages.Clear();
 			HtmlForm form = All<HtmlForm>(this).FirstOrDefault();
 			Control host = (Control)form ?? this;
-			if (msgs.Length > 0) host.Controls.AddAt(0, new LiteralControl("<ul class=\"messages\">" + msgs + "</ul>"));
-			if (!string.IsNullOrEmpty(HeaderTitle)) host.Controls.AddAt(0, new LiteralControl("<h2>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h2>"));
+			if (msgs.Length > 0) m_late.Add(() => host.Controls.AddAt(0, new LiteralControl("<ul class=\"messages\">" + msgs + "</ul>")));
+			if (!string.IsNullOrEmpty(HeaderTitle)) m_late.Add(() => host.Controls.AddAt(0, new LiteralControl("<h2>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h2>")));
 			foreach (var v in m_validation) HostedApplet.ValidationMessages[v.Key] = v.Value;
 			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
 				foreach (DictionaryEntry de in a.ValidationMessages)
 				{
 					Control c = FindDeep(this, (string)de.Key);
 					if (c != null && c.Parent != null)
-						c.Parent.Controls.AddAt(c.Parent.Controls.IndexOf(c) + 1, new LiteralControl(" <span class=\"validation\">" + HttpUtility.HtmlEncode(Converter.CastToString(de.Value)) + "</span>"));
+						m_late.Add(() => c.Parent.Controls.AddAt(c.Parent.Controls.IndexOf(c) + 1, new LiteralControl(" <span class=\"validation\">" + HttpUtility.HtmlEncode(Converter.CastToString(de.Value)) + "</span>")));
 				}
 		}
 

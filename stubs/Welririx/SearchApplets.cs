@@ -152,6 +152,7 @@ namespace Welririx.Search
 			gs.Grid = grid;
 			gs.ID = grid.ID;
 			SetControlValue(grid.UniqueID, gs);
+			VContext.ControlValues[EditBoxGridName] = grid.UniqueID;
 			return LoadGridData(pager, gs);
 		}
 

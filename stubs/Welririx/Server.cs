@@ -93,7 +93,7 @@ namespace Welririx.Core
 			object o = Activator.CreateInstance(t);
 			ComponentBase cb = o as ComponentBase;
 			if (cb != null) cb.UserInfo = user is UserInfo ? (UserInfo)user : new UserInfo(user as AccessUser ?? AccessUser.Current);
-			return o;
+			return cb != null ? Store.Fill(cb) : o;
 		}
 
 		/// <summary>Runs a formula (event handler) of the store with the arguments; its answer comes back in result.</summary>
@@ -148,11 +148,14 @@ namespace Welririx.Core.AccessControl
 		}
 		private static AccessUser s_user;
 
+		/// <summary>The longest right that covers the path decides; a right written "!path" takes that path away.</summary>
 		public bool HaveAccRight(string path)
 		{
 			string p = (path ?? "").Trim('/');
-			return Rights.Any(r => p == r || p.StartsWith(r + "/", StringComparison.OrdinalIgnoreCase) || string.Equals(p, r, StringComparison.OrdinalIgnoreCase));
+			string best = Rights.Where(r => Covers(r.TrimStart('!'), p)).OrderByDescending(r => r.TrimStart('!').Length).FirstOrDefault();
+			return best != null && !best.StartsWith("!");
 		}
+		private static bool Covers(string r, string p) { return p.StartsWith(r + "/", StringComparison.OrdinalIgnoreCase) || string.Equals(p, r, StringComparison.OrdinalIgnoreCase); }
 		public bool HaveAccRight(string path, string statusPath) { return HaveAccRight(path) && HaveAccRight(statusPath); }
 		public bool HasAccess(params string[] path) { return HaveAccRight(string.Join("/", path.Select(s => (s ?? "").Trim()))); }
 

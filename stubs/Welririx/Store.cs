@@ -62,6 +62,18 @@ namespace Welririx.Core.Business
 		}
 
 		public virtual Result LoadByID() { return LoadByKey(); }
+
+		/// <summary>A referenced component whose key was set: loads the stored values, or keeps only the key when none is stored.</summary>
+		internal void LoadReferenced(string property)
+		{
+			if (property != KeyName) return;
+			object key = PrimaryKey;
+			Result r = LoadByKey();
+			if (r.IsSuccess && !r.IsNoDataFound) return;
+			Clear();
+			PrimaryKey = key;
+			Store.Fill(this);
+		}
 		public Result Load() { return LoadByKey(); }
 
 		public virtual Result Update()
@@ -243,7 +255,40 @@ namespace Welririx.Core
 				}
 				p.SetValue(to, v, null);
 			}
-			return to;
+			return Fill(to);
+		}
+
+		/// <summary>A component's references are never null: each unset one gets an empty component (two levels deep).</summary>
+		public static ComponentBase Fill(ComponentBase c) { return Fill(c, 2); }
+
+		private static ComponentBase Fill(ComponentBase c, int depth)
+		{
+			if (c == null || depth == 0) return c;
+			foreach (PropertyInfo p in Fields(c.GetType()))
+			{
+				Type t = ComponentType(p.PropertyType);
+				if (t == null || p.GetValue(c, null) != null) continue;
+				ComponentBase e = (ComponentBase)Activator.CreateInstance(t);
+				e.UserInfo = c.UserInfo;
+				e.Clear();
+				p.SetValue(c, Fill(e, depth - 1), null);
+			}
+			return c;
+		}
+
+		private static readonly Dictionary<Type, Type> s_compTypes = new Dictionary<Type, Type>();
+
+		/// <summary>The component class a property of this type holds (null when it holds no component).</summary>
+		private static Type ComponentType(Type t)
+		{
+			lock (s_compTypes)
+			{
+				Type c;
+				if (!s_compTypes.TryGetValue(t, out c))
+					s_compTypes[t] = c = typeof(ComponentBase).IsAssignableFrom(t) ? (t.IsAbstract ? null : t) : !t.IsInterface ? null
+						: typeof(Store).Assembly.GetTypes().Where(x => x.IsClass && !x.IsAbstract && t.IsAssignableFrom(x) && typeof(ComponentBase).IsAssignableFrom(x)).OrderBy(x => x.Name == t.Name.Substring(1) ? 0 : 1).FirstOrDefault();
+				return c;
+			}
 		}
 
 		public static string AccessPath(int id) { string p; return AccessPaths.TryGetValue(id, out p) ? p : null; }

@@ -30,7 +30,7 @@ namespace Welririx.CDR.CodeEnforcement
 		private const string m_INSPECTION = "Inspection";
 		private const string m_INSPECTIONS = "Inspections";
 		private const string m_CASEREINSPECTION = "ReInspection";
-		private const string m_CASECOMPLIANCEINFO = "InspectionCodeViolation";
+		private const string m_CASECOMPLIANCEINFO = "ViolatedCode";
 		private const string M_SVARRCASEKEYS = "ArrCaseKeys";
 		private const string M_SVCURRENTPAGE = "CurrentPage";
 		private const string M_SVISVIOLATION = "IsViolation";
@@ -670,14 +670,14 @@ namespace Welririx.CDR.CodeEnforcement
 		{
 			Result result = Result.Success;
 
-			GridState state = GetControlValue(GetDecoratedName("grdViolatedCode")) as GridState;
+			GridState state = GetControlValue(GetDecoratedName("gInspCodeViols")) as GridState;
 			if (state != null && state.SelectedRows.Count > 0)
 			{
 				result = CallChildApplet("Welririx.CDR.CodeEnforcement.CaseUpdateCodeViolationStatusApplet",
 					new EventDelegate(UpdateCodeViolationStatus));	
 			}
 			else
-				result += DisplayMessage("GridEntryMustBeSelected", GetDecoratedName("grdViolatedCode"));
+				result += DisplayMessage("GridEntryMustBeSelected", GetDecoratedName("gInspCodeViols"));
 
 			return result;
 		}
@@ -688,7 +688,7 @@ namespace Welririx.CDR.CodeEnforcement
 
 			if (obj != null && obj.Length > 0)
 			{
-				GridState grdCodeViolationState = GetControlValue(GetDecoratedName("grdViolatedCode")) as GridState;
+				GridState grdCodeViolationState = GetControlValue(GetDecoratedName("gInspCodeViols")) as GridState;
 				if (grdCodeViolationState != null && grdCodeViolationState.SelectedRows.Count > 0)
 				{
 					GridState.GridRowCollection SelectedRows = grdCodeViolationState.SelectedRows;
