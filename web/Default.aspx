@@ -15,5 +15,8 @@
 	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionViewerDetailApplet&amp;args=13002">Inspection detail 13002</a></li>
 	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionViewerDetailApplet&amp;args=13003">Inspection detail 13003 (no update right)</a></li>
 	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionDetailLogApplet&amp;args=13001">Inspection detail log 13001</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionRecordResultSearchApplet">Record inspection results: my open inspections</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionRecordResultSearchApplet&amp;args=9001">Record inspection results: open inspections of case CE-J9-L1</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionRecordResultGroupApplet&amp;args=[9081;9082]">Record one result for inspections 9081 and 9082</a></li>
 </ul>
 </body></html>

@@ -353,6 +353,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			a.VContext.SourceID = source.UniqueID;
 			a.ValidationMessages.Clear();
+			foreach (CmdSetValidationMsg v in a.Commands.OfType<CmdSetValidationMsg>().ToList()) a.Commands.Remove(v);
 			MethodInfo m = AppletHost.FindMethod(a.GetType(), method, args);
 			if (m == null && args.Length > 0) m = AppletHost.FindMethod(a.GetType(), method, args = new object[0]);
 			if (m == null) { a.Messages.Add("The applet has no method " + method + "."); return; }

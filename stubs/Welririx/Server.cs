@@ -92,8 +92,8 @@ namespace Welririx.Core
 					?? typeof(ServerApplication).Assembly.GetTypes().First(c => c.IsClass && !c.IsAbstract && t.IsAssignableFrom(c));
 			object o = Activator.CreateInstance(t);
 			ComponentBase cb = o as ComponentBase;
-			if (cb != null && user != null) cb.UserInfo = user is UserInfo ? (UserInfo)user : new UserInfo(user as AccessUser);
-			return o;
+			if (cb != null) cb.UserInfo = user is UserInfo ? (UserInfo)user : new UserInfo(user as AccessUser ?? AccessUser.Current);
+			return cb != null ? Store.Fill(cb) : o;
 		}
 
 		/// <summary>Runs a formula (event handler) of the store with the arguments; its answer comes back in result.</summary>
@@ -148,24 +148,27 @@ namespace Welririx.Core.AccessControl
 		}
 		private static AccessUser s_user;
 
+		/// <summary>The longest right that covers the path decides; a right written "!path" takes that path away.</summary>
 		public bool HaveAccRight(string path)
 		{
 			string p = (path ?? "").Trim('/');
-			return Rights.Any(r => p == r || p.StartsWith(r + "/", StringComparison.OrdinalIgnoreCase) || string.Equals(p, r, StringComparison.OrdinalIgnoreCase));
+			string best = Rights.Where(r => Covers(r.TrimStart('!'), p)).OrderByDescending(r => r.TrimStart('!').Length).FirstOrDefault();
+			return best != null && !best.StartsWith("!");
 		}
+		private static bool Covers(string r, string p) { return p.StartsWith(r + "/", StringComparison.OrdinalIgnoreCase) || string.Equals(p, r, StringComparison.OrdinalIgnoreCase); }
 		public bool HaveAccRight(string path, string statusPath) { return HaveAccRight(path) && HaveAccRight(statusPath); }
 		public bool HasAccess(params string[] path) { return HaveAccRight(string.Join("/", path.Select(s => (s ?? "").Trim()))); }
 
 		public Result GetAccPath(int accessId, ref string path)
 		{
 			path = Store.AccessPath(accessId);
-			return path == null ? Result.NoDataFound : Result.Success;
+			return path == null ? new Result(3507100, ResultSeverity.Error, "No access path for access item " + accessId + ".") : Result.Success;
 		}
 		public Result GetAccessPath(int accessId, out IList<string> path)
 		{
 			string p = Store.AccessPath(accessId);
 			path = p == null ? null : p.Split('/').ToList();
-			return p == null ? Result.NoDataFound : Result.Success;
+			return p == null ? new Result(3507100, ResultSeverity.Error, "No access path for access item " + accessId + ".") : Result.Success;
 		}
 		/// <summary>Looks up the access item of the path (any path is known to the stand-in).</summary>
 		public void GetAccessId(string[] path, out Result result) { result = Result.Success; }
