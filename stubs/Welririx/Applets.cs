@@ -8,6 +8,7 @@ using System.Web;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 
@@ -228,6 +229,8 @@ namespace Welririx.UI.Web
 		internal Result InvokeInitView(object[] args)
 		{
 			MethodInfo m = AppletHost.FindMethod(GetType(), "InitView", args);
+			if (m == null && args.Length > 1 && (m = AppletHost.FindMethod(GetType(), "InitView", new object[] { args })) != null)
+				return (Result)AppletHost.Invoke(this, m, new object[] { args });
 			if (m == null) m = AppletHost.FindMethod(GetType(), "InitView", new object[0]);
 			return (Result)AppletHost.Invoke(this, m, m.GetParameters().Length == 0 ? new object[0] : args);
 		}
@@ -470,7 +473,7 @@ namespace Welririx.UI.Web
 			child.VContext.SourceID = VContext.SourceID;
 			Result ret = AppletHost.Start(child, args);
 			if (child.Closed) return ret;
-			if (child.ViewPage != null) NextUrl = child.NextUrl ?? child.ViewUrl;
+			if (child.ViewPage != null) { NextUrl = child.NextUrl ?? child.ViewUrl; child.NextUrl = null; }
 			else if (!(child is ContainedVisualApplet)) child.NextUrl = null;
 			return ret;
 		}
@@ -567,11 +570,22 @@ namespace Welririx.UI.Web
 		/// <summary>Grid maintenance: the base stores the added, updated and deleted rows in their components.</summary>
 		protected virtual Result AddGridRows(GridState gs) { return Result.Success; }
 		protected virtual Result UpdateGridRows(GridState gs) { return Result.Success; }
-		protected virtual Result DeleteGridRows(GridState gs) { return DeleteGridRows(gs, null); }
-		protected virtual Result DeleteGridRows(GridState gs, string comp)
+		protected virtual Result DeleteGridRows(GridState gs) { return DeleteRows(gs); }
+		protected virtual Result DeleteGridRows(GridState gs, string comp) { return DeleteRows(gs); }
+		internal Result CallDeleteGridRows(GridState gs, string comp) { return DeleteGridRows(gs, comp); }
+
+		/// <summary>Deletes the components of the grid's bound collection whose keys were ticked, and their rows.</summary>
+		private Result DeleteRows(GridState gs)
 		{
-			if (gs != null) gs.RemoveRows(gs.DeletedKeys);
-			return Result.Success;
+			if (gs == null) return Result.Success;
+			Result r = Result.Success;
+			object coll;
+			if (gs.Grid != null && !string.IsNullOrEmpty(gs.Grid.Bind) && PathBinder.TryGetPath(CompList, gs.Grid.Bind, out coll) && coll is IEnumerable)
+				foreach (ComponentBase c in ((IEnumerable)coll).OfType<ComponentBase>().ToList())
+					if (gs.DeletedKeys.Cast<object>().Any(k => Compare.Eq(c.PrimaryKey, k))) r += c.Delete();
+			gs.RemoveRows(gs.DeletedKeys);
+			gs.DeletedKeys = new ArrayList();
+			return r;
 		}
 	}
 
@@ -582,6 +596,9 @@ namespace Welririx.UI.Web
 	public class HostApplet : ChildVisualApplet
 	{
 		public object[] Arguments { get; private set; }
+
+		public override Result InitView() { return InitView(new object[0]); }
+		public override Result InitView(object key) { return InitView(new object[] { key }); }
 
 		public Result InitView(params object[] args)
 		{

@@ -137,9 +137,9 @@ namespace Welririx.CDR.CodeEnforcement
 		public decimal LinearFromFeet { get; set; }
 		public decimal LinearToFeet { get; set; }
 		public bool IsLoaded { get { return CaseKey > 1; } }
-		public CaseDetailCollection Details { get { return new CaseDetailCollection { Case = CaseKey }; } }
-		public ViolatedCodeCollection CodeViolations { get { return new ViolatedCodeCollection { Case = CaseKey }; } }
-		public InspectionCollection Inspections { get { return new InspectionCollection { CaseKey = CaseKey }; } }
+		public CaseDetailCollection Details { get { CaseDetailCollection c = new CaseDetailCollection { Case = CaseKey }; if (CaseKey > 1) c.Load(); return c; } }
+		public ViolatedCodeCollection CodeViolations { get { ViolatedCodeCollection c = new ViolatedCodeCollection { Case = CaseKey }; if (CaseKey > 1) c.Load(); return c; } }
+		public InspectionCollection Inspections { get { InspectionCollection c = new InspectionCollection { CaseKey = CaseKey }; if (CaseKey > 1) c.Load(); return c; } }
 
 		/// <summary>Loads the case by its case number.</summary>
 		public override Result LoadByID()
@@ -273,10 +273,10 @@ namespace Welririx.CDR.CodeEnforcement
 		public string Location { get; set; }
 		public int InspectionTypeNumber { get; set; }
 		public bool IsLoaded { get { return m_original != null; } }
-		public InspectionDetailCollection InspectionDetails { get { return new InspectionDetailCollection { Inspection = CaseInspectionKey }; } }
+		public InspectionDetailCollection InspectionDetails { get { InspectionDetailCollection c = new InspectionDetailCollection { Inspection = CaseInspectionKey }; if (CaseInspectionKey > 1) c.Load(); return c; } }
 		public AttachmentCollection InspectionAttachments { get { return new AttachmentCollection(); } }
-		public ViolatedCodeCollection InspectionCodeViolations { get { return new ViolatedCodeCollection { Inspection = CaseInspectionKey }; } }
-		public LogCollection Logs { get { return new LogCollection { Inspection = CaseInspectionKey }; } }
+		public ViolatedCodeCollection InspectionCodeViolations { get { ViolatedCodeCollection c = new ViolatedCodeCollection { Inspection = CaseInspectionKey }; if (CaseInspectionKey > 1) c.Load(); return c; } }
+		public LogCollection Logs { get { LogCollection c = new LogCollection { Inspection = CaseInspectionKey }; if (CaseInspectionKey > 1) c.Load(); return c; } }
 
 		public override Result LoadByKey()
 		{

@@ -48,6 +48,13 @@ namespace Welririx.UI.Web.Controls
 	public class HTMLComments : EditBox
 	{
 		public HTMLComments() { TextMode = WC.TextBoxMode.MultiLine; }
+		/// <summary>The text as it is, without the writer's indentation (which the browser would post back).</summary>
+		protected override void Render(HtmlTextWriter w)
+		{
+			if (!string.IsNullOrEmpty(Label)) w.Write("<label for=\"" + ClientID + "\">" + HttpUtility.HtmlEncode(Label) + "</label> ");
+			w.Write("<textarea name=\"" + UniqueID + "\" id=\"" + ClientID + "\" rows=\"4\" cols=\"60\"" + (IsEnabled ? "" : " disabled=\"disabled\"") + (ReadOnly ? " readonly=\"readonly\"" : "") + ">\r\n"
+				+ HttpUtility.HtmlEncode(Text) + "</textarea>");
+		}
 	}
 
 	public class CheckBox : WC.CheckBox, IBoundControl
@@ -136,7 +143,7 @@ namespace Welririx.UI.Web.Controls
 		public string Src { get; set; }
 	}
 
-	/// <summary>Tabs: a header button per visible tab page (clicking runs the page's Method); only the current tab is shown.</summary>
+	/// <summary>Tabs: a header button per visible tab page (clicking runs the page's Method while the page has no content); only the current tab is shown.</summary>
 	[ParseChildren(false), PersistChildren(true)]
 	public class TabPane : WC.Panel
 	{
@@ -174,6 +181,7 @@ namespace Welririx.UI.Web.Controls
 			Welririx.UI.Web.VisualApplet a = Welririx.UI.Web.AppletHost.Get(AppletId);
 			if (a != null) a.Contents[UniqueID] = url;
 			Load(url);
+			if (a != null) Welririx.UI.Web.Controls.Page.Register(a, this);
 			return Result.Success;
 		}
 
@@ -181,7 +189,9 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (Content == url && Controls.Count > 0) return;
 			Controls.Clear();
-			Controls.Add(Page.LoadControl(url));
+			System.Web.UI.Control content = Page.LoadControl(url);
+			content.ID = ID + "_content";
+			Controls.Add(content);
 			Content = url;
 		}
 	}
@@ -281,6 +291,7 @@ namespace Welririx.UI.Web.Controls
 				w.Write("</tr>");
 			}
 			w.Write("</table>");
+			if (s.CanDelete) w.Write("<button type=\"submit\" name=\"" + UniqueID + "$delete\" value=\"1\">Delete</button>");
 		}
 	}
 
@@ -363,8 +374,10 @@ namespace Welririx.UI.Web.Controls
 			if (reload && Source != null)
 			{
 				Func<DataTable> src = Source;
+				object[] selected = SelectedKeys;
 				AddData(src(), false);
 				Source = src;
+				foreach (object k in selected) SelectRow(k);
 			}
 			AddedRows = new GridRowCollection(new GridRow[0]);
 			UpdatedRows = new GridRowCollection(new GridRow[0]);
@@ -548,8 +561,15 @@ namespace Welririx.UI.Web.Controls
 
 	public class CmdSetActionButtonCommandsVisibility : PageCommand
 	{
-		public CmdSetActionButtonCommandsVisibility(params object[] args) {}
-		public override void Apply(Page page) {}
+		public CmdSetActionButtonCommandsVisibility(params object[] args) { Args = args ?? new object[0]; }
+		/// <summary>(action button, ?, menu command, visible).</summary>
+		public object[] Args { get; private set; }
+		public override void Apply(Page page)
+		{
+			System.Web.UI.Control bar = Args.Length < 4 ? null : page.FindByName(Converter.CastToString(Args[0]));
+			System.Web.UI.Control c = bar == null ? null : Page.FindDeep(bar, Converter.CastToString(Args[2]));
+			if (c != null) c.Visible = Converter.ToBoolean(Args[3]);
+		}
 	}
 	#endregion
 

@@ -82,8 +82,13 @@ namespace Welririx.UI.Web.Controls
 				Title = HostedApplet.Title ?? HostedApplet.DefaultTitle;
 			}
 			base.OnInit(e);
+			HtmlForm top = All<HtmlForm>(this).FirstOrDefault();
+			((Control)top ?? this).Controls.AddAt(0, m_top);
 			if (HostedApplet != null) LoadContents(this);
 		}
+
+		/// <summary>The title and messages go here: a place that is there on every request, so the saved view state still fits the controls.</summary>
+		private WC.PlaceHolder m_top = new WC.PlaceHolder();
 
 		/// <summary>Reloads the user controls that tabs and containers showed, so their posted values arrive.</summary>
 		private void LoadContents(Control root)
@@ -107,7 +112,7 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
-		private void Register(VisualApplet a, Control root)
+		internal static void Register(VisualApplet a, Control root)
 		{
 			foreach (Control c in Descendants(root))
 			{
@@ -288,7 +293,18 @@ namespace Welririx.UI.Web.Controls
 					VisualApplet a = AppletHost.Get(tp.AppletId) ?? AppletOf(pane);
 					a.Contents["tab:" + pane.UniqueID] = tp.ID;
 					pane.Current = tp.ID;
-					if (!string.IsNullOrEmpty(tp.Method)) { tp.AppletId = a.AppletID; Run(a, pane, tp.Method, new object[] { tp.ID }); }
+					if (!string.IsNullOrEmpty(tp.Method) && string.IsNullOrEmpty(tp.Content)) { tp.AppletId = a.AppletID; Run(a, pane, tp.Method, new object[] { tp.ID }); }
+					return;
+				}
+				if (key.EndsWith("$delete"))
+				{
+					Grid g = FindDeep(this, key.Substring(0, key.Length - 7)) as Grid;
+					VisualApplet a = g == null ? null : AppletOf(g);
+					if (!(a is ChildVisualApplet)) continue;
+					a.VContext.SourceID = g.UniqueID;
+					a.ValidationMessages.Clear();
+					try { Check(((ChildVisualApplet)a).CallDeleteGridRows(g.State, g.Bind == null ? null : g.Bind.Split('.')[0])); }
+					catch (Exception ex) { a.Messages.Add("Error: " + ex.Message); }
 					return;
 				}
 				if (key.EndsWith("$pick"))
@@ -317,6 +333,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			base.OnPreRender(e);
 			if (HostedApplet == null) return;
+			if (!HostedApplet.Closed) StartContained();
 			VisualApplet next = new[] { HostedApplet }.Concat(Contained()).FirstOrDefault(a => a.NextUrl != null);
 			if (next != null || HostedApplet.Closed)
 			{
@@ -331,13 +348,13 @@ namespace Welririx.UI.Web.Controls
 				foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
 					if (a.Contents.Contains("tab:" + pane.UniqueID)) pane.Current = (string)a.Contents["tab:" + pane.UniqueID];
 			foreach (PageCommand cmd in HostedApplet.Commands.Cast<PageCommand>().Concat(Contained().SelectMany(a => a.Commands.Cast<PageCommand>())).ToList()) cmd.Apply(this);
+			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
+				foreach (CmdSetValidationMsg once in a.Commands.OfType<CmdSetValidationMsg>().ToList()) a.Commands.Remove(once);
 			string msgs = string.Join("", HostedApplet.Messages.Concat(Contained().SelectMany(a => a.Messages)).Select(m => "<li>" + HttpUtility.HtmlEncode(m) + "</li>"));
 			HostedApplet.Messages.Clear();
 			foreach (VisualApplet a in Contained()) a.Messages.Clear();
-			HtmlForm form = All<HtmlForm>(this).FirstOrDefault();
-			Control host = (Control)form ?? this;
-			if (msgs.Length > 0) host.Controls.AddAt(0, new LiteralControl("<ul class=\"messages\">" + msgs + "</ul>"));
-			if (!string.IsNullOrEmpty(HeaderTitle)) host.Controls.AddAt(0, new LiteralControl("<h2>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h2>"));
+			if (msgs.Length > 0) m_top.Controls.AddAt(0, new LiteralControl("<ul class=\"messages\">" + msgs + "</ul>"));
+			if (!string.IsNullOrEmpty(HeaderTitle)) m_top.Controls.AddAt(0, new LiteralControl("<h2>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h2>"));
 			foreach (var v in m_validation) HostedApplet.ValidationMessages[v.Key] = v.Value;
 			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
 				foreach (DictionaryEntry de in a.ValidationMessages)
@@ -371,7 +388,7 @@ namespace Welririx.UI.Web.Controls
 						object coll;
 						if (PathBinder.TryGetPath(a.CompList, g.Bind, out coll) && coll is IEnumerable)
 						{
-							s = new GridState(g.ID) { Grid = g, KeyColumn = g.KeyColumn };
+							s = new GridState(g.ID) { Grid = g, KeyColumn = g.KeyColumn, CanAdd = g.CanAdd, CanDelete = g.CanDelete };
 							GridState bound = s;
 							s.AddData(PathBinder.ToTable((IEnumerable)coll, g.AllColumns));
 							s.Source = () => { object o; PathBinder.TryGetPath(a.CompList, g.Bind, out o); return PathBinder.ToTable((IEnumerable)o, g.AllColumns); };

@@ -53,6 +53,7 @@ namespace Welririx.UI.Web
 		private Result Show(object key)
 		{
 			SaveStateValue("InfoViewer.Key", key);
+			UpdateGridStates();
 			ReloadView();
 			return Result.Success;
 		}

@@ -93,7 +93,27 @@ namespace Welririx.Core
 			object o = Activator.CreateInstance(t);
 			ComponentBase cb = o as ComponentBase;
 			if (cb != null) cb.UserInfo = user is UserInfo ? (UserInfo)user : new UserInfo(user as AccessUser ?? AccessUser.Current);
+			if (cb != null) NewParts(cb, new List<Type> { t });
 			return o;
+		}
+
+		private static readonly System.Collections.Concurrent.ConcurrentDictionary<Type, Type> s_parts = new System.Collections.Concurrent.ConcurrentDictionary<Type, Type>();
+
+		/// <summary>A new component comes with new, empty components in its component properties (none that repeats a type above it).</summary>
+		private static void NewParts(ComponentBase c, List<Type> above)
+		{
+			foreach (System.Reflection.PropertyInfo p in Store.Fields(c.GetType()))
+			{
+				Type pt = p.PropertyType;
+				if (!pt.IsInterface && !typeof(ComponentBase).IsAssignableFrom(pt) || p.GetValue(c, null) != null) continue;
+				Type ct = !pt.IsInterface ? pt : s_parts.GetOrAdd(pt, i => typeof(ServerApplication).Assembly.GetTypes().Where(x => !x.IsAbstract && i.IsAssignableFrom(x) && typeof(ComponentBase).IsAssignableFrom(x))
+					.OrderBy(x => x.Name == i.Name.Substring(1) ? 0 : 1).FirstOrDefault());
+				if (ct == null || ct.IsAbstract || above.Contains(ct)) continue;
+				ComponentBase part = (ComponentBase)Activator.CreateInstance(ct);
+				part.UserInfo = c.UserInfo;
+				NewParts(part, above.Concat(new[] { ct }).ToList());
+				p.SetValue(c, part, null);
+			}
 		}
 
 		/// <summary>Runs a formula (event handler) of the store with the arguments; its answer comes back in result.</summary>
@@ -148,11 +168,14 @@ namespace Welririx.Core.AccessControl
 		}
 		private static AccessUser s_user;
 
+		/// <summary>A right "-path" withholds that path and everything below it from the paths granted.</summary>
 		public bool HaveAccRight(string path)
 		{
 			string p = (path ?? "").Trim('/');
-			return Rights.Any(r => p == r || p.StartsWith(r + "/", StringComparison.OrdinalIgnoreCase) || string.Equals(p, r, StringComparison.OrdinalIgnoreCase));
+			if (Rights.Any(r => r.StartsWith("-") && Under(p, r.Substring(1)))) return false;
+			return Rights.Any(r => !r.StartsWith("-") && Under(p, r));
 		}
+		private static bool Under(string p, string r) { return p.StartsWith(r + "/", StringComparison.OrdinalIgnoreCase) || string.Equals(p, r, StringComparison.OrdinalIgnoreCase); }
 		public bool HaveAccRight(string path, string statusPath) { return HaveAccRight(path) && HaveAccRight(statusPath); }
 		public bool HasAccess(params string[] path) { return HaveAccRight(string.Join("/", path.Select(s => (s ?? "").Trim()))); }
 

@@ -35,7 +35,7 @@ namespace Welririx.Core.Business
 	/// A business component: a plain object whose stored copy lives in the store under its key.
 	/// LoadByKey copies the stored values in; Update and Add copy them back.
 	/// </summary>
-	public abstract class ComponentBase : IComponent
+	public abstract class ComponentBase : IComponent, IReadOnlyComponent
 	{
 		public UserInfo UserInfo { get; set; }
 		public bool ProcessCollectionsRecursively { get; set; }

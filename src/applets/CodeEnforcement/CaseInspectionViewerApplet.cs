@@ -972,7 +972,7 @@ namespace Welririx.CDR.CodeEnforcement
 
 		private GridState FindGridState(string sGridID)
 		{
-			String searchElement = "_" + sGridID;
+			String searchElement = "$" + sGridID;
 			IDictionaryEnumerator ide = VContext.ControlValues.GetEnumerator();
 			while (ide.MoveNext())
 			{
