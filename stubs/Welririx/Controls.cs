@@ -140,7 +140,7 @@ namespace Welririx.UI.Web.Controls
 		public string Src { get; set; }
 	}
 
-	/// <summary>Tabs: a header button per visible tab page (clicking runs the page's Method); only the current tab is shown.</summary>
+	/// <summary>Tabs: a header button per visible tab page (clicking runs the page's Method while the page has no content); only the current tab is shown.</summary>
 	[ParseChildren(false), PersistChildren(true)]
 	public class TabPane : WC.Panel
 	{
@@ -178,6 +178,7 @@ namespace Welririx.UI.Web.Controls
 			Welririx.UI.Web.VisualApplet a = Welririx.UI.Web.AppletHost.Get(AppletId);
 			if (a != null) a.Contents[UniqueID] = url;
 			Load(url);
+			if (a != null) Welririx.UI.Web.Controls.Page.Register(a, this);
 			return Result.Success;
 		}
 
@@ -299,6 +300,7 @@ namespace Welririx.UI.Web.Controls
 			}
 			w.Write("</table>");
 			if (canAdd && !string.IsNullOrEmpty(AddMethod)) w.Write("<button type=\"submit\" name=\"" + UniqueID + "$cmd\" value=\"add\">Add</button> ");
+			if (s.CanDelete && string.IsNullOrEmpty(DeleteMethod)) w.Write("<button type=\"submit\" name=\"" + UniqueID + "$delete\" value=\"1\">Delete</button>");
 			if (canDelete && !string.IsNullOrEmpty(DeleteMethod)) w.Write("<button type=\"submit\" name=\"" + UniqueID + "$cmd\" value=\"delete\">Delete</button>");
 		}
 
@@ -403,8 +405,10 @@ namespace Welririx.UI.Web.Controls
 			if (reload && Source != null)
 			{
 				Func<DataTable> src = Source;
+				object[] selected = SelectedKeys;
 				AddData(src(), false);
 				Source = src;
+				foreach (object k in selected) SelectRow(k);
 			}
 			AddedRows = new GridRowCollection(new GridRow[0]);
 			UpdatedRows = new GridRowCollection(new GridRow[0]);
@@ -588,8 +592,15 @@ namespace Welririx.UI.Web.Controls
 
 	public class CmdSetActionButtonCommandsVisibility : PageCommand
 	{
-		public CmdSetActionButtonCommandsVisibility(params object[] args) {}
-		public override void Apply(Page page) {}
+		public CmdSetActionButtonCommandsVisibility(params object[] args) { Args = args ?? new object[0]; }
+		/// <summary>(action button, ?, menu command, visible).</summary>
+		public object[] Args { get; private set; }
+		public override void Apply(Page page)
+		{
+			System.Web.UI.Control bar = Args.Length < 4 ? null : page.FindByName(Converter.CastToString(Args[0]));
+			System.Web.UI.Control c = bar == null ? null : Page.FindDeep(bar, Converter.CastToString(Args[2]));
+			if (c != null) c.Visible = Converter.ToBoolean(Args[3]);
+		}
 	}
 	#endregion
 

@@ -60,6 +60,7 @@ namespace Welririx.UI.Web
 				comp.PrimaryKey = key;
 				comp.LoadByKey();
 			}
+			UpdateGridStates();
 			ReloadView();
 			return Result.Success;
 		}
