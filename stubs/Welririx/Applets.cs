@@ -589,6 +589,10 @@ namespace Welririx.UI.Web
 			return OpenWindow("~/HostApplet.axd", 600, 400);
 		}
 
+		/// <summary>One argument or none (the overloads the host would otherwise pick) opens the page too.</summary>
+		public override Result InitView(object key) { return InitView(new object[] { key }); }
+		public override Result InitView() { return InitView(new object[0]); }
+
 		public Result ReturnValue()
 		{
 			string value = Converter.CastToString(GetControlValue("ebValue")).Trim();

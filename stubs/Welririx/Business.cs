@@ -184,6 +184,8 @@ namespace Welririx.CDR.CodeEnforcement
 	public class InspectionType : ComponentBase, IInspectionType
 	{
 		protected override string KeyName { get { return "CaseInspTypeKey"; } }
+		/// <summary>A type without a schedule condition refers to a blank formula (key 0).</summary>
+		public InspectionType() { ScheduleConditionFormula = new FormulaHandler(); }
 		public int CaseInspTypeKey { get; set; }
 		public string Code { get; set; }
 		public string Description { get; set; }
@@ -244,6 +246,13 @@ namespace Welririx.CDR.CodeEnforcement
 	public class Inspection : ComponentBase, IInspection
 	{
 		private Inspection m_original;
+		/// <summary>A new inspection refers to a blank type and blank employees (never null), as a loaded record does.</summary>
+		public Inspection()
+		{
+			InspectionType = new InspectionType();
+			AssignedTo = new Employee { EmployeeID = " " };
+			ScheduledBy = new Employee { EmployeeID = " " };
+		}
 		protected override string KeyName { get { return "CaseInspectionKey"; } }
 		public int CaseInspectionKey { get; set; }
 		public IInspectionType InspectionType { get; set; }
@@ -253,8 +262,9 @@ namespace Welririx.CDR.CodeEnforcement
 		public IEmployee InspectedBy { get; set; }
 		public IEmployee ResultBy { get; set; }
 		public IEmployee ScheduledBy { get; set; }
-		public bool IsAssigned { get; set; }
-		public bool IsScheduled { get; set; }
+		/// <summary>Derived from the assignee and the schedule date, as the stored flags are (a value set is ignored).</summary>
+		public bool IsAssigned { get { return AssignedTo != null && !Compare.Blank(AssignedTo.EmployeeID); } set {} }
+		public bool IsScheduled { get { return ScheduledDateTime != NullDefault.DateTimeDefault; } set {} }
 		public bool IsPartial { get; set; }
 		public DateTime ScheduledDateTime { get; set; }
 		public DateTime CallDateTime { get; set; }

@@ -331,6 +331,16 @@ namespace Welririx.UI.Web.Controls
 				foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
 					if (a.Contents.Contains("tab:" + pane.UniqueID)) pane.Current = (string)a.Contents["tab:" + pane.UniqueID];
 			foreach (PageCommand cmd in HostedApplet.Commands.Cast<PageCommand>().Concat(Contained().SelectMany(a => a.Commands.Cast<PageCommand>())).ToList()) cmd.Apply(this);
+			m_decorate = true;
+		}
+
+		private bool m_decorate;
+
+		/// <summary>Adds the messages, title and validation messages once the view state is saved (so the next postback's control tree matches it).</summary>
+		protected override void OnSaveStateComplete(EventArgs e)
+		{
+			base.OnSaveStateComplete(e);
+			if (!m_decorate) return;
 			string msgs = string.Join("", HostedApplet.Messages.Concat(Contained().SelectMany(a => a.Messages)).Select(m => "<li>" + HttpUtility.HtmlEncode(m) + "</li>"));
 			HostedApplet.Messages.Clear();
 			foreach (VisualApplet a in Contained()) a.Messages.Clear();

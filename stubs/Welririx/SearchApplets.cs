@@ -208,29 +208,36 @@ namespace Welririx.CDR
 			{
 				Welririx.Core.Business.ComponentBase c = (Welririx.Core.Business.ComponentBase)ServerApplication.NewComponent(ComponentType, CurrentUser);
 				c.PrimaryKey = k;
-				c.LoadByKey();
-				CompList.Add(c, i++ == 0 ? CompListID : CompListID + i);
+				if (c.LoadByKey().IsSuccess) CompList.Add(c, i++ == 0 ? CompListID : CompListID + i);
 			}
 			return OpenModalWindow(ViewPage, Width, Height, Title);
 		}
 
-		/// <summary>Save: each field whose "apply" box is ticked is written to every inspection.</summary>
+		private static readonly string[][] s_fields = {
+			new[] { "cbCallDate", "ebCallDateTime", "CallDateTime" }, new[] { "cbScheduleDate", "ebScheduledDateTime", "ScheduledDateTime" },
+			new[] { "cbTimePref", "ebTimePreference", "TimePreference" }, new[] { "cbAssignedTo", "ebAssignedTo", "AssignedTo.EmployeeID" },
+			new[] { "cbComments", "hcComments", "Comments" } };
+
+		/// <summary>Save: each field whose "apply" box is ticked is written to every component and stored; a bad date or an assignee who is not an inspector stops the save.</summary>
 		public Result OnSave()
 		{
 			Result ret = Result.Success;
-			string[][] fields = {
-				new[] { "cbCallDate", "ebCallDateTime", "CallDateTime" }, new[] { "cbScheduleDate", "ebScheduledDateTime", "ScheduledDateTime" },
-				new[] { "cbTimePref", "ebTimePreference", "TimePreference" }, new[] { "cbAssignedTo", "ebAssignedTo", "AssignedTo.EmployeeID" },
-				new[] { "cbComments", "hcComments", "Comments" } };
+			List<string[]> ticked = s_fields.Where(f => Converter.ToBoolean(GetControlValue(f[0]))).ToList();
+			foreach (string[] f in ticked)
+			{
+				string v = Converter.CastToString(GetControlValue(f[1])).Trim();
+				if (v.Length == 0) continue;
+				Welririx.Resources.Employee emp = f[2].StartsWith("AssignedTo.") ? Store.Get<Welririx.Resources.Employee>(v) : null;
+				if (f[2].StartsWith("AssignedTo.") && (emp == null || !emp.IsInspector)) SetValidationMessage(f[1], LoadLocalString("InvalidAssignee"));
+				if (f[2].EndsWith("DateTime") && Converter.CastToDateTime(v) == Welririx.Core.Business.NullDefault.DateTimeDefault) SetValidationMessage(f[1], "Invalid date.");
+			}
+			if (ValidationMessages.Count > 0) return Result.Success;
 			foreach (System.Collections.DictionaryEntry de in CompList)
 			{
-				foreach (string[] f in fields)
-					if (Converter.ToBoolean(GetControlValue(f[0])))
-					{
-						ComponentList one = new ComponentList();
-						one.Add(de.Value, "X");
-						PathBinder.SetPath(one, "X." + f[2], GetControlValue(f[1]));
-					}
+				ComponentList one = new ComponentList();
+				one.Add(de.Value, "X");
+				foreach (string[] f in ticked)
+					PathBinder.SetPath(one, "X." + f[2], Converter.CastToString(GetControlValue(f[1])).Trim());
 				ret += ((Welririx.Core.Business.ComponentBase)de.Value).Update();
 			}
 			return ret.IsSuccess ? CloseView(true) : ret;

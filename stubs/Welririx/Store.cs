@@ -269,6 +269,18 @@ namespace Welririx.Core
 			return s_raw.TryGetValue(column, out path) ? path : null;
 		}
 
+		/// <summary>Whether the path below the type ends in a text property (a blank text column reads " ", as a char column does).</summary>
+		private static bool IsStringPath(Type t, string path)
+		{
+			foreach (string part in path.Split('.'))
+			{
+				PropertyInfo p = t == null ? null : t.GetProperty(part) ?? t.GetInterfaces().Select(i => i.GetProperty(part)).FirstOrDefault(x => x != null);
+				if (p == null) return false;
+				t = p.PropertyType;
+			}
+			return t == typeof(string);
+		}
+
 		/// <summary>Selects the components named by the root whose values pass the where-operatives.</summary>
 		public static DataTable Select(string root, IEnumerable<string> columns, DBOperativeCollection where, DBOperativeCollection order)
 		{
@@ -287,7 +299,7 @@ namespace Welririx.Core
 					foreach (ComponentBase c in rows)
 					{
 						object v = Compare.Key(PathBinder.GetPath(c, raw.Value));
-						table.Rows[i++][raw.Key] = v ?? DBNull.Value;
+						table.Rows[i++][raw.Key] = v ?? (IsStringPath(t, raw.Value) ? (object)" " : DBNull.Value);
 					}
 				}
 			return table;
