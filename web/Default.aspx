@@ -26,5 +26,8 @@
 	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionViewerApplet&amp;args=7301">Case inspection viewer: inspection 7301 (code violations)</a></li>
 	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionViewerApplet&amp;args=7401">Case inspection viewer: inspection 7401 (record results)</a></li>
 	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionViewerApplet&amp;args=7501">Case inspection viewer: inspection 7501 (site tab constrained)</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionScheduleSearchApplet">Schedule inspections</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionScheduleSearchApplet&amp;args=11001,false">Schedule inspections of case J11-1001</a></li>
+	<li><a href="Calendar.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionCalendarApplet">Inspection calendar</a></li>
 </ul>
 </body></html>

@@ -624,6 +624,7 @@ namespace Welririx.UI.Web
 	{
 		public object[] Arguments { get; private set; }
 
+		/// <summary>One argument or none (the overloads the host would otherwise pick) opens the page too.</summary>
 		public override Result InitView() { return InitView(new object[0]); }
 		public override Result InitView(object key) { return InitView(new object[] { key }); }
 
