@@ -44,7 +44,7 @@ namespace Welririx.CDR.CodeEnforcement
 
 			poResult = OnInspectionResultDelete();
 
-            if (poResult.IsSuccess && poResult.IsNoDataFound)
+            if (poResult.IsNoDataFound)
             {
                 poResult = base.DeleteGridRows(gs, comp);
 
@@ -340,7 +340,7 @@ namespace Welririx.CDR.CodeEnforcement
             if (resultAction != "ReInspectionIsRequired")
             {
 
-                result = CallChildApplet("Welririx.CDR.CodeEnforcement.CaseReInspectionFrmlaPopupApplet", new EventDelegate(ConditionFormulaPopupClosed), true, "Welririx.CDR.CodeEnforcement.Case", "FollowUpInspectiolnConditionFormula", -1, "Formula Popup", 7077, 7078, 7079);
+                result = CallChildApplet("Welririx.CDR.CodeEnforcement.CaseReInspectionFrmlaPopupApplet", new EventDelegate(ConditionFormulaPopupClosed), true, "Welririx.CDR.CodeEnforcement.Case", "FollowUpInspectionConditionFormula", -1, "Formula Popup", 7077, 7078, 7079);
             }
             else
             {
@@ -374,7 +374,7 @@ namespace Welririx.CDR.CodeEnforcement
 					if (extensionModelKey > 1)
 					{
 						base.SetControlValue("gInspResult!AddFollowUpInspectionFormula.HandlerDisplayName", ((GridState)val[0]).SelectedRows[0].Cells.GetByInternalColumnID("FormulaName").Value.ToString());
-                        grid.SetCellValue("_EDITOR_RECORD_", grid.Columns["AutoComplianceCodeViolationStatus.Code"], extensionModelKey);
+                        grid.SetCellValue("_EDITOR_RECORD_", grid.Columns["AddFollowUpInspectionFormula.HandlerKey"], extensionModelKey);
 						grid.GridCommand.PostData = false;
 					}
 				}
@@ -416,7 +416,7 @@ namespace Welririx.CDR.CodeEnforcement
 					if (extensionModelKey > 1)
 					{
 						base.SetControlValue("gInspResult!InspScheduleDateFormula.HandlerDisplayName", ((GridState)val[0]).SelectedRows[0].Cells.GetByInternalColumnID("FormulaName").Value.ToString());
-						grid.SetCellValue("_EDITOR_RECORD_", grid.Columns["AddFollowUpInspectionFormula.HandlerDisplayName"], extensionModelKey);
+						grid.SetCellValue("_EDITOR_RECORD_", grid.Columns["InspScheduleDateFormula.HandlerKey"], extensionModelKey);
 						grid.GridCommand.PostData = false;
 					}
 				}
@@ -556,16 +556,16 @@ namespace Welririx.CDR.CodeEnforcement
                             {
                                 objCollection.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", componentID + "." + tableID + ".Description", ComparisonOperator.Like, objInsResult.Description));
                             }
-                            string oEffective = GetDecoratedName("cbEffectiveOnly");
+                            string oEffective = GetDecoratedName("ckEffectiveOnly");
 
                             if (oEffective == null || (bool)GetControlValue(oEffective))
                             {
-                                filter1.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", componentID + "." + tableID + ".EffectiveDate", ComparisonOperator.IsNotNull, "null"));
+                                filter1.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", componentID + "." + tableID + ".EffectiveDate", ComparisonOperator.IsNull, "null"));
                                 filter1.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", componentID + "." + tableID + ".EffectiveDate", ComparisonOperator.LessEqual, ServerApplication.GetDateToday()));
                                 objCollection.Add(new IDOpNestCollection(filter1, Concatinator.Or));
 
                                 DBOperativeCollection filter0 = new DBOperativeCollection();
-                                filter0.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", componentID + "." + tableID + ".ExpireDate", ComparisonOperator.IsNotNull, "null"));
+                                filter0.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", componentID + "." + tableID + ".ExpireDate", ComparisonOperator.IsNull, "null"));
                                 filter0.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", componentID + "." + tableID + ".ExpireDate", ComparisonOperator.Greater, ServerApplication.GetDateToday()));
                                 objCollection.Add(new IDOpNestCollection(filter0, Concatinator.Or));
                             }
@@ -616,14 +616,14 @@ namespace Welririx.CDR.CodeEnforcement
 						if (oEffective == null || (bool) GetControlValue(oEffective))
 						{
 							DBOperativeCollection filter0 = new DBOperativeCollection();
-							filter0.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "InspectionResult.EffectiveDate", ComparisonOperator.IsNotNull, "null"));
+							filter0.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "InspectionResult.EffectiveDate", ComparisonOperator.IsNull, "null"));
 							filter0.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "InspectionResult.EffectiveDate", ComparisonOperator.LessEqual, ServerApplication.GetDateNow()));
 
 							objCollection.Add(new IDOpNestCollection(filter0, Concatinator.Or));
 
 							DBOperativeCollection filter4 = new DBOperativeCollection();
 
-							filter4.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "InspectionResult.ExpireDate", ComparisonOperator.IsNotNull, "null"));
+							filter4.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "InspectionResult.ExpireDate", ComparisonOperator.IsNull, "null"));
 							filter4.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "InspectionResult.ExpireDate", ComparisonOperator.Greater, ServerApplication.GetDateNow()));
 
 							objCollection.Add(new IDOpNestCollection(filter4, Concatinator.Or));

@@ -294,7 +294,7 @@ namespace Welririx.UI.Web
 				GridState gs = GetControlValue(key.Substring(0, bang)) as GridState;
 				if (gs == null || gs.SelectedRows.Count == 0) return null;
 				GridState.GridCell cell = gs.SelectedRows[0].Cells.GetByBind(key.Substring(bang + 1));
-				return cell == null ? null : cell.Value;
+				return cell == null ? null : Converter.CastToString(cell.Value);
 			}
 			return VContext.ControlValues[KeyOf(key)];
 		}
@@ -308,7 +308,7 @@ namespace Welririx.UI.Web
 				if (gs != null && gs.SelectedRows.Count > 0)
 				{
 					GridState.GridCell cell = gs.SelectedRows[0].Cells.GetByBind(key.Substring(bang + 1));
-					if (cell != null) { cell.Value = value; return Result.Success; }
+					if (cell != null) { cell.Value = value; gs.SelectedRows[0].Dirty = true; return Result.Success; }
 				}
 				return Result.NoDataFound;
 			}
@@ -347,6 +347,7 @@ namespace Welririx.UI.Web
 
 		public Result SetValidationMessage(string controlId, string message)
 		{
+			if (controlId != null && controlId.IndexOf('!') > 0) controlId = controlId.Substring(0, controlId.IndexOf('!'));
 			m_validation[GetDecoratedName(controlId) ?? controlId] = message;
 			return Result.Success;
 		}
@@ -470,7 +471,7 @@ namespace Welririx.UI.Web
 			child.VContext.SourceID = VContext.SourceID;
 			Result ret = AppletHost.Start(child, args);
 			if (child.Closed) return ret;
-			if (child.ViewPage != null) NextUrl = child.NextUrl ?? child.ViewUrl;
+			if (child.ViewPage != null) { NextUrl = child.NextUrl ?? child.ViewUrl; child.NextUrl = null; }
 			else if (!(child is ContainedVisualApplet)) child.NextUrl = null;
 			return ret;
 		}
@@ -565,13 +566,23 @@ namespace Welririx.UI.Web
 	public abstract class ChildVisualApplet : VisualApplet
 	{
 		/// <summary>Grid maintenance: the base stores the added, updated and deleted rows in their components.</summary>
-		protected virtual Result AddGridRows(GridState gs) { return Result.Success; }
-		protected virtual Result UpdateGridRows(GridState gs) { return Result.Success; }
-		protected virtual Result DeleteGridRows(GridState gs) { return DeleteGridRows(gs, null); }
-		protected virtual Result DeleteGridRows(GridState gs, string comp)
+		protected virtual Result AddGridRows(GridState gs) { return GridRows.Add(this, gs); }
+		protected virtual Result UpdateGridRows(GridState gs) { return GridRows.Update(this, gs); }
+		protected virtual Result DeleteGridRows(GridState gs) { return GridRows.Delete(this, gs, null); }
+		protected virtual Result DeleteGridRows(GridState gs, string comp) { return GridRows.Delete(this, gs, comp); }
+
+		/// <summary>The grid's save: the rows ticked for delete, then the edited rows, then the new row.</summary>
+		public Result SaveGridRows(GridState gs)
 		{
-			if (gs != null) gs.RemoveRows(gs.DeletedKeys);
-			return Result.Success;
+			Result r = Result.Success;
+			string comp = gs.Grid == null || string.IsNullOrEmpty(gs.Grid.Bind) ? null : gs.Grid.Bind.Split('.')[0];
+			if (gs.DeletedKeys.Count > 0) r += comp == null ? DeleteGridRows(gs) : DeleteGridRows(gs, comp);
+			if (gs.UpdatedRows.Count > 0) r += UpdateGridRows(gs);
+			if (gs.AddedRows.Count > 0) r += AddGridRows(gs);
+			gs.AddedRows = new GridState.GridRowCollection(new GridState.GridRow[0]);
+			gs.UpdatedRows = new GridState.GridRowCollection(new GridState.GridRow[0]);
+			gs.DeletedKeys = new ArrayList();
+			return r;
 		}
 	}
 

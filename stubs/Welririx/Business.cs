@@ -222,6 +222,8 @@ namespace Welririx.CDR.CodeEnforcement
 		public DateTime ExpireDate { get; set; }
 		public FormulaHandler AddFollowUpInspectionFormula { get; set; }
 		public FormulaHandler FollowUpInspectionConditionFormula { get; set; }
+		/// <summary>The formula that gives the re-inspection's schedule date.</summary>
+		public FormulaHandler InspScheduleDateFormula { get; set; }
 	}
 
 	public class FilterGroup : ComponentBase, IFilterGroup
@@ -230,6 +232,16 @@ namespace Welririx.CDR.CodeEnforcement
 		public int FilterGroupKey { get; set; }
 		public string Name { get; set; }
 		public bool ShowAllCode { get; set; }
+		public CDRFilterCodeGroupType GroupType { get; set; }
+		/// <summary>The group's links to inspection types: the types whose FilterGroup is this group.</summary>
+		public FilterGroupTypeLinks InspectionTypeLinks { get { return new FilterGroupTypeLinks { FilterGroupKey = FilterGroupKey }; } }
+	}
+
+	public class FilterGroupTypeLinks
+	{
+		public int FilterGroupKey { get; set; }
+		/// <summary>The keys of the linked inspection types.</summary>
+		public List<int> InspectionType { get { return Store.All<InspectionType>().Where(t => t.FilterGroup == FilterGroupKey).Select(t => t.CaseInspTypeKey).ToList(); } }
 	}
 
 	public class InspectionResultGroupLink : ComponentBase, IInspectionResultGroupLink
@@ -238,7 +250,13 @@ namespace Welririx.CDR.CodeEnforcement
 		public int LinkKey { get; set; }
 		public int FilterGroupKey { get; set; }
 		public FilterGroup FilterGroup { get { return Store.Get<FilterGroup>(FilterGroupKey); } }
-		public IInspectionResult InspectionResult { get; set; }
+		private string m_code;
+		/// <summary>The linked result code as stored now.</summary>
+		public IInspectionResult InspectionResult
+		{
+			get { return m_code == null ? null : Store.Get<InspectionResult>(m_code) ?? new InspectionResult { Code = m_code }; }
+			set { m_code = value == null ? null : value.Code; }
+		}
 	}
 
 	public class Inspection : ComponentBase, IInspection

@@ -281,6 +281,7 @@ namespace Welririx.UI.Web.Controls
 				w.Write("</tr>");
 			}
 			w.Write("</table>");
+			if (Editable) w.Write("<button type=\"submit\" name=\"" + UniqueID + "$save\" value=\"save\">Save</button>");
 		}
 	}
 
@@ -383,6 +384,7 @@ namespace Welririx.UI.Web.Controls
 			GridCell cell = row.Cells.GetByInternalColumnID(column.ID);
 			if (cell == null) row.Cells.Add(cell = new GridCell(column, null));
 			cell.Value = value;
+			row.Dirty = true;
 			return Result.Success;
 		}
 
@@ -400,7 +402,7 @@ namespace Welririx.UI.Web.Controls
 			private List<Column> m_cols = new List<Column>();
 			public int Count { get { return m_cols.Count; } }
 			public Column this[int i] { get { return m_cols[i]; } }
-			public Column this[string id] { get { return m_cols.FirstOrDefault(c => c.ID == id) ?? m_cols.FirstOrDefault(c => c.Bind == id); } }
+			public Column this[string id] { get { return m_cols.FirstOrDefault(c => c.ID == id) ?? m_cols.FirstOrDefault(c => c.Bind == id) ?? m_cols.FirstOrDefault(c => c.Bind != null && c.Bind.EndsWith("." + id)); } }
 			public Column Ensure(string id, string bind)
 			{
 				Column c = this[id];
@@ -416,6 +418,8 @@ namespace Welririx.UI.Web.Controls
 			public GridState State { get; private set; }
 			public object Key { get; set; }
 			public bool Selected { get; set; }
+			/// <summary>A cell was set by the applet since the row was last stored (the row counts as edited).</summary>
+			public bool Dirty { get; set; }
 			public GridCellCollection Cells { get; private set; }
 		}
 
@@ -443,7 +447,8 @@ namespace Welririx.UI.Web.Controls
 			public GridCell this[string id] { get { return GetByInternalColumnID(id); } }
 			public void Add(GridCell c) { m_cells.Add(c); }
 			public GridCell GetByInternalColumnID(string id) { return m_cells.FirstOrDefault(c => c.Column.ID == id) ?? GetByBind(id); }
-			public GridCell GetByBind(string bind) { return m_cells.FirstOrDefault(c => c.Column.Bind == bind) ?? m_cells.FirstOrDefault(c => c.Column.ID == bind); }
+			/// <summary>The cell of the bind path, of the column ID, or of the path below the row's component ("ResultAction" for "InspectionResult.ResultAction").</summary>
+			public GridCell GetByBind(string bind) { return m_cells.FirstOrDefault(c => c.Column.Bind == bind) ?? m_cells.FirstOrDefault(c => c.Column.ID == bind) ?? m_cells.FirstOrDefault(c => c.Column.Bind != null && c.Column.Bind.EndsWith("." + bind)); }
 			public IEnumerator GetEnumerator() { return m_cells.GetEnumerator(); }
 		}
 	}

@@ -71,7 +71,7 @@ namespace Welririx.Core.Data
 			object v = PathBinder.GetPath(root, PathBinder.Relative(QualifiedCommonID));
 			switch (Operator)
 			{
-				case ComparisonOperator.Equal: return Compare.Eq(v, Value);
+				case ComparisonOperator.Equal: return v is IEnumerable && !(v is string) ? ((IEnumerable)v).Cast<object>().Any(x => Compare.Eq(x, Value)) : Compare.Eq(v, Value);
 				case ComparisonOperator.NotEquals: return Converter.CastToString(Value) == "null" ? !Compare.Blank(v) : !Compare.Eq(v, Value);
 				case ComparisonOperator.IsNull: return Compare.Blank(v);
 				case ComparisonOperator.IsNotNull: return !Compare.Blank(v);

@@ -113,6 +113,7 @@ namespace Welririx.UI.Web.Controls
 			{
 				if (c.ID == null) continue;
 				a.DecoratedNames[c.ID] = c.UniqueID;
+				if (c is CheckBox && !a.VContext.ControlValues.Contains(c.UniqueID) && !a.VContext.ControlValues.Contains(c.ID)) a.VContext.ControlValues[c.UniqueID] = ((CheckBox)c).Checked;
 				if (c.ID != c.UniqueID && a.VContext.ControlValues.Contains(c.ID))
 				{
 					a.VContext.ControlValues[c.UniqueID] = a.VContext.ControlValues[c.ID];
@@ -239,8 +240,9 @@ namespace Welririx.UI.Web.Controls
 				{
 					string v = posted[g.UniqueID + "$r" + i + "$" + cell.Column.ID];
 					if (v != null && v != Converter.CastToString(cell.Value)) { cell.Value = v; changed = true; }
+					else if (v != null && cell.Value == null) cell.Value = v;
 				}
-				if (changed) updated.Add(r);
+				if (changed || r.Dirty) updated.Add(r);
 				i++;
 			}
 			s.UpdatedRows = new GridState.GridRowCollection(updated);
@@ -248,9 +250,9 @@ namespace Welririx.UI.Web.Controls
 			foreach (GridColumn c in g.AllColumns)
 			{
 				string v = posted[g.UniqueID + "$new$" + (c.ID ?? c.Bind)];
-				if (!string.IsNullOrEmpty(v)) added.Cells.Add(new GridState.GridCell(s.Columns.Ensure(c.ID ?? c.Bind, c.Bind), v));
+				if (v != null) added.Cells.Add(new GridState.GridCell(s.Columns.Ensure(c.ID ?? c.Bind, c.Bind), v));
 			}
-			s.AddedRows = new GridState.GridRowCollection(added.Cells.Count > 0 ? new[] { added } : new GridState.GridRow[0]);
+			s.AddedRows = new GridState.GridRowCollection(added.Cells.Cast<GridState.GridCell>().Any(x => ((string)x.Value).Length > 0) ? new[] { added } : new GridState.GridRow[0]);
 			return s;
 		}
 
@@ -290,6 +292,11 @@ namespace Welririx.UI.Web.Controls
 					pane.Current = tp.ID;
 					if (!string.IsNullOrEmpty(tp.Method)) { tp.AppletId = a.AppletID; Run(a, pane, tp.Method, new object[] { tp.ID }); }
 					return;
+				}
+				if (key.EndsWith("$save"))
+				{
+					Grid g = FindDeep(this, key.Substring(0, key.Length - 5)) as Grid;
+					if (g != null) { Run(AppletOf(g), g, "SaveGridRows", new object[] { g.State }); return; }
 				}
 				if (key.EndsWith("$pick"))
 				{
@@ -336,16 +343,26 @@ namespace Welririx.UI.Web.Controls
 			foreach (VisualApplet a in Contained()) a.Messages.Clear();
 			HtmlForm form = All<HtmlForm>(this).FirstOrDefault();
 			Control host = (Control)form ?? this;
-			if (msgs.Length > 0) host.Controls.AddAt(0, new LiteralControl("<ul class=\"messages\">" + msgs + "</ul>"));
-			if (!string.IsNullOrEmpty(HeaderTitle)) host.Controls.AddAt(0, new LiteralControl("<h2>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h2>"));
+			if (msgs.Length > 0) m_inserts.Add(Tuple.Create(host, (Control)null, "<ul class=\"messages\">" + msgs + "</ul>"));
+			if (!string.IsNullOrEmpty(HeaderTitle)) m_inserts.Add(Tuple.Create(host, (Control)null, "<h2>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h2>"));
 			foreach (var v in m_validation) HostedApplet.ValidationMessages[v.Key] = v.Value;
 			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
 				foreach (DictionaryEntry de in a.ValidationMessages)
 				{
 					Control c = FindDeep(this, (string)de.Key);
 					if (c != null && c.Parent != null)
-						c.Parent.Controls.AddAt(c.Parent.Controls.IndexOf(c) + 1, new LiteralControl(" <span class=\"validation\">" + HttpUtility.HtmlEncode(Converter.CastToString(de.Value)) + "</span>"));
+						m_inserts.Add(Tuple.Create(c.Parent, c, " <span class=\"validation\">" + HttpUtility.HtmlEncode(Converter.CastToString(de.Value)) + "</span>"));
 				}
+		}
+
+		/// <summary>Header, messages and validation messages: added at render, after the view state is saved, so that its control indexes stay the same.</summary>
+		private List<Tuple<Control, Control, string>> m_inserts = new List<Tuple<Control, Control, string>>();
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			foreach (var i in m_inserts)
+				i.Item1.Controls.AddAt(i.Item2 == null ? 0 : i.Item1.Controls.IndexOf(i.Item2) + 1, new LiteralControl(i.Item3));
+			base.Render(writer);
 		}
 
 		/// <summary>Shows the applet's control values and bound component values in its controls.</summary>
@@ -371,7 +388,7 @@ namespace Welririx.UI.Web.Controls
 						object coll;
 						if (PathBinder.TryGetPath(a.CompList, g.Bind, out coll) && coll is IEnumerable)
 						{
-							s = new GridState(g.ID) { Grid = g, KeyColumn = g.KeyColumn };
+							s = new GridState(g.ID) { Grid = g, KeyColumn = g.KeyColumn, CanAdd = g.CanAdd, CanDelete = g.CanDelete };
 							GridState bound = s;
 							s.AddData(PathBinder.ToTable((IEnumerable)coll, g.AllColumns));
 							s.Source = () => { object o; PathBinder.TryGetPath(a.CompList, g.Bind, out o); return PathBinder.ToTable((IEnumerable)o, g.AllColumns); };
@@ -459,7 +476,7 @@ namespace Welririx.UI.Web
 		{
 			VisualApplet applet = AppletHost.Create(context.Request["moniker"], null);
 			Result r;
-			try { r = AppletHost.Start(applet, ParseArgs(context.Request["args"])); }
+			try { r = AppletHost.Start(applet, ComponentArgs.ForInitView(applet.GetType(), ParseArgs(context.Request["args"]))); }
 			catch (Exception e) { r = new Result(1004, ResultSeverity.Error, e.Message); }
 			if (!r.IsSuccess && !string.IsNullOrEmpty(r.Message)) applet.Messages.Add(r.Message);
 			string url = applet.NextUrl ?? applet.ViewUrl;

@@ -265,7 +265,7 @@ namespace Welririx.CDR.CodeEnforcement
 					oEventHandler.RollBackTransaction();
 				}
 			}
-			return oResult;
+			return oResult + RefreshGrid();
 		}
 
 		public Result RefreshGrid(params object[] parms)
