@@ -29,5 +29,7 @@
 	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionScheduleSearchApplet">Schedule inspections</a></li>
 	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionScheduleSearchApplet&amp;args=11001,false">Schedule inspections of case J11-1001</a></li>
 	<li><a href="Calendar.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionCalendarApplet">Inspection calendar</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionResultCodePopupApplet&amp;args=J10,[10001]">Result code popup (inspection of a type with a filter group)</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionResultCodePopupApplet&amp;args=J10,[10002]">Result code popup (inspection of a type without a filter group)</a></li>
 </ul>
 </body></html>

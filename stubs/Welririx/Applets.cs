@@ -304,7 +304,7 @@ namespace Welririx.UI.Web
 				GridState gs = GetControlValue(key.Substring(0, bang)) as GridState;
 				if (gs == null || gs.SelectedRows.Count == 0) return null;
 				GridState.GridCell cell = gs.SelectedRows[0].Cells.GetByBind(key.Substring(bang + 1));
-				return cell == null ? null : cell.Value;
+				return cell == null ? null : Converter.CastToString(cell.Value);
 			}
 			return VContext.ControlValues[KeyOf(key)];
 		}
@@ -318,7 +318,7 @@ namespace Welririx.UI.Web
 				if (gs != null && gs.SelectedRows.Count > 0)
 				{
 					GridState.GridCell cell = gs.SelectedRows[0].Cells.GetByBind(key.Substring(bang + 1));
-					if (cell != null) { cell.Value = value; return Result.Success; }
+					if (cell != null) { cell.Value = value; gs.SelectedRows[0].Dirty = true; return Result.Success; }
 				}
 				return Result.NoDataFound;
 			}
@@ -358,6 +358,7 @@ namespace Welririx.UI.Web
 
 		public Result SetValidationMessage(string controlId, string message)
 		{
+			if (controlId != null && controlId.IndexOf('!') > 0) controlId = controlId.Substring(0, controlId.IndexOf('!'));
 			m_validation[GetDecoratedName(controlId) ?? controlId] = message;
 			return Result.Success;
 		}
@@ -587,22 +588,23 @@ namespace Welririx.UI.Web
 	public abstract class ChildVisualApplet : VisualApplet
 	{
 		/// <summary>Grid maintenance: the base stores the added, updated and deleted rows in their components.</summary>
-		protected virtual Result AddGridRows(GridState gs) { return Result.Success; }
-		protected virtual Result UpdateGridRows(GridState gs) { return Result.Success; }
-		protected virtual Result DeleteGridRows(GridState gs) { return DeleteRows(gs); }
-		protected virtual Result DeleteGridRows(GridState gs, string comp) { return DeleteRows(gs); }
+		protected virtual Result AddGridRows(GridState gs) { return GridRows.Add(this, gs); }
+		protected virtual Result UpdateGridRows(GridState gs) { return GridRows.Update(this, gs); }
+		protected virtual Result DeleteGridRows(GridState gs) { return GridRows.Delete(this, gs, null); }
+		protected virtual Result DeleteGridRows(GridState gs, string comp) { return GridRows.Delete(this, gs, comp); }
+
 		internal Result CallDeleteGridRows(GridState gs, string comp) { return DeleteGridRows(gs, comp); }
 
-		/// <summary>Deletes the components of the grid's bound collection whose keys were ticked, and their rows.</summary>
-		private Result DeleteRows(GridState gs)
+		/// <summary>The grid's save: the rows ticked for delete, then the edited rows, then the new row.</summary>
+		public Result SaveGridRows(GridState gs)
 		{
-			if (gs == null) return Result.Success;
 			Result r = Result.Success;
-			object coll;
-			if (gs.Grid != null && !string.IsNullOrEmpty(gs.Grid.Bind) && PathBinder.TryGetPath(CompList, gs.Grid.Bind, out coll) && coll is IEnumerable)
-				foreach (ComponentBase c in ((IEnumerable)coll).OfType<ComponentBase>().ToList())
-					if (gs.DeletedKeys.Cast<object>().Any(k => Compare.Eq(c.PrimaryKey, k))) r += c.Delete();
-			gs.RemoveRows(gs.DeletedKeys);
+			string comp = gs.Grid == null || string.IsNullOrEmpty(gs.Grid.Bind) ? null : gs.Grid.Bind.Split('.')[0];
+			if (gs.DeletedKeys.Count > 0) r += comp == null ? DeleteGridRows(gs) : DeleteGridRows(gs, comp);
+			if (gs.UpdatedRows.Count > 0) r += UpdateGridRows(gs);
+			if (gs.AddedRows.Count > 0) r += AddGridRows(gs);
+			gs.AddedRows = new GridState.GridRowCollection(new GridState.GridRow[0]);
+			gs.UpdatedRows = new GridState.GridRowCollection(new GridState.GridRow[0]);
 			gs.DeletedKeys = new ArrayList();
 			return r;
 		}

@@ -71,7 +71,7 @@ namespace Welririx.Core.Data
 			object v = PathBinder.GetPath(root, PathBinder.Relative(QualifiedCommonID));
 			switch (Operator)
 			{
-				case ComparisonOperator.Equal: return Compare.Eq(v, Value);
+				case ComparisonOperator.Equal: return v is IEnumerable && !(v is string) ? ((IEnumerable)v).Cast<object>().Any(x => Compare.Eq(x, Value)) : Compare.Eq(v, Value);
 				case ComparisonOperator.NotEquals: return Converter.CastToString(Value) == "null" ? !Compare.Blank(v) : !Compare.Eq(v, Value);
 				case ComparisonOperator.IsNull: return Compare.Blank(v);
 				case ComparisonOperator.IsNotNull: return !Compare.Blank(v);
@@ -275,11 +275,27 @@ namespace Welririx.Core.Data
 				foreach (string c in cols)
 				{
 					object v = Compare.Key(GetPath(it, Relative(c)));
-					r[c] = v ?? (object)DBNull.Value;
+					r[c] = v == null || BlankPart(it, Relative(c)) ? DBNull.Value : v;
 				}
 				t.Rows.Add(r);
 			}
 			return t;
+		}
+
+		/// <summary>A path through a blank component (one with no key, as a new component refers to) has no value.</summary>
+		public static bool BlankPart(object item, string path)
+		{
+			string[] parts = path.Split('.');
+			object o = item;
+			for (int i = 0; i < parts.Length - 1 && o != null; i++)
+			{
+				o = GetPath(o, parts[i]);
+				IComponentBase c = o as IComponentBase;
+				if (c != null && (Compare.Blank(c.PrimaryKey) || c.PrimaryKey is int && (int)c.PrimaryKey == 0)) return true;
+			}
+			object last = GetPath(item, path);
+			IComponentBase lc = last as IComponentBase;
+			return lc != null && (Compare.Blank(lc.PrimaryKey) || lc.PrimaryKey is int && (int)lc.PrimaryKey == 0);
 		}
 
 		public static DataTable ToTable(IEnumerable items, IEnumerable<Welririx.UI.Web.Controls.GridColumn> columns)

@@ -119,6 +119,7 @@ namespace Welririx.UI.Web.Controls
 			{
 				if (c.ID == null) continue;
 				a.DecoratedNames[c.ID] = c.UniqueID;
+				if (c is CheckBox && !a.VContext.ControlValues.Contains(c.UniqueID) && !a.VContext.ControlValues.Contains(c.ID)) a.VContext.ControlValues[c.UniqueID] = ((CheckBox)c).Checked;
 				if (c.ID != c.UniqueID && a.VContext.ControlValues.Contains(c.ID))
 				{
 					a.VContext.ControlValues[c.UniqueID] = a.VContext.ControlValues[c.ID];
@@ -267,8 +268,9 @@ namespace Welririx.UI.Web.Controls
 				{
 					string v = posted[g.UniqueID + "$r" + i + "$" + cell.Column.ID];
 					if (v != null && v != Converter.CastToString(cell.Value)) { cell.Value = v; changed = true; }
+					else if (v != null && cell.Value == null) cell.Value = v;
 				}
-				if (changed) updated.Add(r);
+				if (changed || r.Dirty) updated.Add(r);
 				i++;
 			}
 			s.UpdatedRows = new GridState.GridRowCollection(updated);
@@ -276,9 +278,9 @@ namespace Welririx.UI.Web.Controls
 			foreach (GridColumn c in g.AllColumns)
 			{
 				string v = posted[g.UniqueID + "$new$" + (c.ID ?? c.Bind)];
-				if (!string.IsNullOrEmpty(v)) added.Cells.Add(new GridState.GridCell(s.Columns.Ensure(c.ID ?? c.Bind, c.Bind), v));
+				if (v != null) added.Cells.Add(new GridState.GridCell(s.Columns.Ensure(c.ID ?? c.Bind, c.Bind), v));
 			}
-			s.AddedRows = new GridState.GridRowCollection(added.Cells.Count > 0 ? new[] { added } : new GridState.GridRow[0]);
+			s.AddedRows = new GridState.GridRowCollection(added.Cells.Cast<GridState.GridCell>().Any(x => ((string)x.Value).Length > 0) ? new[] { added } : new GridState.GridRow[0]);
 			return s;
 		}
 
@@ -353,6 +355,11 @@ namespace Welririx.UI.Web.Controls
 					try { Check(((ChildVisualApplet)a).CallDeleteGridRows(g.State, g.Bind == null ? null : g.Bind.Split('.')[0])); }
 					catch (Exception ex) { a.Messages.Add("Error: " + ex.Message); }
 					return;
+				}
+				if (key.EndsWith("$save"))
+				{
+					Grid g = FindDeep(this, key.Substring(0, key.Length - 5)) as Grid;
+					if (g != null) { Run(AppletOf(g), g, "SaveGridRows", new object[] { g.State }); return; }
 				}
 				if (key.EndsWith("$pick"))
 				{
@@ -534,7 +541,7 @@ namespace Welririx.UI.Web
 		{
 			VisualApplet applet = AppletHost.Create(context.Request["moniker"], null);
 			Result r;
-			try { r = AppletHost.Start(applet, ParseArgs(context.Request["args"])); }
+			try { r = AppletHost.Start(applet, ComponentArgs.ForInitView(applet.GetType(), ParseArgs(context.Request["args"]))); }
 			catch (Exception e) { r = new Result(1004, ResultSeverity.Error, e.Message); }
 			if (!r.IsSuccess && !string.IsNullOrEmpty(r.Message)) applet.Messages.Add(r.Message);
 			string url = applet.NextUrl ?? applet.ViewUrl;
