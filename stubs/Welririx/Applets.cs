@@ -504,8 +504,9 @@ namespace Welririx.UI.Web
 				m_views.RemoveAt(m_views.Count - 1);
 				NextUrl = ViewUrl;
 				if (method == null) return Result.Success;
-				MethodInfo m = AppletHost.FindMethod(GetType(), method, info);
-				return m == null ? Result.NoDataFound : (Result)AppletHost.Invoke(this, m, info);
+				// the view below the modal calls the method when it is shown again (a later request, as the opener window does)
+				m_pending = new object[] { method, info };
+				return Result.Success;
 			}
 			Closed = true;
 			CleanUpStateSettings();
@@ -525,6 +526,21 @@ namespace Welririx.UI.Web
 			}
 			else NextUrl = "~/Default.aspx";
 			return ret ?? Result.Success;
+		}
+
+		private object[] m_pending;
+
+		/// <summary>Runs the method a closed modal view named for this view (with its arguments when it takes them).</summary>
+		public Result RunPending()
+		{
+			object[] p = m_pending;
+			m_pending = null;
+			if (p == null) return Result.Success;
+			object[] args = (object[])p[1];
+			MethodInfo m = AppletHost.FindMethod(GetType(), (string)p[0], args);
+			if (m == null) m = AppletHost.FindMethod(GetType(), (string)p[0], args = new object[0]);
+			ValidationMessages.Clear();
+			return m == null ? Result.NoDataFound : (Result)AppletHost.Invoke(this, m, args);
 		}
 
 		public Result CloseView(bool updated, params object[] info) { return Close(false, null, info != null && info.Length > 0 ? info : new object[] { updated }); }
@@ -589,6 +605,9 @@ namespace Welririx.UI.Web
 			return OpenWindow("~/HostApplet.axd", 600, 400);
 		}
 
+		public override Result InitView() { return InitView(new object[0]); }
+		public override Result InitView(object key) { return InitView(new object[] { key }); }
+
 		public Result ReturnValue()
 		{
 			string value = Converter.CastToString(GetControlValue("ebValue")).Trim();
@@ -598,6 +617,6 @@ namespace Welririx.UI.Web
 			return CloseView(new object[] { gs });
 		}
 
-		public Result Cancel() { return CloseView(false); }
+		public Result Cancel() { return CloseView(); }
 	}
 }

@@ -140,6 +140,7 @@ namespace Welririx.CDR.CodeEnforcement
 		public CaseDetailCollection Details { get { return new CaseDetailCollection { Case = CaseKey }; } }
 		public ViolatedCodeCollection CodeViolations { get { return new ViolatedCodeCollection { Case = CaseKey }; } }
 		public InspectionCollection Inspections { get { return new InspectionCollection { CaseKey = CaseKey }; } }
+		public override string IDName { get { return "CaseNumber"; } }
 
 		/// <summary>Loads the case by its case number.</summary>
 		public override Result LoadByID()
@@ -153,7 +154,10 @@ namespace Welririx.CDR.CodeEnforcement
 		/// <summary>Adds the inspection to this case; its type must belong to the case's type.</summary>
 		public Result AddInspection(IInspection inspection)
 		{
+			if (CaseKey <= 1 && !Compare.Blank(CaseNumber)) LoadByID();
 			InspectionType type = Store.Get<InspectionType>(inspection.InspectionType == null ? 0 : inspection.InspectionType.CaseInspTypeKey);
+			if (type == null && inspection.InspectionType != null && !Compare.Blank(inspection.InspectionType.Code))
+				type = Store.All<InspectionType>().FirstOrDefault(x => Compare.Eq(x.Code, inspection.InspectionType.Code) && x.CaseType != null && CaseType != null && x.CaseType.CaseTypeKey == CaseType.CaseTypeKey);
 			if (type == null || type.CaseType != null && CaseType != null && type.CaseType.CaseTypeKey > 1 && type.CaseType.CaseTypeKey != CaseType.CaseTypeKey)
 				return new Result(3507003, ResultSeverity.Error, "The inspection type is not valid for the case type.");
 			inspection.Case = this;
@@ -194,6 +198,9 @@ namespace Welririx.CDR.CodeEnforcement
 		public FormulaHandler ScheduleConditionFormula { get; set; }
 		/// <summary>The filter group of result codes allowed for this type (0: all codes).</summary>
 		public int FilterGroup { get; set; }
+
+		public override string IDName { get { return "Code"; } }
+		public override Result LoadByID() { return Load(); }
 
 		/// <summary>Loads the type by its code (and case type when set).</summary>
 		public new Result Load()

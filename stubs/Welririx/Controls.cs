@@ -39,7 +39,7 @@ namespace Welririx.UI.Web.Controls
 			if (!string.IsNullOrEmpty(Label)) w.Write("<label for=\"" + ClientID + "\">" + HttpUtility.HtmlEncode(Label) + "</label> ");
 			base.Render(w);
 			if (!string.IsNullOrEmpty(Method))
-				w.Write(" <button type=\"submit\" name=\"" + UniqueID + "$pick\" value=\"" + Method + "\">...</button>");
+				w.Write(" <button type=\"submit\" name=\"" + UniqueID + "$pick\" value=\"" + Method + "\"" + (Enabled ? "" : " disabled") + ">...</button>");
 		}
 	}
 

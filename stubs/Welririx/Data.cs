@@ -233,7 +233,9 @@ namespace Welririx.Core.Data
 			if (p == null || !p.CanWrite) return false;
 			object v;
 			if (!TryConvert(value, p.PropertyType, out v)) return false;
+			bool changed = !Compare.Eq(p.GetValue(parent, null), v);
 			p.SetValue(parent, v, null);
+			if (changed && parent is ComponentBase && parent != list.GetByID(bind.Substring(0, i))) ((ComponentBase)parent).LookUp(p.Name);
 			return true;
 		}
 

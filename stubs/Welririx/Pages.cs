@@ -153,6 +153,14 @@ namespace Welririx.UI.Web.Controls
 					foreach (VisualApplet c in Contained()) { c.VContext.Page = this; Register(c, this); }
 					Register(HostedApplet, this);
 				}
+				else foreach (string id in (IEnumerable<string>)HostedApplet.GetStateValue("Page.Disabled:" + view) ?? new string[0])
+				{
+					WC.WebControl wc = FindDeep(this, id) as WC.WebControl;
+					if (wc != null) wc.Enabled = false;
+				}
+				foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()).ToList())
+					try { Check(a.RunPending()); }
+					catch (Exception ex) { a.Messages.Add("Error: " + ex.Message); }
 			}
 			else
 			{
@@ -327,6 +335,7 @@ namespace Welririx.UI.Web.Controls
 				return;
 			}
 			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained())) { a.CallSaveStateSettings(false); Show(a); }
+			HostedApplet.SaveStateValue("Page.Disabled:" + ViewPath, All<WC.WebControl>(this).Where(c => !c.Enabled && c.ID != null).Select(c => c.UniqueID).ToList());
 			foreach (TabPane pane in All<TabPane>(this))
 				foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
 					if (a.Contents.Contains("tab:" + pane.UniqueID)) pane.Current = (string)a.Contents["tab:" + pane.UniqueID];

@@ -184,7 +184,7 @@ namespace Welririx.Search
 			return CloseView(new object[] { gs });
 		}
 
-		public Result CancelSearch() { return CloseView(false); }
+		public Result CancelSearch() { return CloseView(); }
 	}
 }
 

@@ -85,7 +85,9 @@ namespace Welririx.Core
 			return Result.NoDataFound;
 		}
 
-		public static object NewComponent(Type t, object user)
+		public static object NewComponent(Type t, object user) { return NewComponent(t, user, 3); }
+
+		public static object NewComponent(Type t, object user, int depth)
 		{
 			if (t.IsInterface)
 				t = typeof(ServerApplication).Assembly.GetTypes().FirstOrDefault(c => c.IsClass && !c.IsAbstract && t.IsAssignableFrom(c) && c.Name == t.Name.Substring(1))
@@ -93,6 +95,7 @@ namespace Welririx.Core
 			object o = Activator.CreateInstance(t);
 			ComponentBase cb = o as ComponentBase;
 			if (cb != null) cb.UserInfo = user is UserInfo ? (UserInfo)user : new UserInfo(user as AccessUser ?? AccessUser.Current);
+			if (cb != null) Store.Fill(cb, depth);
 			return o;
 		}
 

@@ -62,6 +62,21 @@ namespace Welririx.Core.Business
 		}
 
 		public virtual Result LoadByID() { return LoadByKey(); }
+		/// <summary>The property users know the component by (its key unless the class says otherwise).</summary>
+		public virtual string IDName { get { return KeyName; } }
+
+		/// <summary>A referred component whose key or ID a control sets is read from the store, or emptied but for that value when there is none.</summary>
+		public Result LookUp(string property)
+		{
+			if (property != KeyName && property != IDName) return Result.Success;
+			PropertyInfo p = GetType().GetProperty(property);
+			object id = p.GetValue(this, null);
+			Result r = property == KeyName ? LoadByKey() : LoadByID();
+			if (r.IsSuccess) return r;
+			Store.Copy((ComponentBase)ServerApplication.NewComponent(GetType(), UserInfo), this);
+			p.SetValue(this, id, null);
+			return r;
+		}
 		public Result Load() { return LoadByKey(); }
 
 		public virtual Result Update()
@@ -147,6 +162,8 @@ namespace Welririx.Core
 		public static Dictionary<int, string> AccessPaths { get; } = new Dictionary<int, string>();
 		public static string DemoEmployee { get; set; }
 		public static List<string> DemoRights { get; } = new List<string>();
+		/// <summary>The other users of the seed data (employee, rights): later "User" lines.</summary>
+		public static Dictionary<string, string[]> Users { get; } = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
 
 		private static Dictionary<Type, List<ComponentBase>> Tables
 		{
@@ -169,7 +186,7 @@ namespace Welririx.Core
 		/// <summary>Empties the store (tests arrange their own data).</summary>
 		public static void Reset()
 		{
-			lock (s_lock) { s_tables = new Dictionary<Type, List<ComponentBase>>(); s_next.Clear(); AccessPaths.Clear(); DemoRights.Clear(); DemoEmployee = null; }
+			lock (s_lock) { s_tables = new Dictionary<Type, List<ComponentBase>>(); s_next.Clear(); AccessPaths.Clear(); DemoRights.Clear(); Users.Clear(); DemoEmployee = null; }
 		}
 
 		private static Type Root(Type t)
@@ -229,6 +246,21 @@ namespace Welririx.Core
 			return t.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.Name != "UserInfo" && p.Name != "PrimaryKey");
 		}
 
+		/// <summary>A new component refers to empty components (not null) and holds empty strings, as the platform's new components do.</summary>
+		public static void Fill(ComponentBase c, int depth)
+		{
+			foreach (PropertyInfo p in Fields(c.GetType()))
+			{
+				if (p.GetValue(c, null) != null) continue;
+				if (p.PropertyType == typeof(string)) p.SetValue(c, "", null);
+				else if (depth > 0 && (typeof(ComponentBase).IsAssignableFrom(p.PropertyType) && !p.PropertyType.IsAbstract || p.PropertyType.IsInterface && typeof(Store).Assembly.GetTypes().Any(t => t.IsClass && !t.IsAbstract && typeof(ComponentBase).IsAssignableFrom(t) && p.PropertyType.IsAssignableFrom(t))))
+				{
+					ComponentBase r = (ComponentBase)ServerApplication.NewComponent(p.PropertyType, c.UserInfo, depth - 1);
+					p.SetValue(c, r, null);
+				}
+			}
+		}
+
 		/// <summary>Copies the stored values of one component onto another of the same class; referred components are copied too.</summary>
 		public static ComponentBase Copy(ComponentBase from, ComponentBase to)
 		{
@@ -286,7 +318,7 @@ namespace Welririx.Core
 					int i = 0;
 					foreach (ComponentBase c in rows)
 					{
-						object v = Compare.Key(PathBinder.GetPath(c, raw.Value));
+						object v = Compare.Key(PathBinder.GetPath(c, raw.Value.StartsWith(root + ".") ? raw.Value.Substring(root.Length + 1) : raw.Value));
 						table.Rows[i++][raw.Key] = v ?? DBNull.Value;
 					}
 				}
@@ -312,6 +344,7 @@ namespace Welririx.Core
 				string line = raw.Trim();
 				if (line.Length == 0 || line.StartsWith("#")) continue;
 				string[] parts = line.Split('|');
+				if (parts[0] == "User" && Store.DemoEmployee != null && Store.DemoEmployee != parts[1]) { Store.Users[parts[1]] = parts.Skip(2).ToArray(); continue; }
 				if (parts[0] == "User") { Store.DemoEmployee = parts[1]; Store.DemoRights.AddRange(parts.Skip(2)); continue; }
 				if (parts[0] == "Access") { foreach (string a in parts.Skip(1)) { int i = a.IndexOf('='); Store.AccessPaths[int.Parse(a.Substring(0, i))] = a.Substring(i + 1); } continue; }
 				Type t = typeof(Store).Assembly.GetTypes().First(x => x.Name == parts[0] && typeof(ComponentBase).IsAssignableFrom(x));

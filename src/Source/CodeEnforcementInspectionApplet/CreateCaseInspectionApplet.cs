@@ -524,7 +524,7 @@ namespace Welririx.CDR.CodeEnforcement
                             }
                             else if (cell.Column.Bind.CompareTo("InspectionType.Description") == 0)
                             {
-                                SetControlValue(sourceId, cell.Value.ToString());
+                                SetControlValueContaining("ebInspectionDescription", cell.Value.ToString());
                             }
                         }
                     }
