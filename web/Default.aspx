@@ -31,5 +31,7 @@
 	<li><a href="Calendar.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionCalendarApplet">Inspection calendar</a></li>
 	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionResultCodePopupApplet&amp;args=J10,[10001]">Result code popup (inspection of a type with a filter group)</a></li>
 	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionResultCodePopupApplet&amp;args=J10,[10002]">Result code popup (inspection of a type without a filter group)</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CreateCaseInspectionApplet">Create case inspection</a></li>
+	<li><a href="Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CreateCaseInspectionApplet&amp;args=CE-6001">Create case inspection for case CE-6001</a></li>
 </ul>
 </body></html>

@@ -214,7 +214,13 @@ namespace Welririx.UI.Web
 			if (c != null && !(arg is ICollection))
 			{
 				c.PrimaryKey = arg;
-				c.LoadByKey();
+				if (Compare.Eq(c.PrimaryKey, arg)) c.LoadByKey();
+				else
+				{
+					// a text that is no key is the ID users know the component by (a case number)
+					c.GetType().GetProperty(c.IDName).SetValue(c, Converter.CastToString(arg), null);
+					c.LoadByID();
+				}
 				return c;
 			}
 			ICollection keys = arg as ICollection;
