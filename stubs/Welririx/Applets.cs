@@ -589,6 +589,9 @@ namespace Welririx.UI.Web
 			return OpenWindow("~/HostApplet.axd", 600, 400);
 		}
 
+		/// <summary>One argument: the page shows it too.</summary>
+		public override Result InitView(object key) { return InitView(new object[] { key }); }
+
 		public Result ReturnValue()
 		{
 			string value = Converter.CastToString(GetControlValue("ebValue")).Trim();

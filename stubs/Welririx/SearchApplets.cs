@@ -80,35 +80,52 @@ namespace Welririx.Search
 			return modal ? OpenModalWindow(page, 800, 600, DefaultTitle) : OpenWindow(page, 800, 600);
 		}
 
+		/// <summary>The search on open reads the view's check boxes as they are first shown.</summary>
 		internal override Result AfterInitialLoad()
 		{
-			return true.Equals(GetStateValue(m_ONOPEN)) ? PerformSearch() : Result.Success;
+			if (!true.Equals(GetStateValue(m_ONOPEN))) return Result.Success;
+			foreach (Welririx.UI.Web.Controls.CheckBox cb in Welririx.UI.Web.Controls.Page.All<Welririx.UI.Web.Controls.CheckBox>(View))
+				if (AppletOfControl(cb) && !VContext.ControlValues.Contains(cb.UniqueID)) VContext.ControlValues[cb.UniqueID] = cb.Checked;
+			return PerformSearch();
+		}
+
+		private System.Web.UI.Page m_view;
+
+		/// <summary>The page of the search's view: the current page when it holds the search's grid, else the last one that did (a search run from a modal page of the applet).</summary>
+		private System.Web.UI.Page View
+		{
+			get
+			{
+				System.Web.UI.Page cur = VContext.Page;
+				if (cur != null && Welririx.UI.Web.Controls.Page.All<Grid>(cur).Any(g => AppletOfControl(g))) m_view = cur;
+				return m_view ?? cur;
+			}
 		}
 
 		private Grid ResultGrid
 		{
-			get { return VContext.Page == null ? null : Welririx.UI.Web.Controls.Page.All<Grid>(VContext.Page).FirstOrDefault(g => AppletOfGrid(g)); }
+			get { return View == null ? null : Welririx.UI.Web.Controls.Page.All<Grid>(View).FirstOrDefault(g => AppletOfControl(g)); }
 		}
-		private bool AppletOfGrid(Grid g) { Welririx.UI.Web.Controls.Page p = VContext.Page as Welririx.UI.Web.Controls.Page; return p == null || p.AppletOf(g) == this; }
+		private bool AppletOfControl(System.Web.UI.Control c) { Welririx.UI.Web.Controls.Page p = c.Page as Welririx.UI.Web.Controls.Page; return p == null || p.AppletOf(c) == this; }
 
 		private object Posted(System.Web.UI.Control c, object fallback)
 		{
 			return VContext.ControlValues.Contains(c.UniqueID) ? VContext.ControlValues[c.UniqueID] : fallback;
 		}
 
-		/// <summary>One operative per criterion control with a Bind (empty ones too, with an empty value).</summary>
+		/// <summary>One operative per criterion control with a Bind (empty text ones too, with an empty value).</summary>
 		protected DBOperativeCollection CriteriaOperatives()
 		{
 			DBOperativeCollection ops = new DBOperativeCollection();
-			if (VContext.Page == null) return ops;
-			foreach (System.Web.UI.Control c in Welririx.UI.Web.Controls.Page.All<System.Web.UI.Control>(VContext.Page))
+			if (View == null) return ops;
+			foreach (System.Web.UI.Control c in Welririx.UI.Web.Controls.Page.All<System.Web.UI.Control>(View))
 			{
-				Welririx.UI.Web.Controls.Page p = VContext.Page as Welririx.UI.Web.Controls.Page;
-				if (p != null && p.AppletOf(c) != this || !c.Visible) continue;
+				if (!AppletOfControl(c) || !c.Visible) continue;
 				if (c is EditBox && !string.IsNullOrEmpty(((EditBox)c).Bind))
 				{
 					EditBox eb = (EditBox)c;
 					string v = Converter.CastToString(Posted(c, eb.Text)).Trim();
+					if (eb.DataType != DataType.String && v.Length == 0) continue;
 					ops.Add(new IDOperativeByCommonID(Family, eb.Bind, eb.DataType == DataType.String ? ComparisonOperator.Like : ComparisonOperator.Equal, v));
 				}
 				else if (c is Welririx.UI.Web.Controls.CheckBox && !string.IsNullOrEmpty(((Welririx.UI.Web.Controls.CheckBox)c).Bind))
