@@ -133,7 +133,7 @@ namespace Welririx.CDR.CodeEnforcement
 
                         if (bValue)
                         {
-                            where.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Inspection.InspectionResult.Code", ComparisonOperator.LessThan, " "));
+                            where.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "Inspection.InspectionResult.Code", ComparisonOperator.Equal, " "));
                         }
                     }
                 }
@@ -179,7 +179,7 @@ namespace Welririx.CDR.CodeEnforcement
 
         public Result OnDeleteConfirmCancel()
         {
-            return this.CloseView(false);
+            return this.CloseModalView(false);
         }
 
         public Result OnDeleteConfirmOK()
@@ -299,7 +299,7 @@ namespace Welririx.CDR.CodeEnforcement
             if (sCtrl != null)
             {
                 state = GetControlValue(sCtrl) as GridState;
-                if (state != null)
+                if (state != null && state.SelectedRows.Count > 0)
                 {
                     if (state.SelectedRows.Count == 1)
                     {
@@ -419,10 +419,10 @@ namespace Welririx.CDR.CodeEnforcement
             object[] info = new object[2];
             info[0] = true;
 
-            IInspection objTemplate = (IInspection)CompList.GetByID(m_INSP);
+            IInspection objTemplate = new Inspection { Case = new Case { CaseType = new CaseType() } };
             if (objTemplate != null)
             {
-                objTemplate.Case.CaseNumber = (string)GetControlValue("ebCaseNumber");
+                objTemplate.Case.CaseNumber = (string)GetControlValue("ebApNumber");
                 objTemplate.Case.LoadByID();
                 info[1] = objTemplate.Case.CaseType.CaseTypeKey;
             }
