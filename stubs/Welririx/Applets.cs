@@ -228,6 +228,7 @@ namespace Welririx.UI.Web
 		internal Result InvokeInitView(object[] args)
 		{
 			MethodInfo m = AppletHost.FindMethod(GetType(), "InitView", args);
+			if (m == null && args.Length > 1 && (m = AppletHost.FindMethod(GetType(), "InitView", new object[] { args })) != null) args = new object[] { args };
 			if (m == null) m = AppletHost.FindMethod(GetType(), "InitView", new object[0]);
 			return (Result)AppletHost.Invoke(this, m, m.GetParameters().Length == 0 ? new object[0] : args);
 		}
@@ -325,6 +326,7 @@ namespace Welririx.UI.Web
 
 		private IEnumerable<string> ControlKeysContaining(string part)
 		{
+			if (part == null) yield break;
 			foreach (DictionaryEntry de in m_names)
 				if (((string)de.Key).Contains(part)) yield return (string)de.Value;
 			foreach (DictionaryEntry de in VContext.ControlValues)
@@ -470,7 +472,7 @@ namespace Welririx.UI.Web
 			child.VContext.SourceID = VContext.SourceID;
 			Result ret = AppletHost.Start(child, args);
 			if (child.Closed) return ret;
-			if (child.ViewPage != null) NextUrl = child.NextUrl ?? child.ViewUrl;
+			if (child.ViewPage != null) { NextUrl = child.NextUrl ?? child.ViewUrl; child.NextUrl = null; }
 			else if (!(child is ContainedVisualApplet)) child.NextUrl = null;
 			return ret;
 		}
@@ -567,12 +569,12 @@ namespace Welririx.UI.Web
 		/// <summary>Grid maintenance: the base stores the added, updated and deleted rows in their components.</summary>
 		protected virtual Result AddGridRows(GridState gs) { return Result.Success; }
 		protected virtual Result UpdateGridRows(GridState gs) { return Result.Success; }
-		protected virtual Result DeleteGridRows(GridState gs) { return DeleteGridRows(gs, null); }
-		protected virtual Result DeleteGridRows(GridState gs, string comp)
+		protected virtual Result DeleteGridRows(GridState gs)
 		{
 			if (gs != null) gs.RemoveRows(gs.DeletedKeys);
 			return Result.Success;
 		}
+		protected virtual Result DeleteGridRows(GridState gs, string comp) { return DeleteGridRows(gs); }
 	}
 
 	/// <summary>An applet that lives inside another applet's page (a user control container).</summary>
@@ -589,6 +591,9 @@ namespace Welririx.UI.Web
 			return OpenWindow("~/HostApplet.axd", 600, 400);
 		}
 
+		public override Result InitView() { return InitView(new object[0]); }
+		public override Result InitView(object key) { return InitView(new object[] { key }); }
+
 		public Result ReturnValue()
 		{
 			string value = Converter.CastToString(GetControlValue("ebValue")).Trim();
@@ -596,6 +601,12 @@ namespace Welririx.UI.Web
 			gs.AddRow(value, new[] { "intName", "Code" }, new object[] { value, value });
 			gs.SelectRow(value);
 			return CloseView(new object[] { gs });
+		}
+
+		/// <summary>Hands the typed values, separated by commas, back to the caller as its arguments.</summary>
+		public Result ReturnValues()
+		{
+			return CloseView(Converter.CastToString(GetControlValue("ebValue")).Split(',').Select(v => (object)v.Trim()).ToArray());
 		}
 
 		public Result Cancel() { return CloseView(false); }

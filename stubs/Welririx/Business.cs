@@ -137,9 +137,9 @@ namespace Welririx.CDR.CodeEnforcement
 		public decimal LinearFromFeet { get; set; }
 		public decimal LinearToFeet { get; set; }
 		public bool IsLoaded { get { return CaseKey > 1; } }
-		public CaseDetailCollection Details { get { return new CaseDetailCollection { Case = CaseKey }; } }
-		public ViolatedCodeCollection CodeViolations { get { return new ViolatedCodeCollection { Case = CaseKey }; } }
-		public InspectionCollection Inspections { get { return new InspectionCollection { CaseKey = CaseKey }; } }
+		public CaseDetailCollection Details { get { CaseDetailCollection c = new CaseDetailCollection { Case = CaseKey }; if (CaseKey > 1) c.Load(); return c; } }
+		public ViolatedCodeCollection CodeViolations { get { ViolatedCodeCollection c = new ViolatedCodeCollection { Case = CaseKey }; if (CaseKey > 1) c.Load(); return c; } }
+		public InspectionCollection Inspections { get { InspectionCollection c = new InspectionCollection { CaseKey = CaseKey }; if (CaseKey > 1) c.Load(); return c; } }
 
 		/// <summary>Loads the case by its case number.</summary>
 		public override Result LoadByID()
@@ -273,10 +273,10 @@ namespace Welririx.CDR.CodeEnforcement
 		public string Location { get; set; }
 		public int InspectionTypeNumber { get; set; }
 		public bool IsLoaded { get { return m_original != null; } }
-		public InspectionDetailCollection InspectionDetails { get { return new InspectionDetailCollection { Inspection = CaseInspectionKey }; } }
+		public InspectionDetailCollection InspectionDetails { get { InspectionDetailCollection c = new InspectionDetailCollection { Inspection = CaseInspectionKey }; if (CaseInspectionKey > 1) c.Load(); return c; } }
 		public AttachmentCollection InspectionAttachments { get { return new AttachmentCollection(); } }
-		public ViolatedCodeCollection InspectionCodeViolations { get { return new ViolatedCodeCollection { Inspection = CaseInspectionKey }; } }
-		public LogCollection Logs { get { return new LogCollection { Inspection = CaseInspectionKey }; } }
+		public ViolatedCodeCollection InspectionCodeViolations { get { ViolatedCodeCollection c = new ViolatedCodeCollection { Inspection = CaseInspectionKey }; if (CaseInspectionKey > 1) c.Load(); return c; } }
+		public LogCollection Logs { get { LogCollection c = new LogCollection { Inspection = CaseInspectionKey }; if (CaseInspectionKey > 1) c.Load(); return c; } }
 
 		public override Result LoadByKey()
 		{
@@ -322,7 +322,7 @@ namespace Welririx.CDR.CodeEnforcement
 		public Result RecordInspectionResult() { return RecordInspectionResult(null, null, null, false, false); }
 		public Result RecordInspectionResult(IInspection reInspection, IViolatedCode complianceInfo) { return RecordInspectionResult(null, complianceInfo, reInspection, false, false); }
 
-		/// <summary>Stores the result (taken from the template when given), schedules the re-inspection and updates the case's open code violations.</summary>
+		/// <summary>Stores the result (taken from the template when given), schedules the re-inspection (one given a date or an assignee) and updates the case's open code violations.</summary>
 		public Result RecordInspectionResult(IInspection template, IViolatedCode complianceInfo, IInspection reInspection, bool useDefault, bool closeStatus)
 		{
 			if (template != null)
@@ -335,7 +335,7 @@ namespace Welririx.CDR.CodeEnforcement
 			if (Store.Find(typeof(InspectionResult), InspectionResult.Code.Trim()) == null) return new Result(3507001, ResultSeverity.Error, "Invalid Inspection Result");
 			if (ResultDateTime == NullDefault.DateTimeDefault) ResultDateTime = DateTime.Now;
 			Result r = Update();
-			if (r.IsSuccess && reInspection != null && Case != null)
+			if (r.IsSuccess && reInspection != null && Case != null && (reInspection.ScheduledDateTime != NullDefault.DateTimeDefault || reInspection.AssignedTo != null && !Compare.Blank(reInspection.AssignedTo.EmployeeID)))
 			{
 				if (reInspection.InspectionType == null || reInspection.InspectionType.CaseInspTypeKey <= 1) reInspection.InspectionType = InspectionType;
 				r += Case.AddInspection(reInspection);

@@ -48,6 +48,13 @@ namespace Welririx.UI.Web.Controls
 	public class HTMLComments : EditBox
 	{
 		public HTMLComments() { TextMode = WC.TextBoxMode.MultiLine; }
+
+		/// <summary>The text area holds the text as it is (the Mono writer would indent it, and the indent would come back posted).</summary>
+		protected override void Render(HtmlTextWriter w)
+		{
+			if (!string.IsNullOrEmpty(Label)) w.Write("<label for=\"" + ClientID + "\">" + HttpUtility.HtmlEncode(Label) + "</label> ");
+			w.Write("<textarea name=\"" + UniqueID + "\" id=\"" + ClientID + "\" rows=\"4\" cols=\"60\"" + (Enabled ? "" : " disabled=\"disabled\"") + ">\n" + HttpUtility.HtmlEncode(Text) + "</textarea>");
+		}
 	}
 
 	public class CheckBox : WC.CheckBox, IBoundControl
@@ -181,7 +188,9 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (Content == url && Controls.Count > 0) return;
 			Controls.Clear();
-			Controls.Add(Page.LoadControl(url));
+			Control uc = Page.LoadControl(url);
+			uc.ID = ID + "_tab";
+			Controls.Add(uc);
 			Content = url;
 		}
 	}
@@ -274,6 +283,7 @@ namespace Welririx.UI.Web.Controls
 				w.Write("</tr>");
 				r++;
 			}
+			if (s.CanDelete && s.Rows.Count > 0) w.Write("<tr><td colspan=\"" + (cols.Count + 2) + "\"><button type=\"submit\" name=\"" + UniqueID + "$delete\" value=\"1\">Delete ticked rows</button></td></tr>");
 			if (Editable && s.CanAdd)
 			{
 				w.Write("<tr class=\"newrow\"><td>new</td>");

@@ -233,7 +233,10 @@ namespace Welririx.Core.Data
 			if (p == null || !p.CanWrite) return false;
 			object v;
 			if (!TryConvert(value, p.PropertyType, out v)) return false;
+			object old = p.GetValue(parent, null);
 			p.SetValue(parent, v, null);
+			ComponentBase referred = parent as ComponentBase;
+			if (referred != null && referred != list.GetByID(bind.Substring(0, i)) && referred.IsKey(p.Name) && !Compare.Eq(old, v)) referred.Reload();
 			return true;
 		}
 

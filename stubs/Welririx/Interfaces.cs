@@ -209,6 +209,7 @@ namespace Welririx.CDR.CodeEnforcement
 		IInspection Inspection { get; set; }
 		IInspectionDetailType InspectionDetailType { get; set; }
 		Result AddInspectionDetail();
+		Result Delete();
 		Result UpdateInspectionDetail();
 		Result RemoveAgencyChildren();
 	}
@@ -234,6 +235,7 @@ namespace Welririx.CDR.CodeEnforcement
 		ICase Case { get; set; }
 		CaseDetailType CaseDetailType { get; set; }
 		Result AddCaseDetail();
+		Result Delete();
 	}
 
 	public interface ILog : IComponent

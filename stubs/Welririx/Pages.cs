@@ -288,8 +288,13 @@ namespace Welririx.UI.Web.Controls
 					VisualApplet a = AppletHost.Get(tp.AppletId) ?? AppletOf(pane);
 					a.Contents["tab:" + pane.UniqueID] = tp.ID;
 					pane.Current = tp.ID;
-					if (!string.IsNullOrEmpty(tp.Method)) { tp.AppletId = a.AppletID; Run(a, pane, tp.Method, new object[] { tp.ID }); }
+					if (!string.IsNullOrEmpty(tp.Method) && AppletHost.FindMethod(a.GetType(), tp.Method, new object[] { tp.ID }) != null) { tp.AppletId = a.AppletID; Run(a, pane, tp.Method, new object[] { tp.ID }); }
 					return;
+				}
+				if (key.EndsWith("$delete"))
+				{
+					Grid g = FindDeep(this, key.Substring(0, key.Length - 7)) as Grid;
+					if (g != null) { Run(AppletOf(g), g, "DeleteGridRows", new object[] { g.State }); return; }
 				}
 				if (key.EndsWith("$pick"))
 				{
@@ -331,9 +336,22 @@ namespace Welririx.UI.Web.Controls
 				foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
 					if (a.Contents.Contains("tab:" + pane.UniqueID)) pane.Current = (string)a.Contents["tab:" + pane.UniqueID];
 			foreach (PageCommand cmd in HostedApplet.Commands.Cast<PageCommand>().Concat(Contained().SelectMany(a => a.Commands.Cast<PageCommand>())).ToList()) cmd.Apply(this);
+			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
+				foreach (PageCommand cmd in a.Commands.OfType<CmdSetValidationMsg>().ToList()) a.Commands.Remove(cmd); // shown once, as a validation message
 			string msgs = string.Join("", HostedApplet.Messages.Concat(Contained().SelectMany(a => a.Messages)).Select(m => "<li>" + HttpUtility.HtmlEncode(m) + "</li>"));
 			HostedApplet.Messages.Clear();
 			foreach (VisualApplet a in Contained()) a.Messages.Clear();
+			m_messages = msgs;
+		}
+
+		private string m_messages;
+
+		/// <summary>Messages go into the page once its view state is saved, so that the controls keep their places in it.</summary>
+		protected override void OnSaveStateComplete(EventArgs e)
+		{
+			base.OnSaveStateComplete(e);
+			if (HostedApplet == null || m_messages == null) return;
+			string msgs = m_messages;
 			HtmlForm form = All<HtmlForm>(this).FirstOrDefault();
 			Control host = (Control)form ?? this;
 			if (msgs.Length > 0) host.Controls.AddAt(0, new LiteralControl("<ul class=\"messages\">" + msgs + "</ul>"));
@@ -371,7 +389,7 @@ namespace Welririx.UI.Web.Controls
 						object coll;
 						if (PathBinder.TryGetPath(a.CompList, g.Bind, out coll) && coll is IEnumerable)
 						{
-							s = new GridState(g.ID) { Grid = g, KeyColumn = g.KeyColumn };
+							s = new GridState(g.ID) { Grid = g, KeyColumn = g.KeyColumn, CanAdd = g.CanAdd, CanDelete = g.CanDelete };
 							GridState bound = s;
 							s.AddData(PathBinder.ToTable((IEnumerable)coll, g.AllColumns));
 							s.Source = () => { object o; PathBinder.TryGetPath(a.CompList, g.Bind, out o); return PathBinder.ToTable((IEnumerable)o, g.AllColumns); };
@@ -493,6 +511,7 @@ namespace Welririx.UI.Web
 			form.Controls.Add(m_value = new System.Web.UI.WebControls.TextBox { ID = "ebValue" });
 			form.Controls.Add(new LiteralControl("</p>"));
 			form.Controls.Add(new Welririx.UI.Web.Controls.Button { ID = "btnReturn", Text = "Return", Method = "ReturnValue" });
+			form.Controls.Add(new Welririx.UI.Web.Controls.Button { ID = "btnReturnValues", Text = "Return values", Method = "ReturnValues" });
 			form.Controls.Add(new Welririx.UI.Web.Controls.Button { ID = "btnCancel", Text = "Cancel", Method = "Cancel" });
 		}
 

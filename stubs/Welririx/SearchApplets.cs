@@ -33,8 +33,14 @@ namespace Welririx.UI.Web
 
 		private object Step(int by)
 		{
+			object cur = GetStateValue("InfoViewer.Key") ?? GetStateValue("InfoViewerInitVal");
+			if (GetStateValue(m_KEYS) == null && Parent != null)
+			{
+				// a viewer that keeps its own start values: the caller's grid is the one that holds the key
+				GridState gs = Parent.VContext.ControlValues.Values.OfType<GridState>().FirstOrDefault(g => g.Rows.Any(r => Converter.CastToString(r.Key) == Converter.CastToString(cur)));
+				if (gs != null) SaveStateValue(m_KEYS, new ArrayList(gs.Rows.Select(r => r.Key).ToList()));
+			}
 			ArrayList keys = (ArrayList)GetStateValue(m_KEYS) ?? new ArrayList();
-			object cur = GetStateValue("InfoViewer.Key");
 			int i = keys.Cast<object>().ToList().FindIndex(k => Converter.CastToString(k) == Converter.CastToString(cur));
 			int n = i + by;
 			return n < 0 || n >= keys.Count ? null : keys[n];

@@ -93,7 +93,24 @@ namespace Welririx.Core
 			object o = Activator.CreateInstance(t);
 			ComponentBase cb = o as ComponentBase;
 			if (cb != null) cb.UserInfo = user is UserInfo ? (UserInfo)user : new UserInfo(user as AccessUser ?? AccessUser.Current);
+			if (cb != null) FillReferences(cb, 3);
 			return o;
+		}
+
+		/// <summary>A component's references to other components are never null: an empty component stands in until a key is set.</summary>
+		internal static void FillReferences(ComponentBase c, int depth)
+		{
+			if (depth <= 0) return;
+			foreach (System.Reflection.PropertyInfo p in Store.Fields(c.GetType()))
+			{
+				if (p.GetValue(c, null) != null) continue;
+				Type t = p.PropertyType;
+				if (t.IsInterface) t = typeof(ServerApplication).Assembly.GetTypes().FirstOrDefault(x => x.IsClass && !x.IsAbstract && p.PropertyType.IsAssignableFrom(x) && x.Name == p.PropertyType.Name.Substring(1));
+				if (t == null || t.IsAbstract || !typeof(ComponentBase).IsAssignableFrom(t)) continue;
+				ComponentBase r = (ComponentBase)Activator.CreateInstance(t);
+				FillReferences(r, depth - 1);
+				p.SetValue(c, r, null);
+			}
 		}
 
 		/// <summary>Runs a formula (event handler) of the store with the arguments; its answer comes back in result.</summary>

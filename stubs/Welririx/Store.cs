@@ -37,6 +37,12 @@ namespace Welririx.Core.Business
 	/// </summary>
 	public abstract class ComponentBase : IComponent
 	{
+		/// <summary>A new component's text values are empty, never null.</summary>
+		protected ComponentBase()
+		{
+			foreach (PropertyInfo p in Store.Fields(GetType())) if (p.PropertyType == typeof(string)) p.SetValue(this, NullDefault.StringDefault, null);
+		}
+
 		public UserInfo UserInfo { get; set; }
 		public bool ProcessCollectionsRecursively { get; set; }
 		/// <summary>The property that holds the key.</summary>
@@ -88,6 +94,19 @@ namespace Welririx.Core.Business
 			foreach (PropertyInfo p in Store.Fields(GetType()))
 				p.SetValue(this, p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : p.PropertyType == typeof(string) ? " " : null, null);
 			return Result.Success;
+		}
+
+		internal bool IsKey(string property) { return property == KeyName; }
+
+		/// <summary>Loads the stored component of the key just set (an unknown key leaves the component empty but for its key).</summary>
+		internal Result Reload()
+		{
+			object key = PrimaryKey;
+			Clear();
+			PrimaryKey = key;
+			Result r = LoadByKey();
+			ServerApplication.FillReferences(this, 2);
+			return r;
 		}
 
 		public Result BeginTransaction() { return Result.Success; }
@@ -316,6 +335,7 @@ namespace Welririx.Core
 				if (parts[0] == "Access") { foreach (string a in parts.Skip(1)) { int i = a.IndexOf('='); Store.AccessPaths[int.Parse(a.Substring(0, i))] = a.Substring(i + 1); } continue; }
 				Type t = typeof(Store).Assembly.GetTypes().First(x => x.Name == parts[0] && typeof(ComponentBase).IsAssignableFrom(x));
 				ComponentBase c = (ComponentBase)Activator.CreateInstance(t);
+				ServerApplication.FillReferences(c, 3);
 				foreach (string a in parts.Skip(1))
 				{
 					int i = a.IndexOf('=');

@@ -13,7 +13,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = new Browser(m_site).Start("Welririx.CDR.CodeEnforcement.CaseInspectionPopupApplet");
 			Assert.Contains("Case Inspection Popup Form", b.Html);
-			b.Click("btnSearch", new { srInspNo__from = "101" });
+			b.Click("btnSearch", new { srInspNo__from = "101", srInspNo__to = "199" });
 			Assert.Equal(new[] { "101" }, b.Rows("gdSearch"));
 		}
 	}

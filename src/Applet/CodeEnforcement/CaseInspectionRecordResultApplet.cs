@@ -1048,7 +1048,7 @@ namespace Welririx.CDR.CodeEnforcement
 
         private GridState FindGridState(string sGridID)
         {
-            string sSubGridID = "_" + sGridID;
+            string sSubGridID = "$" + sGridID;
             System.Collections.IDictionaryEnumerator Enumerator = this.VContext.ControlValues.GetEnumerator();
             while(Enumerator.MoveNext())
             {
@@ -1634,7 +1634,7 @@ namespace Welririx.CDR.CodeEnforcement
 
                                 if(hasAccess)
                                 {
-                                    result += base.DeleteGridRows(gs);
+                                    result += cd.Delete();
                                 }
                                 else
                                 {
@@ -1681,7 +1681,7 @@ namespace Welririx.CDR.CodeEnforcement
 
                                 if(hasAccess)
                                 {
-                                    result += base.DeleteGridRows(gs);
+                                    result += id.Delete();
                                 }
                                 else
                                 {

@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace Welririx.CDR.CodeEnforcement.Tests
+{
+	/// <summary>Recording the result of one inspection (CaseInspectionRecordResultApplet), on the J8 data.</summary>
+	[Collection("Site")]
+	public class RecordResultTests
+	{
+		private const string Applet = "Welririx.CDR.CodeEnforcement.CaseInspectionRecordResultApplet";
+		private const string Recorded = "The inspection result has been recorded.";
+		private readonly SiteFixture m_site;
+		public RecordResultTests(SiteFixture site) { m_site = site; }
+
+		private Browser Open(int inspection) { return new Browser(m_site).Start(Applet, inspection.ToString()); }
+
+		private static string Value(Browser b, string id)
+		{
+			string name = b.Name(id);
+			KeyValuePair<string, string> f = b.Fields().FirstOrDefault(kv => kv.Key == name);
+			return f.Value ?? "";
+		}
+
+		[Fact]
+		public void PlainResultIsStoredAndSaveCloseReturnsToTheCaller()
+		{
+			Browser b = Open(8000).Click("btnAssignInspection", new { ebInspectionResult = "J8PASS", ebInspBy = "J8INSP", ebInspectionStartedDate = "12/14/2026 09:05", ebInspHrs = "0.75" });
+			Assert.Contains(Recorded, b.Text);
+			b.Click("btnSaveClose", new { ebInspHrs = "1.25" });
+			Assert.EndsWith("/Default.aspx", b.Url);
+			b = Open(8000);
+			Assert.Equal("J8PASS", Value(b, "ebInspectionResult"));
+			Assert.Equal("1.25", Value(b, "ebInspHrs"));
+			Assert.Equal("12/14/2026 09:05", Value(b, "ebInspectionStartedDate"));
+		}
+
+		[Fact]
+		public void CodeOutsideTheTypesGroupAndInspectorWhoIsNotOneAreRefused()
+		{
+			Browser b = Open(8001).Click("btnAssignInspection", new { ebInspectionResult = "J8OUT", ebInspBy = "J8INSP" });
+			Assert.Contains("Invalid Inspection Result", b.Html);
+			b.Click("btnAssignInspection", new { ebInspectionResult = "J8PASS", ebInspBy = "J8CLERK" });
+			Assert.Contains("Invalid Inspector", b.Html);
+			Assert.DoesNotContain(Recorded, b.Text);
+			Assert.Equal("", Value(Open(8001), "ebInspectionResult"));
+		}
+
+		[Fact]
+		public void PartialResultSchedulesTheReInspectionOfAnInspectorOnly()
+		{
+			Browser b = Open(8005).Click("btnAssignInspection", new { ebInspectionResult = "J8PART", ebInspBy = "J8INSP", cbPartial = true });
+			Assert.Contains("CaseComplianceInfoReInspection.aspx", b.Url);
+			b.Click("btnOK", new { EBViolationStatus = "J8FIXED", EBAssignedTo = "J8CLERK", EBScheduledDateTime = "12/22/2026 09:00" });
+			Assert.Contains("The assigned employee is not an inspector", b.Text);
+			b.Click("btnOK", new { EBAssignedTo = "J8INSP" });
+			Assert.Contains("CaseInspectionRecordResult.aspx", b.Url);
+			Assert.Contains("J8-8003 J8ROUT 12/22/2026 09:00 J8INSP", Inspections(b));
+		}
+
+		/// <summary>The inspections above the seeded ones, as the inspection popup lists them.</summary>
+		private string Inspections(Browser b)
+		{
+			b = new Browser(m_site).Start("Welririx.CDR.CodeEnforcement.CaseInspectionPopupApplet").Click("btnSearch", new { srInspNo__from = "8011" });
+			return string.Join(" ", b.Text.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries));
+		}
+
+		[Fact]
+		public void ComplianceResultRecordsTheStatusOnTheOpenViolations()
+		{
+			Browser b = Open(8003).Click("btnAssignInspection", new { ebInspectionResult = "J8COMP", ebInspBy = "J8INSP" });
+			Assert.Contains("CaseComplianceInfo.aspx", b.Url);
+			Assert.Contains("J8VIOL", b.Text);
+			b.Click("btnOK");
+			Assert.Contains("Required", b.Html);
+			b.Click("btnOK", new { EBViolationStatus = "J8FIXED", EBStatusDateTime = "12/15/2026 09:30" });
+			Assert.Contains("CaseInspectionRecordResult.aspx", b.Url);
+			b = Open(8003).Click("btnAssignInspection");
+			Assert.Contains("Fence down J8FIXED 12/15/2026 09:30", string.Join(" ", b.Text.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries)));
+		}
+
+		[Fact]
+		public void AutomaticComplianceStatusUpdatesTheViolationsWithoutTheModal()
+		{
+			Browser b = Open(8004).Click("btnAssignInspection", new { ebInspectionResult = "J8AUTO", ebInspBy = "J8INSP" });
+			Assert.Contains(Recorded, b.Text);
+			b = Open(8009).Click("btnAssignInspection", new { ebInspectionResult = "J8COMP", ebInspBy = "J8INSP" });
+			Assert.Contains("CaseComplianceInfo.aspx", b.Url);
+			Assert.Contains("J8AUTO", b.Text);
+			Assert.DoesNotContain("J8VIOL", b.Text);
+		}
+
+		[Fact]
+		public void ScheduleConditionThatAnswersNoLeavesTheReInspectionUnscheduled()
+		{
+			Browser b = Open(8010).Click("btnAssignInspection", new { ebInspectionResult = "J8PART", ebInspBy = "J8INSP", cbPartial = true });
+			b.Click("btnOK", new { EBViolationStatus = "J8FIXED", EBScheduledDateTime = "12/23/2026 09:00" });
+			Assert.Contains("could not be scheduled because the schedule condition was not met", b.Text);
+			Assert.Equal("J8PART", Value(b, "ebInspectionResult"));
+			Assert.DoesNotContain("J8-8005", Inspections(b));
+		}
+
+		[Fact]
+		public void TabsFillWhenTheyAreShown()
+		{
+			Browser b = Open(8006);
+			Assert.DoesNotContain("gInspLog", b.Html);
+			b.Click("tpResultInfo$tab", null, "tpgLog");
+			Assert.Equal(new[] { "8000" }, b.Rows("gInspLog"));
+			Assert.Contains("Inspection scheduled", b.Text);
+			b.Click("tpResultInfo$tab", null, "tpgComments");
+			Assert.Contains("hcInspComments", b.Html);
+		}
+
+		[Fact]
+		public void PickersWriteBackAndTheCaseViewerIsTheOtherModulesPage()
+		{
+			Browser b = Open(8007).Click("ebInspectionResult$pick");
+			Assert.Contains("CaseFilterCodePopupApplet", b.Text);
+			b.Click("btnReturn", new { ebValue = "J8PASS" });
+			Assert.Equal("J8PASS", Value(b, "ebInspectionResult"));
+			b.Click("ebSameTripInspNo$pick").Click("btnSearch", new { srInspNo__from = "8000", srInspNo__to = "8001" }).Click("btnSelect", new { gdSearch__sel = new[] { "8001" } });
+			Assert.Equal("8001", Value(b, "ebSameTripInspNo"));
+			b.Click("btnCaseViewer");
+			Assert.Contains("CaseViewerApplet", b.Text);
+			Assert.Contains("<span id=\"args\">8004</span>", b.Html);
+		}
+
+		[Fact]
+		public void CancelReturnsWithoutStoringTheResult()
+		{
+			Browser b = Open(8006).Click("btnCancel", new { ebInspectionResult = "J8PASS", ebInspBy = "J8INSP" });
+			Assert.EndsWith("/Default.aspx", b.Url);
+			Assert.Equal("", Value(Open(8006), "ebInspectionResult"));
+		}
+	}
+}
