@@ -335,6 +335,7 @@ namespace Welririx.UI.Web
 
 		private IEnumerable<string> ControlKeysContaining(string part)
 		{
+			if (part == null) yield break;
 			if (m_names.ContainsKey(part)) yield return (string)m_names[part];
 			foreach (DictionaryEntry de in m_names)
 				if (((string)de.Key).Contains(part)) yield return (string)de.Value;
@@ -659,6 +660,12 @@ namespace Welririx.UI.Web
 			gs.AddRow(value, new[] { "intName", "Code" }, new object[] { value, value });
 			gs.SelectRow(value);
 			return CloseView(new object[] { gs });
+		}
+
+		/// <summary>Hands the typed values, separated by commas, back to the caller as its arguments.</summary>
+		public Result ReturnValues()
+		{
+			return CloseView(Converter.CastToString(GetControlValue("ebValue")).Split(',').Select(v => (object)v.Trim()).ToArray());
 		}
 
 		public Result Cancel() { return CloseView(); }

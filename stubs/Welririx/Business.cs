@@ -368,7 +368,7 @@ namespace Welririx.CDR.CodeEnforcement
 		public Result RecordInspectionResult() { return RecordInspectionResult(null, null, null, false, false); }
 		public Result RecordInspectionResult(IInspection reInspection, IViolatedCode complianceInfo) { return RecordInspectionResult(null, complianceInfo, reInspection, false, false); }
 
-		/// <summary>Stores the result (taken from the template when given), schedules the re-inspection and updates the case's open code violations.</summary>
+		/// <summary>Stores the result (taken from the template when given), schedules the re-inspection (one given a date or an assignee) and updates the case's open code violations.</summary>
 		public Result RecordInspectionResult(IInspection template, IViolatedCode complianceInfo, IInspection reInspection, bool useDefault, bool closeStatus)
 		{
 			if (template != null)
@@ -381,8 +381,8 @@ namespace Welririx.CDR.CodeEnforcement
 			if (Store.Find(typeof(InspectionResult), InspectionResult.Code.Trim()) == null) return new Result(3507001, ResultSeverity.Error, "Invalid Inspection Result");
 			if (ResultDateTime == NullDefault.DateTimeDefault) ResultDateTime = DateTime.Now;
 			Result r = Update();
-			if (r.IsSuccess && reInspection != null && Case != null && (reInspection.ScheduledDateTime != NullDefault.DateTimeDefault || IsPartial
-				|| InspectionResult.ResultAction == CaseInspectionResultAction.ReSchedule || InspectionResult.ResultAction == CaseInspectionResultAction.CreateReinspection))
+			if (r.IsSuccess && reInspection != null && Case != null && (reInspection.ScheduledDateTime != NullDefault.DateTimeDefault || reInspection.AssignedTo != null && !Compare.Blank(reInspection.AssignedTo.EmployeeID)
+				&& (IsPartial || InspectionResult.ResultAction == CaseInspectionResultAction.ReSchedule || InspectionResult.ResultAction == CaseInspectionResultAction.CreateReinspection)))
 			{
 				// the re-inspection is a template: each recorded inspection schedules its own copy
 				Inspection re = (Inspection)Store.Copy((ComponentBase)reInspection, new Inspection());

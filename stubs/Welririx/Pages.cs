@@ -350,7 +350,7 @@ namespace Welririx.UI.Web.Controls
 					VisualApplet a = AppletHost.Get(tp.AppletId) ?? AppletOf(pane);
 					a.Contents["tab:" + pane.UniqueID] = tp.ID;
 					pane.Current = tp.ID;
-					if (!string.IsNullOrEmpty(tp.Method) && string.IsNullOrEmpty(tp.Content)) { tp.AppletId = a.AppletID; Run(a, pane, tp.Method, new object[] { tp.ID }); }
+					if (!string.IsNullOrEmpty(tp.Method) && string.IsNullOrEmpty(tp.Content) && AppletHost.FindMethod(a.GetType(), tp.Method, new object[] { tp.ID }) != null) { tp.AppletId = a.AppletID; Run(a, pane, tp.Method, new object[] { tp.ID }); }
 					return;
 				}
 				if (key.EndsWith("$delete"))
@@ -417,6 +417,17 @@ namespace Welririx.UI.Web.Controls
 			string msgs = string.Join("", HostedApplet.Messages.Concat(Contained().SelectMany(a => a.Messages)).Select(m => "<li>" + HttpUtility.HtmlEncode(m) + "</li>"));
 			HostedApplet.Messages.Clear();
 			foreach (VisualApplet a in Contained()) a.Messages.Clear();
+			m_messages = msgs;
+		}
+
+		private string m_messages;
+
+		/// <summary>Messages go into the page once its view state is saved, so that the controls keep their places in it.</summary>
+		protected override void OnSaveStateComplete(EventArgs e)
+		{
+			base.OnSaveStateComplete(e);
+			if (HostedApplet == null || m_messages == null) return;
+			string msgs = m_messages;
 			HtmlForm form = All<HtmlForm>(this).FirstOrDefault();
 			Control host = (Control)form ?? this;
 			if (msgs.Length > 0) m_inserts.Add(() => host.Controls.AddAt(0, new LiteralControl("<ul class=\"messages\">" + msgs + "</ul>")));
@@ -584,6 +595,7 @@ namespace Welririx.UI.Web
 			form.Controls.Add(m_value = new System.Web.UI.WebControls.TextBox { ID = "ebValue" });
 			form.Controls.Add(new LiteralControl("</p>"));
 			form.Controls.Add(new Welririx.UI.Web.Controls.Button { ID = "btnReturn", Text = "Return", Method = "ReturnValue" });
+			form.Controls.Add(new Welririx.UI.Web.Controls.Button { ID = "btnReturnValues", Text = "Return values", Method = "ReturnValues" });
 			form.Controls.Add(new Welririx.UI.Web.Controls.Button { ID = "btnCancel", Text = "Cancel", Method = "Cancel" });
 		}
 
