@@ -350,7 +350,7 @@ namespace Welririx.UI.Web.Controls
 					VisualApplet a = AppletHost.Get(tp.AppletId) ?? AppletOf(pane);
 					a.Contents["tab:" + pane.UniqueID] = tp.ID;
 					pane.Current = tp.ID;
-					if (!string.IsNullOrEmpty(tp.Method) && string.IsNullOrEmpty(tp.Content) && AppletHost.FindMethod(a.GetType(), tp.Method, new object[] { tp.ID }) != null) { tp.AppletId = a.AppletID; Run(a, pane, tp.Method, new object[] { tp.ID }); }
+					if (!string.IsNullOrEmpty(tp.Method) && string.IsNullOrEmpty(tp.Content) && (AppletHost.FindMethod(a.GetType(), tp.Method, new object[] { tp.ID }) ?? AppletHost.FindMethod(a.GetType(), tp.Method, new object[0])) != null) { tp.AppletId = a.AppletID; Run(a, pane, tp.Method, new object[] { tp.ID }); }
 					return;
 				}
 				if (key.EndsWith("$delete"))
@@ -462,7 +462,7 @@ namespace Welririx.UI.Web.Controls
 				if (b != null && !string.IsNullOrEmpty(b.Bind) && !set)
 				{
 					object v;
-					if (PathBinder.TryGetPath(a.CompList, b.Bind, out v)) { value = v; a.VContext.ControlValues[c.UniqueID] = c is CheckBox ? (object)Converter.ToBoolean(v) : Converter.CastToString(v); }
+					if (PathBinder.TryGetPath(a.CompList, b.Bind, out v)) { value = v is string && ((string)v).Trim().Length == 0 ? "" : v; a.VContext.ControlValues[c.UniqueID] = c is CheckBox ? (object)Converter.ToBoolean(v) : Converter.CastToString(value); }
 				}
 				if (c is Grid)
 				{
