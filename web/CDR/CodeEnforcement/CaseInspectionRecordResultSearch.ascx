@@ -10,7 +10,7 @@
 </w:GroupBox>
 <w:SearchGridLayout ID="RG" runat="server" />
 <w:Grid ID="gCaseInspections" runat="server" KeyColumn="Inspection.CaseInspectionKey" MultiSelect="true">
-	<w:GridColumn ID="gcInspNo" runat="server" HeaderText="Inspection #" Bind="Inspection.CaseInspectionKey" />
+	<w:GridColumn ID="gcInspNo" runat="server" HeaderText="Inspection #" Bind="Inspection.CaseInspectionKey" Zoom="Welririx.CDR.CodeEnforcement.CaseInspectionViewerApplet" />
 	<w:GridColumn ID="gcCaseNumber" runat="server" HeaderText="Case #" Bind="Inspection.Case.CaseNumber" />
 	<w:GridColumn ID="gcInspType" runat="server" HeaderText="Type" Bind="Inspection.InspectionType.Code" />
 	<w:GridColumn ID="gcInspTypeNo" runat="server" HeaderText="Type #" Bind="Inspection.InspectionTypeNumber" />

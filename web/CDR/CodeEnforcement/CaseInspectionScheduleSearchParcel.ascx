@@ -22,7 +22,7 @@
 </w:NavigationBar>
 <w:SearchGridLayout ID="RG" runat="server" />
 <w:Grid ID="gCaseInspections" runat="server" KeyColumn="Inspection.CaseInspectionKey">
-	<w:GridColumn ID="gcInspKey" runat="server" HeaderText="Inspection #" Bind="Inspection.CaseInspectionKey" />
+	<w:GridColumn ID="gcInspKey" runat="server" HeaderText="Inspection #" Bind="Inspection.CaseInspectionKey" Zoom="Welririx.CDR.CodeEnforcement.CaseInspectionViewerApplet" />
 	<w:GridColumn ID="gcCaseNumber" runat="server" HeaderText="Case #" Bind="Inspection.Case.CaseNumber" />
 	<w:GridColumn ID="gcParcel" runat="server" HeaderText="Parcel" Bind="Inspection.Case.Parcel.ParcelKey" />
 	<w:GridColumn ID="gcInspType" runat="server" HeaderText="Type" Bind="Inspection.InspectionType.Code" />

@@ -27,7 +27,7 @@
 <w:MapDrawer ID="MapDrawer1" runat="server" />
 <w:SearchGridLayout ID="RG" runat="server" />
 <w:Grid ID="gCaseInspections" runat="server" KeyColumn="Inspection.CaseInspectionKey">
-	<w:GridColumn ID="gridColumn1" runat="server" HeaderText="Inspection #" Bind="Inspection.CaseInspectionKey" />
+	<w:GridColumn ID="gridColumn1" runat="server" HeaderText="Inspection #" Bind="Inspection.CaseInspectionKey" Zoom="Welririx.CDR.CodeEnforcement.CaseInspectionViewerApplet" />
 	<w:GridColumn ID="gridColumn2" runat="server" HeaderText="Case #" Bind="Inspection.Case.CaseNumber" />
 	<w:GridColumn ID="gridColumn3" runat="server" HeaderText="Inspection Type" Bind="Inspection.InspectionType.Code" />
 	<w:GridColumn ID="gridColumn4" runat="server" HeaderText="Scheduled" Bind="Inspection.ScheduledDateTime" />
