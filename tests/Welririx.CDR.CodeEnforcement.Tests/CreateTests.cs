@@ -135,5 +135,15 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			Browser b = Form().Click("ebInspectionResult$pick", new { ebInspectionResult = "J6R1" }).Click("btnCancel");
 			Assert.Equal("J6R1", Box(b, "ebInspectionResult"));
 		}
+
+		[Fact]
+		public void TypeCodeOfSeveralTypesOpensThePopupAndSaveStoresThePickedOne()
+		{
+			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6002", ebInspectionType = "J6M" });
+			Assert.Equal(new[] { "J6M1", "J6M2" }, b.Rows("gdSearch"));
+			Assert.Equal("J6 Monthly second", Box(b.Click("btnSelect", new { gdSearch__sel = new[] { "J6M2" } }), "ebInspectionDescription"));
+			string key = Created(b.Click("btnSave"));
+			Assert.Contains(key + " CE-6002 J6M2 ", Regex.Replace(Search(key, key).Text, "\\s+", " "));
+		}
 	}
 }

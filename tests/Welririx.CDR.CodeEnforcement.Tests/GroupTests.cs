@@ -114,5 +114,19 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			Assert.Contains("CaseInspectionRecordResultGroup.aspx", b.Url);
 			Assert.Equal("9082", b.Fields().First(f => f.Key == "ebSameTripInspNo").Value);
 		}
+
+		[Fact]
+		public void StatusUpdateLeavesTheOpenListAndRescheduleRecordsAndReschedulesEach()
+		{
+			Browser b = OpenGroup("CE-J9-R1", "9061", "9062").Click("btnUpdateStatus", new { gInspCodeViols__sel = new[] { "9061" } });
+			b.Click("btnSave", new { ebStatus = "J9FIXED", ebStatusDate = "11/20/2026 10:00" });
+			Assert.Empty(b.Rows("gInspCodeViols"));
+			b.Click("nbSave", new { ebInspResult = "J9RESCH", ebInspBy = "INSP1" });
+			Assert.Contains("CaseReInspection.aspx", b.Url);
+			b.Click("btnOK", new { EBScheduledDateTime = "12/01/2026 09:00", EBAssignedTo = "INSP1" });
+			Assert.Equal(2, b.Rows("gCaseInspections").Except(new[] { "9061", "9062" }).Count());
+			Browser p = new Browser(m_site).Start("Welririx.CDR.CodeEnforcement.CaseInspectionPopupApplet").Click("btnSearch", new { srInspNo__from = "9061", srInspNo__to = "9062" });
+			Assert.Equal(2, p.Text.Split(new[] { "J9RESCH" }, System.StringSplitOptions.None).Length - 1);
+		}
 	}
 }

@@ -133,5 +133,29 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			Assert.EndsWith("/Default.aspx", b.Url);
 			Assert.Equal("", Value(Open(8006), "ebInspectionResult"));
 		}
+
+		[Fact]
+		public void ReInspectionModalOffersTheCasesInspectorAndOkSchedulesIt()
+		{
+			Browser b = Open(8002).Click("btnAssignInspection", new { ebInspectionResult = "J8FAIL", ebInspBy = "J8INSP" });
+			Assert.Contains("CaseReInspection.aspx", b.Url);
+			Assert.Equal("J8INSP", Value(b, "EBAssignedTo"));
+			b.Click("btnOK", new { EBScheduledDateTime = "12/28/2026 09:00" });
+			Assert.Equal("J8FAIL", Value(Open(8002), "ebInspectionResult"));
+			Assert.Contains("J8-8000 J8ROUT 12/28/2026 09:00 J8INSP", Inspections(b));
+		}
+
+		[Fact]
+		public void DetailAddedThroughTheTypePopupAndViolationStatusUpdateAreStored()
+		{
+			Browser b = Open(8007).Click("tpResultInfo$tab", null, "tabPage8").Click("btnAddInspectionDetail");
+			b.Click("InspectionDetailTypeGrid$pickrow", null, "8000").Click("NavBarSelectButton");
+			Assert.Contains("J8 Noise", b.Text);
+			Assert.Single(b.Rows("gridInspectionDetails"));
+			b.Click("tpResultInfo$tab", null, "tpgCodeViolations").Click("btnUpdateStatus", new { gViolatedCode__sel = new[] { "8004" } });
+			b.Click("btnSave", new { ebStatus = "J8FIXED", ebStatusDate = "12/20/2026 10:00" });
+			b = Open(8007).Click("tpResultInfo$tab", null, "tpgCodeViolations");
+			Assert.Contains("Grass clippings J8FIXED 12/20/2026 10:00", string.Join(" ", b.Text.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries)));
+		}
 	}
 }

@@ -124,5 +124,12 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			b.Click("button1");
 			Assert.Equal(new[] { "11001", "11002", "11003", "11004" }, b.Rows("gCaseInspections"));
 		}
+
+		[Fact]
+		public void CalendarZoomOpensTheViewerForTheItem()
+		{
+			Browser b = Calendar("2031-04", "INSP1", "J11INSP").Click("btnDay", null, "2031-04-15").Click("btnZoom", null, "11006");
+			Assert.Matches("value=\"11006\"[^>]*name=\"ebInspNo\"", b.Html);
+		}
 	}
 }

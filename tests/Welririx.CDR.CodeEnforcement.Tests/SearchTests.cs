@@ -143,5 +143,14 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			b.Click("btnSelect", new { gdSearch__sel = new[] { "5001" } });
 			Assert.Contains("Default.aspx", b.Url);
 		}
+
+		[Fact]
+		public void InspectionNumberZoomOpensTheViewerAndNextWalksTheGrid()
+		{
+			Browser b = SearchCase("CE-5001").Click("gCaseInspections$zoom$gridColumn1");
+			Assert.Matches("value=\"5001\"[^>]*name=\"ebInspNo\"", b.Html);
+			Assert.Matches("value=\"5002\"[^>]*name=\"ebInspNo\"", b.Click("btNext").Html);
+			Assert.Contains("This is the last record.", b.Click("btNext").Text);
+		}
 	}
 }

@@ -130,5 +130,15 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			Assert.DoesNotContain("tabPage3", Tabs(Open("7501")));
 			Assert.Contains("tabPage3", Tabs(Open("7001")));
 		}
+
+		[Fact]
+		public void UpdateStatusIsStoredAndRecordedResultShowsBackInTheViewer()
+		{
+			Browser b = Tab(Open("7301"), "tabPage5").Click("btnUpdateStatus", new { gViolatedCode__sel = new[] { "7302" } });
+			b.Click("btnSave", new { ebStatus = "J7VCLOSED", ebStatusDate = "12/20/2026 10:00" });
+			Assert.Contains("J7 Junk car J7VCLOSED 12/20/2026 10:00", Regex.Replace(b.Text, "\\s+", " "));
+			b.Click("mcInspRecordResults").Click("btnSaveClose", new { ebInspectionResult = "J7PASS", ebInspBy = "INSP1" });
+			Assert.Equal("J7PASS", Value(Tab(b, "tabPage4"), "ebInspResult"));
+		}
 	}
 }
