@@ -522,6 +522,7 @@ namespace Welririx.UI.Web
 			{
 				m_loaded.Remove(ViewPage);
 				m_views.RemoveAt(m_views.Count - 1);
+				Title = null;
 				NextUrl = ViewUrl;
 				if (method == null) return Result.Success;
 				// the view below the modal calls the method when it is shown again (a later request, as the opener window does)
