@@ -178,6 +178,16 @@ namespace Welririx.UI.Web.Controls
 			base.OnLoad(e);
 		}
 
+		/// <summary>The plain document of a page built in code (no markup): its title and the form its controls go into.</summary>
+		protected HtmlForm AddForm(string title)
+		{
+			HtmlForm form = new HtmlForm { ID = "form1" };
+			Controls.Add(new LiteralControl("<!DOCTYPE html><html><head><title>" + HttpUtility.HtmlEncode(title) + "</title></head><body>"));
+			Controls.Add(form);
+			Controls.Add(new LiteralControl("</body></html>"));
+			return form;
+		}
+
 		/// <summary>Loads a user control with a name that stays the same from one request to the next.</summary>
 		protected Control LoadNamed(Control container, string url)
 		{
@@ -507,10 +517,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			base.FrameworkInitialize();
 			m_applet = AppletHost.Get(Request["aid"]);
-			HtmlForm form = new HtmlForm { ID = "form1" };
-			Controls.Add(new LiteralControl("<!DOCTYPE html><html><head><title>" + HttpUtility.HtmlEncode(m_applet == null ? "Welririx" : m_applet.Title ?? m_applet.DefaultTitle) + "</title></head><body>"));
-			Controls.Add(form);
-			Controls.Add(new LiteralControl("</body></html>"));
+			HtmlForm form = AddForm(m_applet == null ? "Welririx" : m_applet.Title ?? m_applet.DefaultTitle);
 			if (m_applet != null && m_applet.ViewPage != null) form.Controls.Add(LoadNamed(form, m_applet.ViewPage));
 		}
 	}
@@ -584,10 +591,7 @@ namespace Welririx.UI.Web
 		{
 			base.FrameworkInitialize();
 			HostApplet a = AppletHost.Get(Request["aid"]) as HostApplet;
-			HtmlForm form = new HtmlForm { ID = "form1" };
-			Controls.Add(new LiteralControl("<!DOCTYPE html><html><head><title>Host applet</title></head><body>"));
-			Controls.Add(form);
-			Controls.Add(new LiteralControl("</body></html>"));
+			HtmlForm form = AddForm("Host applet");
 			if (a == null) return;
 			form.Controls.Add(new LiteralControl("<h2>Applet of another module</h2><p>Moniker: <span id=\"moniker\">" + HttpUtility.HtmlEncode(a.AppletMoniker)
 				+ "</span></p><p>Arguments: <span id=\"args\">" + HttpUtility.HtmlEncode(string.Join(", ", (a.Arguments ?? new object[0]).Select(x => x is ICollection && !(x is string) ? "[" + string.Join(";", ((ICollection)x).Cast<object>()) + "]" : Converter.CastToString(x)))) + "</span></p>"));

@@ -59,10 +59,7 @@ namespace Welririx.UI.Web
 		{
 			base.FrameworkInitialize();
 			ParentHostApplet a = AppletHost.Get(Request["aid"]) as ParentHostApplet;
-			HtmlForm form = new HtmlForm { ID = "form1" };
-			Controls.Add(new LiteralControl("<!DOCTYPE html><html><head><title>Parent host</title></head><body>"));
-			Controls.Add(form);
-			Controls.Add(new LiteralControl("</body></html>"));
+			HtmlForm form = AddForm("Parent host");
 			if (a == null) return;
 			form.Controls.Add(new LiteralControl("<h2>Parent host</h2><p>Applet: <span id=\"moniker\">" + HttpUtility.HtmlEncode(a.ChildMoniker) + "</span>, key: <span id=\"key\">"
 				+ HttpUtility.HtmlEncode(AppletHostArgs(a.Key)) + "</span></p>"));

@@ -33,10 +33,8 @@ namespace Welririx.UI.Web
 				applet.NextUrl = null;
 				Response.Redirect("~/ToDo.axd?aid=" + applet.AppletID, true);
 			}
-			HtmlForm form = new HtmlForm { ID = "form1" };
-			Controls.Add(new LiteralControl("<!DOCTYPE html><html><head><title>To-Do List</title></head><body><h2>To-Do List</h2>"));
-			Controls.Add(form);
-			Controls.Add(new LiteralControl("</body></html>"));
+			HtmlForm form = AddForm("To-Do List");
+			form.Controls.Add(new LiteralControl("<h2>To-Do List</h2>"));
 			IToDoList todo = applet as IToDoList;
 			if (todo == null) return;
 			Grid grid = new Grid { ID = m_GRID };
