@@ -44,7 +44,7 @@ namespace Welririx.CDR.CodeEnforcement
 
 			poResult = OnInspectionResultDelete();
 
-            if (poResult.IsNoDataFound)
+            if (poResult.IsSuccess && poResult.IsNoDataFound)
             {
                 poResult = base.DeleteGridRows(gs, comp);
 

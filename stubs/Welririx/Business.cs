@@ -375,7 +375,8 @@ namespace Welririx.CDR.CodeEnforcement
 			{
 				InspectionResult = template.InspectionResult; InspectedBy = template.InspectedBy; ResultBy = Compare.Blank(template.ResultBy) ? ResultBy : template.ResultBy;
 				StartDateTime = template.StartDateTime; CompletedDateTime = template.CompletedDateTime; ResultDateTime = template.ResultDateTime;
-				InspectionHours = template.InspectionHours; Comments = template.Comments; IsPartial = template.IsPartial;
+				InspectionHours = template.InspectionHours; IsPartial = template.IsPartial;
+				OdometerStart = template.OdometerStart; OdometerStop = template.OdometerStop; SameTripInspection = template.SameTripInspection;
 			}
 			if (InspectionResult == null || Compare.Blank(InspectionResult.Code)) return new Result(3507001, ResultSeverity.Error, "A result code is required.");
 			if (Store.Find(typeof(InspectionResult), InspectionResult.Code.Trim()) == null) return new Result(3507001, ResultSeverity.Error, "Invalid Inspection Result");

@@ -227,10 +227,11 @@ namespace Welririx.UI.Web.Controls
 		public string SelectMethod { get; set; }
 		public bool Editable { get; set; }
 		public bool MultiSelect { get; set; } = true;
-		public int AddAccessID { get; set; }
-		public int EditAccessID { get; set; }
-		public int DeleteAccessID { get; set; }
-		public int ViewAccessID { get; set; }
+		/// <summary>Access IDs of the grid's commands; like a control's other properties they survive postbacks.</summary>
+		public int AddAccessID { get { return (int)(ViewState["AddAccessID"] ?? 0); } set { ViewState["AddAccessID"] = value; } }
+		public int EditAccessID { get { return (int)(ViewState["EditAccessID"] ?? 0); } set { ViewState["EditAccessID"] = value; } }
+		public int DeleteAccessID { get { return (int)(ViewState["DeleteAccessID"] ?? 0); } set { ViewState["DeleteAccessID"] = value; } }
+		public int ViewAccessID { get { return (int)(ViewState["ViewAccessID"] ?? 0); } set { ViewState["ViewAccessID"] = value; } }
 		public bool CanEdit { get { return State.CanEdit; } set { State.CanEdit = value; } }
 		/// <summary>Applet methods of the grid's add and delete commands and of a row's edit command (given the row key).</summary>
 		public string AddMethod { get; set; }
@@ -301,7 +302,7 @@ namespace Welririx.UI.Web.Controls
 			w.Write("</table>");
 			if (Editable) w.Write("<button type=\"submit\" name=\"" + UniqueID + "$save\" value=\"save\">Save</button>");
 			if (canAdd && !string.IsNullOrEmpty(AddMethod)) w.Write("<button type=\"submit\" name=\"" + UniqueID + "$cmd\" value=\"add\">Add</button> ");
-			if (s.CanDelete && string.IsNullOrEmpty(DeleteMethod)) w.Write("<button type=\"submit\" name=\"" + UniqueID + "$delete\" value=\"1\">Delete</button>");
+			if (s.CanDelete && string.IsNullOrEmpty(DeleteMethod) && !string.IsNullOrEmpty(Bind)) w.Write("<button type=\"submit\" name=\"" + UniqueID + "$delete\" value=\"1\">Delete</button>");
 			if (canDelete && !string.IsNullOrEmpty(DeleteMethod)) w.Write("<button type=\"submit\" name=\"" + UniqueID + "$cmd\" value=\"delete\">Delete</button>");
 		}
 

@@ -209,7 +209,7 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
-		/// <summary>Starts the contained applets named by containers (InitViewEx with the parent's key) once.</summary>
+		/// <summary>Starts the contained applets named by containers (InitViewEx with the parent's key) once, and again when the parent's key changes.</summary>
 		private void StartContained()
 		{
 			foreach (UserControlContainer ucc in All<UserControlContainer>(this).ToList())
@@ -217,8 +217,11 @@ namespace Welririx.UI.Web.Controls
 				if (string.IsNullOrEmpty(ucc.AppletMoniker)) continue;
 				string known = (string)HostedApplet.Contents["ucc:" + ucc.UniqueID];
 				VisualApplet child = AppletHost.Get(known);
+				string key = Converter.CastToString(HostedApplet.PrimaryKey);
+				if (child != null && (string)HostedApplet.Contents["uccKey:" + ucc.UniqueID] != key) { AppletHost.Items.Remove(child.AppletID); child = null; }
 				if (child == null)
 				{
+					HostedApplet.Contents["uccKey:" + ucc.UniqueID] = key;
 					child = AppletHost.Create(ucc.AppletMoniker, HostedApplet);
 					child.ParentDelegate = new AppletDelegate(HostedApplet, null);
 					child.VContext.Page = this;
@@ -249,10 +252,12 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>Posted values into the control values (and bound components) of the applet that owns each control.</summary>
 		private void Collect()
 		{
+			bool readOnly = ReadOnlyView();
 			foreach (Control c in Descendants(this).ToList())
 			{
 				if (c.ID == null) continue;
 				VisualApplet a = AppletOf(c);
+				if (readOnly && a == HostedApplet && IsBoundField(c)) continue;
 				object value = null;
 				if (c is CheckBox) value = ((CheckBox)c).Checked;
 				else if (c is WC.TextBox) value = ((WC.TextBox)c).Text;
@@ -261,10 +266,19 @@ namespace Welririx.UI.Web.Controls
 				else continue;
 				a.VContext.ControlValues[c.UniqueID] = value;
 				IBoundControl b = c as IBoundControl;
-				if (b != null && !string.IsNullOrEmpty(b.Bind) && c.Visible && !(c is WC.WebControl && !((WC.WebControl)c).Enabled) && !(c is WC.TextBox && ((WC.TextBox)c).ReadOnly))
+				if (b != null && !string.IsNullOrEmpty(b.Bind) && !(a is Welririx.Search.SearchApplet) && c.Visible && !(c is WC.WebControl && !((WC.WebControl)c).Enabled) && !(c is WC.TextBox && ((WC.TextBox)c).ReadOnly))
 					PathBinder.SetPath(a.CompList, b.Bind, value);
 			}
 		}
+
+		/// <summary>An info viewer whose page has an Edit button is read-only until Edit is pressed: its bound fields show disabled and are not taken from the post.</summary>
+		private bool ReadOnlyView()
+		{
+			InfoViewerApplet v = HostedApplet as InfoViewerApplet;
+			return v != null && !v.Editing && All<Button>(this).Any(b => b.Method == "InfoEdit");
+		}
+
+		private static bool IsBoundField(Control c) { return c is IBoundControl && c is WC.WebControl && !string.IsNullOrEmpty(((IBoundControl)c).Bind); }
 
 		private GridState CollectGrid(VisualApplet a, Grid g)
 		{
@@ -442,6 +456,7 @@ namespace Welririx.UI.Web.Controls
 			Control host = (Control)form ?? this;
 			if (msgs.Length > 0) m_inserts.Add(() => host.Controls.AddAt(0, new LiteralControl("<ul class=\"messages\">" + msgs + "</ul>")));
 			if (!string.IsNullOrEmpty(HeaderTitle)) m_inserts.Add(() => host.Controls.AddAt(0, new LiteralControl("<h2>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h2>")));
+			if (ReadOnlyView()) foreach (Control c in Descendants(this).Where(c => IsBoundField(c) && AppletOf(c) == HostedApplet).ToList()) ((WC.WebControl)c).Enabled = false;
 			foreach (var v in m_validation) HostedApplet.ValidationMessages[v.Key] = v.Value;
 			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
 				foreach (DictionaryEntry de in a.ValidationMessages)
@@ -469,7 +484,7 @@ namespace Welririx.UI.Web.Controls
 				IBoundControl b = c as IBoundControl;
 				object value = a.VContext.ControlValues.Contains(c.UniqueID) ? a.VContext.ControlValues[c.UniqueID] : null;
 				bool set = a.WasSet(c.UniqueID);
-				if (b != null && !string.IsNullOrEmpty(b.Bind) && !set)
+				if (b != null && !string.IsNullOrEmpty(b.Bind) && !set && !(a is Welririx.Search.SearchApplet))
 				{
 					object v;
 					if (PathBinder.TryGetPath(a.CompList, b.Bind, out v)) { value = v is string && ((string)v).Trim().Length == 0 ? "" : v; a.VContext.ControlValues[c.UniqueID] = c is CheckBox ? (object)Converter.ToBoolean(v) : Converter.CastToString(value); }
@@ -498,6 +513,7 @@ namespace Welririx.UI.Web.Controls
 				else if (value != null)
 				{
 					if (c is CheckBox) ((CheckBox)c).Checked = Converter.ToBoolean(value);
+					else if (c is SearchRange && value is string[]) { ((SearchRange)c).From = ((string[])value)[0]; ((SearchRange)c).To = ((string[])value)[1]; }
 					else if (c is ITextControl && !(value is GridState)) ((ITextControl)c).Text = Converter.CastToString(value);
 				}
 			}

@@ -17,6 +17,7 @@ namespace Welririx.UI.Web
 	{
 		private const string m_KEYS = "InfoViewer.Keys";
 		private const string m_COMP = "InfoViewer.Comp";
+		private const string m_EDITING = "InfoViewer.Editing";
 
 		/// <summary>Remembers the key shown and the keys of the caller's grid (the grid the zoom came from).</summary>
 		public virtual Result InitInfoViewer(object key, string componentName)
@@ -53,13 +54,16 @@ namespace Welririx.UI.Web
 
 		public virtual Result InfoNextButtonClicked(object val, bool windowClosed) { return Show(val); }
 		public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed) { return Show(val); }
-		public virtual Result InfoEditButtonClicked(string editID) { return Result.Success; }
+		public virtual Result InfoEditButtonClicked(string editID) { SaveStateValue(m_EDITING, true); return Result.Success; }
+		/// <summary>Whether Edit was pressed on the record shown.</summary>
+		internal bool Editing { get { return true.Equals(GetStateValue(m_EDITING)); } }
 		protected virtual Result InitialLoad(string id) { return Result.Success; }
 
 		/// <summary>Loads the component InitInfoViewer named with the key, and shows the view again.</summary>
 		private Result Show(object key)
 		{
 			SaveStateValue("InfoViewer.Key", key);
+			SaveStateValue(m_EDITING, false);
 			Welririx.Core.Business.ComponentBase comp = CompList.GetByID((string)GetStateValue(m_COMP) ?? "") as Welririx.Core.Business.ComponentBase;
 			if (comp != null && !(key is string))
 			{
@@ -94,9 +98,11 @@ namespace Welririx.Search
 			return modal ? OpenModalWindow(page, 800, 600, DefaultTitle) : OpenWindow(page, 800, 600);
 		}
 
-		/// <summary>The search on open reads the view's check boxes as they are first shown.</summary>
+		/// <summary>The view's first load: the search's root component (the grid's, blank) joins CompList; a search on open reads the view's check boxes as they are first shown.</summary>
 		internal override Result AfterInitialLoad()
 		{
+			Type t = Root == null || CompList.GetByID(Root) != null ? null : Store.ComponentType(Root);
+			if (t != null) CompList.Add(ServerApplication.NewComponent(t, CurrentUser), Root);
 			if (!true.Equals(GetStateValue(m_ONOPEN))) return Result.Success;
 			foreach (Welririx.UI.Web.Controls.CheckBox cb in Welririx.UI.Web.Controls.Page.All<Welririx.UI.Web.Controls.CheckBox>(View))
 				if (AppletOfControl(cb) && !VContext.ControlValues.Contains(cb.UniqueID)) VContext.ControlValues[cb.UniqueID] = cb.Checked;
@@ -119,6 +125,11 @@ namespace Welririx.Search
 		private Grid ResultGrid
 		{
 			get { return View == null ? null : Welririx.UI.Web.Controls.Page.All<Grid>(View).FirstOrDefault(g => AppletOfControl(g)); }
+		}
+		/// <summary>The component the search runs over: the root of the grid's column paths.</summary>
+		private string Root
+		{
+			get { Grid grid = ResultGrid; return grid == null ? null : grid.AllColumns.Select(c => c.Bind).Where(b => !string.IsNullOrEmpty(b)).Select(b => b.Split('.')[0]).FirstOrDefault(); }
 		}
 		private bool AppletOfControl(System.Web.UI.Control c) { Welririx.UI.Web.Controls.Page p = c.Page as Welririx.UI.Web.Controls.Page; return p == null || p.AppletOf(c) == this; }
 
@@ -177,8 +188,7 @@ namespace Welririx.Search
 			all.AddRange(GetStateValue(m_PRESET) as DBOperativeCollection);
 			all.AddRange(wheres);
 			List<string> cols = grid.AllColumns.Select(c => c.Bind).Where(b => !string.IsNullOrEmpty(b)).ToList();
-			string root = cols.Select(b => b.Split('.')[0]).FirstOrDefault();
-			DataTablePager pager = new DataTablePager(Store.Select(root, cols, all, null));
+			DataTablePager pager = new DataTablePager(Store.Select(Root, cols, all, null));
 			GridState gs = GetControlValue(grid.UniqueID) as GridState ?? grid.State;
 			gs.Grid = grid;
 			gs.ID = grid.ID;

@@ -348,9 +348,12 @@ namespace Welririx.Core
 		}
 
 		/// <summary>Selects the components named by the root whose values pass the where-operatives.</summary>
+		/// <summary>The component class of that name.</summary>
+		public static Type ComponentType(string name) { return typeof(Store).Assembly.GetTypes().FirstOrDefault(x => x.Name == name && typeof(ComponentBase).IsAssignableFrom(x)); }
+
 		public static DataTable Select(string root, IEnumerable<string> columns, DBOperativeCollection where, DBOperativeCollection order)
 		{
-			Type t = typeof(Store).Assembly.GetTypes().FirstOrDefault(x => x.Name == root && typeof(ComponentBase).IsAssignableFrom(x));
+			Type t = ComponentType(root);
 			IEnumerable<ComponentBase> rows = t == null ? new ComponentBase[0] : All(t).Where(c => where == null || where.Matches(c));
 			if (order != null)
 				foreach (string o in order.Columns.Reverse())

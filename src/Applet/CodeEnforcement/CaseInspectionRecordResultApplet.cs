@@ -1264,11 +1264,11 @@ namespace Welririx.CDR.CodeEnforcement
                 {
                     foreach(VisualDelegate applet in this.ChildDelegates)
                     {
-                        if(applet.Moniker.Equals("Welririx.CDR.CodeEnforcement.ViolatedCodeGridApplet"))
+                        if(applet.Moniker.Equals("Welririx.CDR.CodeEnforcement.CaseInspCodeViolationGridApplet"))
                         {
                             result += VisualApplet.CallEventProc(
                                           new VisualContext(this.VContext.InstanceId, this.VContext.Page, null, applet.AppletID, applet.Moniker, null, null),
-                                          "ReloadViolatedCodeCollection", null, true);
+                                          "ReloadCodeViolGrid", null, true);
                         }
                     }
                 }

@@ -419,7 +419,7 @@ namespace Welririx.CDR.CodeEnforcement
             object[] info = new object[2];
             info[0] = true;
 
-            IInspection objTemplate = new Inspection { Case = new Case { CaseType = new CaseType() } };
+            IInspection objTemplate = (IInspection)CompList.GetByID(m_INSP);
             if (objTemplate != null)
             {
                 objTemplate.Case.CaseNumber = (string)GetControlValue("ebApNumber");

@@ -264,7 +264,13 @@ namespace Welririx.CDR.CodeEnforcement
                     {
                         oResult += oCaseInspection.CheckScheduleCondition();
                     }
-                    if(oResult.IsSuccess)
+                    string sInspHours = Converter.CastToString(GetControlValueContaining("ebInspHrs"));
+                    string s_NegativeHours = LoadLocalString("NegativeHours");
+                    if (sInspHours.Length > 0 && sInspHours.Contains("-"))
+                    {
+                        Page.AddCommand(new CmdSetValidationMsg(ebInspectionHours.ID, s_NegativeHours));
+                    }
+                    else if(oResult.IsSuccess)
                     {
                         oResult = oCase.AddInspection(oCaseInspection);
 
@@ -292,14 +298,8 @@ namespace Welririx.CDR.CodeEnforcement
                                 int caseModNo = oCaseInspection.Case.CaseKey;
                                 string iNo = oCaseInspection.CaseInspectionKey.ToString();
                                 int iKey = oCaseInspection.CaseInspectionKey;
-                                string sInspHours = Converter.CastToString(GetControlValueContaining("ebInspHrs"));
-                                string s_NegativeHours = LoadLocalString("NegativeHours");
                                 /*Closes the active window and send the case number of the saved inspection back to the calling class*/
-                                if (sInspHours.Length > 0 && sInspHours.Contains("-"))
-                                {
-                                    Page.AddCommand(new CmdSetValidationMsg(ebInspectionHours.ID, s_NegativeHours));
-                                }
-                                else if (ParentDelegate != null)
+                                if (ParentDelegate != null)
                                 {
                                     CloseView(caseModNo, null, true, true, caseModNo, "Successfully created Inspection #", iNo, "", "Welririx.CDR.CodeEnforcement.CaseInspectionViewerApplet", iKey);
                                 }
@@ -520,7 +520,7 @@ namespace Welririx.CDR.CodeEnforcement
                             }
                             else if (cell.Column.Bind.CompareTo("InspectionType.Code") == 0)
                             {
-                                SetControlValue(sourceId, cell.Value.ToString());
+                                SetControlValueContaining("ebInspectionType", cell.Value.ToString());
                             }
                             else if (cell.Column.Bind.CompareTo("InspectionType.Description") == 0)
                             {

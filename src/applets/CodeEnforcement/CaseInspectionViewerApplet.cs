@@ -445,7 +445,7 @@ namespace Welririx.CDR.CodeEnforcement
                                 hasAccess = CurrentUser.HaveAccRight(path + "/Delete", "CDR/Code Enforcement/Status Codes/Case Detail/Delete/Status/" + caseDetail.Case.CaseInfoStatus.Code);
                                 if (hasAccess)
                                 {
-                                    ret += base.DeleteGridRows(gs);
+                                    ret += caseDetail.Delete();
                                 }
                                 else
                                 {
@@ -487,7 +487,7 @@ namespace Welririx.CDR.CodeEnforcement
                                 hasAccess = CurrentUser.HaveAccRight(path + "/Delete", "CDR/Code Enforcement/Status Codes/Inspection/Inspection Detail/Delete/Status/" + inspectionDetail.Inspection.Case.CaseInfoStatus.Code);
                                 if (hasAccess)
                                 {
-                                    ret += base.DeleteGridRows(gs);
+                                    ret += inspectionDetail.Delete();
                                 }
                                 else
                                 {
@@ -631,9 +631,9 @@ namespace Welririx.CDR.CodeEnforcement
                 {
                     foreach (VisualDelegate vd in ChildDelegates)
                     {
-                        if ( vd.Moniker.Equals("Welririx.CDR.CodeEnforcement.ViolatedCodeGridApplet") )
+                        if ( vd.Moniker.Equals("Welririx.CDR.CodeEnforcement.CaseInspCodeViolationGridApplet") )
                         {
-                            ret += VisualApplet.CallEventProc(new VisualContext(VContext.InstanceId, VContext.Page,null,vd.AppletID,vd.Moniker,null,null), "ReloadViolatedCodeCollection", null, true);
+                            ret += VisualApplet.CallEventProc(new VisualContext(VContext.InstanceId, VContext.Page,null,vd.AppletID,vd.Moniker,null,null), "ReloadCodeViolGrid", null, true);
                         }
                     }
                 }
