@@ -162,7 +162,7 @@ namespace Welririx.Core
 
 	/// <summary>
 	/// The in-memory store: one list of components per class, keys assigned on insert. The seed data
-	/// (the *.txt files of App_Data/seed beside the site, or of the folder WELRIRIX_SEED names) fills it at the first use.
+	/// (the *.txt files of App_Data/seed beside the site, then the extra rows of the file or folder WELRIRIX_SEED names) fills it at the first use.
 	/// </summary>
 	public static class Store
 	{
@@ -185,9 +185,12 @@ namespace Welririx.Core
 					if (s_tables == null)
 					{
 						s_tables = new Dictionary<Type, List<ComponentBase>>();
-						string path = SeedPath ?? Environment.GetEnvironmentVariable("WELRIRIX_SEED") ?? (System.Web.HttpContext.Current != null ? System.Web.HttpContext.Current.Server.MapPath("~/App_Data/seed") : null);
-						if (path != null && Directory.Exists(path)) foreach (string f in Directory.GetFiles(path, "*.txt").OrderBy(f => f, StringComparer.Ordinal)) Seed.Load(f);
-						else if (path != null && File.Exists(path)) Seed.Load(path);
+						string site = SeedPath ?? (System.Web.HttpContext.Current != null ? System.Web.HttpContext.Current.Server.MapPath("~/App_Data/seed") : null);
+						foreach (string path in new[] { site, Environment.GetEnvironmentVariable("WELRIRIX_SEED") })
+						{
+							if (path != null && Directory.Exists(path)) foreach (string f in Directory.GetFiles(path, "*.txt").OrderBy(f => f, StringComparer.Ordinal)) Seed.Load(f);
+							else if (path != null && File.Exists(path)) Seed.Load(path);
+						}
 					}
 					return s_tables;
 				}

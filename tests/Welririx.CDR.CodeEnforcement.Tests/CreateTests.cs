@@ -43,63 +43,63 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void SaveFromTheMenuEndsOnTheStatusPageAndTheSearchFindsIt()
 		{
-			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6001", ebInspectionType = "J6A", ebScheduledDateTime = "2026-12-20 09:00", ebAssignedTo = "J6INSP", ebInspHrs = "2" });
+			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6001", ebInspectionType = "INITIAL", ebScheduledDateTime = "2026-12-20 09:00", ebAssignedTo = "INSP3", ebInspHrs = "2" });
 			string key = Created(b);
 			Browser s = Search(key, key);
 			Assert.Equal(new[] { key }, s.Rows("gdSearch"));
-			Assert.Contains("CE-6001 J6A 12/20/2026 09:00 J6INSP", Regex.Replace(s.Text, "\\s+", " "));
+			Assert.Contains("CE-6001 INITIAL 12/20/2026 09:00 INSP3", Regex.Replace(s.Text, "\\s+", " "));
 		}
 
 		[Fact]
 		public void AssigneeWhoIsNoInspectorIsRefusedAndTheTypeDescriptionIsFilled()
 		{
-			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6001", ebInspectionType = "J6A", ebAssignedTo = "J6CLERK" });
+			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6001", ebInspectionType = "INITIAL", ebAssignedTo = "CLERK2" });
 			Assert.Equal("The assigned employee is not an inspector.", Validation(b, "ebAssignedTo"));
-			Assert.Equal("J6 Initial inspection", Box(b, "ebInspectionDescription"));
+			Assert.Equal("Initial inspection", Box(b, "ebInspectionDescription"));
 		}
 
 		[Fact]
 		public void ResultCodeOutsideTheTypesFilterGroupIsRefused()
 		{
-			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6001", ebInspectionType = "J6A", ebInspectionResult = "J6R2" });
+			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6001", ebInspectionType = "INITIAL", ebInspectionResult = "NOTLISTED" });
 			Assert.Equal("The inspection result is not valid for this inspection type.", Validation(b, "ebInspectionResult"));
 		}
 
 		[Fact]
 		public void NegativeHoursShowTheMessage()
 		{
-			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6001", ebInspectionType = "J6A", ebInspHrs = "-2" });
+			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6001", ebInspectionType = "INITIAL", ebInspHrs = "-2" });
 			Assert.Equal("Inspection hours cannot be negative.", Validation(b, "ebInspHrs"));
 		}
 
 		[Fact]
 		public void UserWithoutTheCreateRightForTheTypeIsRefused()
 		{
-			Browser b = Form("J6USER").Click("btnSave", new { ebCaseNumber = "CE-6001", ebInspectionType = "J6B" });
+			Browser b = Form("USER1").Click("btnSave", new { ebCaseNumber = "CE-6001", ebInspectionType = "BOARDING" });
 			Assert.Equal("You do not have access to create inspections of this type.", Validation(b, "ebInspectionType"));
-			Created(b.Click("btnSave", new { ebInspectionType = "J6A" }));
+			Created(b.Click("btnSave", new { ebInspectionType = "INITIAL" }));
 		}
 
 		[Fact]
 		public void ResultThatCreatesAReinspectionOpensTheModalAndOkSchedulesIt()
 		{
-			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6002", ebInspectionType = "J6A", ebAssignedTo = "J6INSP", ebInspectionResult = "J6RE" });
+			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6002", ebInspectionType = "INITIAL", ebAssignedTo = "INSP3", ebInspectionResult = "REINSPECT" });
 			Assert.Contains("CaseReInspection.aspx", b.Url);
 			b.Click("btnCancel");
 			Assert.Contains("CreateCaseInspection.aspx", b.Url);
-			Assert.Equal("J6RE", Box(b, "ebInspectionResult"));
-			b.Click("btnSave").Click("btnOK", new { EBScheduledDateTime = "2027-01-05 10:00", EBAssignedTo = "J6INSP" });
+			Assert.Equal("REINSPECT", Box(b, "ebInspectionResult"));
+			b.Click("btnSave").Click("btnOK", new { EBScheduledDateTime = "2027-01-05 10:00", EBAssignedTo = "INSP3" });
 			string key = Created(b);
 			string text = Regex.Replace(Search(key, "").Text, "\\s+", " ");
-			Assert.Contains(key + " CE-6002 J6A J6INSP J6RE", text);
-			Assert.Contains("CE-6002 J6A 01/05/2027 10:00 J6INSP", text);
+			Assert.Contains(key + " CE-6002 INITIAL INSP3 REINSPECT", text);
+			Assert.Contains("CE-6002 INITIAL 01/05/2027 10:00 INSP3", text);
 		}
 
 		[Fact]
 		public void ReinspectionAssigneeWhoIsNoInspectorKeepsTheModal()
 		{
-			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6002", ebInspectionType = "J6A", ebInspectionResult = "J6RE" })
-				.Click("btnOK", new { EBScheduledDateTime = "2027-01-06 10:00", EBAssignedTo = "J6CLERK" });
+			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6002", ebInspectionType = "INITIAL", ebInspectionResult = "REINSPECT" })
+				.Click("btnOK", new { EBScheduledDateTime = "2027-01-06 10:00", EBAssignedTo = "CLERK2" });
 			Assert.Contains("CaseReInspection.aspx", b.Url);
 			Assert.Contains("The assigned employee is not an inspector.", b.Text);
 		}
@@ -111,7 +111,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			Assert.Matches("value=\"CE-6001\" name=\"ebCaseNumber\" disabled", b.Html);
 			b.Click("ebInspectionResult$pick").Click("btnCancel");
 			Assert.Matches("value=\"CE-6001\" name=\"ebCaseNumber\" disabled", b.Html);
-			Assert.Contains("Successfully created Inspection #", b.Click("btnSave", new { ebInspectionType = "J6A" }).Text);
+			Assert.Contains("Successfully created Inspection #", b.Click("btnSave", new { ebInspectionType = "INITIAL" }).Text);
 			Assert.Contains("6001, Successfully created", b.Text);
 		}
 
@@ -122,9 +122,9 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			Assert.Contains("CodeEnforcementPopupApplet", b.Text);
 			b.Click("btnReturn", new { ebValue = "CE-6002" });
 			Assert.Equal("CE-6002", Box(b, "ebCaseNumber"));
-			b.Click("ebInspectionResult$pick", new { ebInspectionType = "J6A" });
+			b.Click("ebInspectionResult$pick", new { ebInspectionType = "INITIAL" });
 			Assert.Contains("CaseFilterCodePopupApplet", b.Text);
-			Assert.Equal("J6R1", Box(b.Click("btnReturn", new { ebValue = "J6R1" }), "ebInspectionResult"));
+			Assert.Equal("ACCEPTED", Box(b.Click("btnReturn", new { ebValue = "ACCEPTED" }), "ebInspectionResult"));
 			b.Click("ebSameTripInspNo$pick").Click("btnSearch", new { srInspNo__from = "6001", srInspNo__to = "6001" }).Click("btnSelect", new { gdSearch__sel = new[] { "6001" } });
 			Assert.Equal("6001", Box(b, "ebSameTripInspNo"));
 		}
@@ -132,18 +132,18 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void CancelledPickerLeavesTheFieldAlone()
 		{
-			Browser b = Form().Click("ebInspectionResult$pick", new { ebInspectionResult = "J6R1" }).Click("btnCancel");
-			Assert.Equal("J6R1", Box(b, "ebInspectionResult"));
+			Browser b = Form().Click("ebInspectionResult$pick", new { ebInspectionResult = "ACCEPTED" }).Click("btnCancel");
+			Assert.Equal("ACCEPTED", Box(b, "ebInspectionResult"));
 		}
 
 		[Fact]
 		public void TypeCodeOfSeveralTypesOpensThePopupAndSaveStoresThePickedOne()
 		{
-			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6002", ebInspectionType = "J6M" });
-			Assert.Equal(new[] { "J6M1", "J6M2" }, b.Rows("gdSearch"));
-			Assert.Equal("J6 Monthly second", Box(b.Click("btnSelect", new { gdSearch__sel = new[] { "J6M2" } }), "ebInspectionDescription"));
+			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6002", ebInspectionType = "MONTHLY" });
+			Assert.Equal(new[] { "MONTHLY1", "MONTHLY2" }, b.Rows("gdSearch"));
+			Assert.Equal("Monthly second", Box(b.Click("btnSelect", new { gdSearch__sel = new[] { "MONTHLY2" } }), "ebInspectionDescription"));
 			string key = Created(b.Click("btnSave"));
-			Assert.Contains(key + " CE-6002 J6M2 ", Regex.Replace(Search(key, key).Text, "\\s+", " "));
+			Assert.Contains(key + " CE-6002 MONTHLY2 ", Regex.Replace(Search(key, key).Text, "\\s+", " "));
 		}
 	}
 }

@@ -31,15 +31,15 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			Assert.Contains("CaseInspLogGridUpdate.aspx", b.Url);
 			b.Click("ebStartedBy$pick", new { ebLogType = "PHONE" });
 			Assert.Contains("Welririx.Resources.EmployeePopupIDApplet", b.Text);
-			b.Click("btnReturn", new { ebValue = "J12INSP" });
-			Assert.Contains("value=\"J12INSP\"", b.Html);
+			b.Click("btnReturn", new { ebValue = "INSP7" });
+			Assert.Contains("value=\"INSP7\"", b.Html);
 			Assert.Contains("value=\"PHONE\"", b.Html);
 			b.Click("btnSave", new { ebLogFromDate = "2026-11-16 08:00", ebLogToDate = "2026-11-16 09:30", HTMLComments1 = "Called owner" });
 			Assert.Contains("ParentHost.axd", b.Url);
 			Assert.Single(b.Rows("gEventLog"));
 			Assert.Contains("PHONE", b.Text);
 			Assert.Contains("1.5", b.Text);
-			Assert.Contains("J12INSP", b.Text);
+			Assert.Contains("INSP7", b.Text);
 		}
 
 		[Fact]
@@ -77,8 +77,8 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			b.Click("ebCodeViolationType$pick");
 			Assert.Contains("CaseCodeViolationTypePopupApplet", b.Text);
 			Assert.Contains("True, Case, 2", b.Text);
-			b.Click("btnReturn", new { ebValue = "J12ROOF" });
-			Assert.Contains("value=\"J12ROOF\"", b.Html);
+			b.Click("btnReturn", new { ebValue = "ROOF" });
+			Assert.Contains("value=\"ROOF\"", b.Html);
 			b.Click("btnCall", new { ebMethod = "ReloadCodeViolGrid" });
 			Assert.DoesNotContain("class=\"messages\"", b.Html);
 			Assert.Equal(new[] { "12201", "12202" }, b.Rows("gInspCodeViolations"));
@@ -89,17 +89,17 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = new Browser(m_site).Start(Host, StatusPopup + ",[12201;12202]");
 			Assert.Contains("CaseUpdateCodeViolationStatus.aspx", b.Url);
-			b.Click("btnSave", new { ebStatus = "J12VCOMPLIED", ebStatusDate = "2026-11-20", hcComments = "Fence repaired" });
-			Assert.Contains("J12VCOMPLIED | 11/20/2026 00:00 | Fence repaired", b.Text);
+			b.Click("btnSave", new { ebStatus = "COMPLIANT", ebStatusDate = "2026-11-20", hcComments = "Fence repaired" });
+			Assert.Contains("COMPLIANT | 11/20/2026 00:00 | Fence repaired", b.Text);
 		}
 
 		[Fact]
 		public void StatusPopupCancelHandsNothingBack()
 		{
-			Browser b = new Browser(m_site).Start(StatusPopup, "[12201;12202]");
+			Browser b = new Browser(m_site).Start(StatusPopup);
 			Assert.Contains("CaseUpdateCodeViolationStatus.aspx", b.Url);
 			b = Open(StatusPopup, "[12201;12202]");
-			b.Click("btnCancel", new { ebStatus = "J12VCOMPLIED" });
+			b.Click("btnCancel", new { ebStatus = "COMPLIANT" });
 			Assert.Contains("(nothing)", b.Text);
 		}
 	}

@@ -26,7 +26,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		public void SearchListsTheUsersOpenInspectionsAndOpensTheGroupForSeveral()
 		{
 			Assert.Equal(new[] { "9011", "9012" }, new Browser(m_site).Start(Search, "9001").Rows("gCaseInspections"));
-			Browser b = SearchCase("CE-J9-L1");
+			Browser b = SearchCase("CE-9010");
 			Assert.Equal(new[] { "9011", "9012" }, b.Rows("gCaseInspections"));
 			Assert.Contains("No inspections are selected in the grid.", b.Click("button3").Text);
 			b.Click("button3", new { gCaseInspections__sel = new[] { "9011", "9012" } });
@@ -40,7 +40,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void GroupNamePickerOpensTheOtherModulesPopup()
 		{
-			Browser b = SearchCase("CE-J9-L1").Click("ebGroupName$pick", new { ebGroupName = "North" });
+			Browser b = SearchCase("CE-9010").Click("ebGroupName$pick", new { ebGroupName = "North" });
 			Assert.Contains("HostApplet.axd", b.Url);
 			Assert.Contains("Welririx.CDR.ApplicationGroupPopupApplet", b.Text);
 			b.Click("btnReturn", new { ebValue = "North district" });
@@ -50,15 +50,15 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void GroupRecordStoresTheResultOnEveryInspectionAndSearchesAgain()
 		{
-			Browser b = OpenGroup("CE-J9-G1", "9021", "9022");
+			Browser b = OpenGroup("CE-9020", "9021", "9022");
 			Assert.Equal(new[] { "9021" }, b.Rows("gInspCodeViols"));
-			b.Click("nbSave", new { ebInspResult = "J9PASS", ebInspBy = "INSP1", ebInspStartedDate = "11/05/2026 09:00" });
+			b.Click("nbSave", new { ebInspResult = "CLEARED", ebInspBy = "INSP1", ebInspStartedDate = "11/05/2026 09:00" });
 			Assert.Contains("Host.axd", b.Url);
 			Assert.Empty(b.Rows("gCaseInspections"));
 			Browser p = new Browser(m_site).Start("Welririx.CDR.CodeEnforcement.CaseInspectionPopupApplet")
 				.Click("btnSearch", new { srInspNo__from = "9021", srInspNo__to = "9022" });
 			Assert.Equal(new[] { "9021", "9022" }, p.Rows("gdSearch"));
-			Assert.Equal(2, p.Text.Split(new[] { "J9PASS" }, System.StringSplitOptions.None).Length - 1);
+			Assert.Equal(2, p.Text.Split(new[] { "CLEARED" }, System.StringSplitOptions.None).Length - 1);
 		}
 
 		[Fact]
@@ -72,7 +72,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void InspectionsWithoutTheRecordRightAreSkippedAndNamed()
 		{
-			Browser b = OpenGroup("CE-J9-A", "9031", "9041").Click("nbSave", new { ebInspResult = "J9PASS", ebInspBy = "INSP1" });
+			Browser b = OpenGroup("CE-903", "9031", "9041").Click("nbSave", new { ebInspResult = "CLEARED", ebInspBy = "INSP1" });
 			Assert.Contains("You do not have access to record results for Inspection # 9041.", b.Text);
 			Assert.Equal(new[] { "9041" }, b.Rows("gCaseInspections"));
 		}
@@ -80,7 +80,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void InspectedByWhoIsNotAnInspectorIsRefused()
 		{
-			Browser b = OpenGroup("CE-J9-N1", "9091", "9092").Click("nbSave", new { ebInspResult = "J9PASS", ebInspBy = "CLERK1" });
+			Browser b = OpenGroup("CE-9090", "9091", "9092").Click("nbSave", new { ebInspResult = "CLEARED", ebInspBy = "CLERK1" });
 			Assert.Contains("CaseInspectionRecordResultGroup.aspx", b.Url);
 			Assert.Contains("The employee is not an inspector.", b.Text);
 		}
@@ -88,9 +88,9 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void ComplyResultWithAnAutomaticStatusClosesTheCasesViolations()
 		{
-			Browser b = OpenGroup("CE-J9-C1", "9051", "9052");
+			Browser b = OpenGroup("CE-9050", "9051", "9052");
 			Assert.Equal(new[] { "9051" }, b.Rows("gInspCodeViols"));
-			b.Click("nbSave", new { ebInspResult = "J9AUTO", ebInspBy = "INSP1" });
+			b.Click("nbSave", new { ebInspResult = "AUTOCLOSE", ebInspBy = "INSP1" });
 			Assert.Empty(b.Rows("gCaseInspections"));
 			Browser g = new Browser(m_site).Open("Applet.axd?moniker=" + Group + "&args=[9051;9052]");
 			Assert.Contains("have no open code violations", g.Text);
@@ -99,7 +99,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void UpdateStatusWithoutASelectedViolationAsksForOne()
 		{
-			Browser b = OpenGroup("CE-J9-V1", "9071", "9072");
+			Browser b = OpenGroup("CE-9070", "9071", "9072");
 			Assert.Equal(new[] { "9071", "9072" }, b.Rows("gInspCodeViols"));
 			b.Click("btnUpdateStatus");
 			Assert.Contains("CaseInspectionRecordResultGroup.aspx", b.Url);
@@ -118,15 +118,15 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void StatusUpdateLeavesTheOpenListAndRescheduleRecordsAndReschedulesEach()
 		{
-			Browser b = OpenGroup("CE-J9-R1", "9061", "9062").Click("btnUpdateStatus", new { gInspCodeViols__sel = new[] { "9061" } });
-			b.Click("btnSave", new { ebStatus = "J9FIXED", ebStatusDate = "11/20/2026 10:00" });
+			Browser b = OpenGroup("CE-9060", "9061", "9062").Click("btnUpdateStatus", new { gInspCodeViols__sel = new[] { "9061" } });
+			b.Click("btnSave", new { ebStatus = "FIXED", ebStatusDate = "11/20/2026 10:00" });
 			Assert.Empty(b.Rows("gInspCodeViols"));
-			b.Click("nbSave", new { ebInspResult = "J9RESCH", ebInspBy = "INSP1" });
+			b.Click("nbSave", new { ebInspResult = "RESCHED", ebInspBy = "INSP1" });
 			Assert.Contains("CaseReInspection.aspx", b.Url);
 			b.Click("btnOK", new { EBScheduledDateTime = "12/01/2026 09:00", EBAssignedTo = "INSP1" });
 			Assert.Equal(2, b.Rows("gCaseInspections").Except(new[] { "9061", "9062" }).Count());
 			Browser p = new Browser(m_site).Start("Welririx.CDR.CodeEnforcement.CaseInspectionPopupApplet").Click("btnSearch", new { srInspNo__from = "9061", srInspNo__to = "9062" });
-			Assert.Equal(2, p.Text.Split(new[] { "J9RESCH" }, System.StringSplitOptions.None).Length - 1);
+			Assert.Equal(2, p.Text.Split(new[] { "RESCHED" }, System.StringSplitOptions.None).Length - 1);
 		}
 	}
 }

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Welririx.CDR.CodeEnforcement.Tests
 {
-	/// <summary>Recording the result of one inspection (CaseInspectionRecordResultApplet), on the J8 data.</summary>
+	/// <summary>Recording the result of one inspection (CaseInspectionRecordResultApplet), on the rows of seed 08-recordresult.txt.</summary>
 	[Collection("Site")]
 	public class RecordResultTests
 	{
@@ -25,12 +25,12 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void PlainResultIsStoredAndSaveCloseReturnsToTheCaller()
 		{
-			Browser b = Open(8000).Click("btnAssignInspection", new { ebInspectionResult = "J8PASS", ebInspBy = "J8INSP", ebInspectionStartedDate = "12/14/2026 09:05", ebInspHrs = "0.75" });
+			Browser b = Open(8000).Click("btnAssignInspection", new { ebInspectionResult = "PASS", ebInspBy = "INSP5", ebInspectionStartedDate = "12/14/2026 09:05", ebInspHrs = "0.75" });
 			Assert.Contains(Recorded, b.Text);
 			b.Click("btnSaveClose", new { ebInspHrs = "1.25" });
 			Assert.EndsWith("/Default.aspx", b.Url);
 			b = Open(8000);
-			Assert.Equal("J8PASS", Value(b, "ebInspectionResult"));
+			Assert.Equal("PASS", Value(b, "ebInspectionResult"));
 			Assert.Equal("1.25", Value(b, "ebInspHrs"));
 			Assert.Equal("12/14/2026 09:05", Value(b, "ebInspectionStartedDate"));
 		}
@@ -38,9 +38,9 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void CodeOutsideTheTypesGroupAndInspectorWhoIsNotOneAreRefused()
 		{
-			Browser b = Open(8001).Click("btnAssignInspection", new { ebInspectionResult = "J8OUT", ebInspBy = "J8INSP" });
+			Browser b = Open(8001).Click("btnAssignInspection", new { ebInspectionResult = "EXCLUDED", ebInspBy = "INSP5" });
 			Assert.Contains("Invalid Inspection Result", b.Html);
-			b.Click("btnAssignInspection", new { ebInspectionResult = "J8PASS", ebInspBy = "J8CLERK" });
+			b.Click("btnAssignInspection", new { ebInspectionResult = "PASS", ebInspBy = "CLERK3" });
 			Assert.Contains("Invalid Inspector", b.Html);
 			Assert.DoesNotContain(Recorded, b.Text);
 			Assert.Equal("", Value(Open(8001), "ebInspectionResult"));
@@ -49,13 +49,13 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void PartialResultSchedulesTheReInspectionOfAnInspectorOnly()
 		{
-			Browser b = Open(8005).Click("btnAssignInspection", new { ebInspectionResult = "J8PART", ebInspBy = "J8INSP", cbPartial = true });
+			Browser b = Open(8005).Click("btnAssignInspection", new { ebInspectionResult = "PARTIAL", ebInspBy = "INSP5", cbPartial = true });
 			Assert.Contains("CaseComplianceInfoReInspection.aspx", b.Url);
-			b.Click("btnOK", new { EBViolationStatus = "J8FIXED", EBAssignedTo = "J8CLERK", EBScheduledDateTime = "12/22/2026 09:00" });
+			b.Click("btnOK", new { EBViolationStatus = "FIXED", EBAssignedTo = "CLERK3", EBScheduledDateTime = "12/22/2026 09:00" });
 			Assert.Contains("The assigned employee is not an inspector", b.Text);
-			b.Click("btnOK", new { EBAssignedTo = "J8INSP" });
+			b.Click("btnOK", new { EBAssignedTo = "INSP5" });
 			Assert.Contains("CaseInspectionRecordResult.aspx", b.Url);
-			Assert.Contains("J8-8003 J8ROUT 12/22/2026 09:00 J8INSP", Inspections(b));
+			Assert.Contains("CE-8003 ROUTINE 12/22/2026 09:00 INSP5", Inspections(b));
 		}
 
 		/// <summary>The inspections above the seeded ones, as the inspection popup lists them.</summary>
@@ -68,36 +68,36 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void ComplianceResultRecordsTheStatusOnTheOpenViolations()
 		{
-			Browser b = Open(8003).Click("btnAssignInspection", new { ebInspectionResult = "J8COMP", ebInspBy = "J8INSP" });
+			Browser b = Open(8003).Click("btnAssignInspection", new { ebInspectionResult = "COMPLIED", ebInspBy = "INSP5" });
 			Assert.Contains("CaseComplianceInfo.aspx", b.Url);
-			Assert.Contains("J8VIOL", b.Text);
+			Assert.Contains("CITED", b.Text);
 			b.Click("btnOK");
 			Assert.Contains("Required", b.Html);
-			b.Click("btnOK", new { EBViolationStatus = "J8FIXED", EBStatusDateTime = "12/15/2026 09:30" });
+			b.Click("btnOK", new { EBViolationStatus = "FIXED", EBStatusDateTime = "12/15/2026 09:30" });
 			Assert.Contains("CaseInspectionRecordResult.aspx", b.Url);
 			b = Open(8003).Click("btnAssignInspection");
-			Assert.Contains("Fence down J8FIXED 12/15/2026 09:30", string.Join(" ", b.Text.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries)));
+			Assert.Contains("Fence down FIXED 12/15/2026 09:30", string.Join(" ", b.Text.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries)));
 		}
 
 		[Fact]
 		public void AutomaticComplianceStatusUpdatesTheViolationsWithoutTheModal()
 		{
-			Browser b = Open(8004).Click("btnAssignInspection", new { ebInspectionResult = "J8AUTO", ebInspBy = "J8INSP" });
+			Browser b = Open(8004).Click("btnAssignInspection", new { ebInspectionResult = "AUTOCOMPLY", ebInspBy = "INSP5" });
 			Assert.Contains(Recorded, b.Text);
-			b = Open(8009).Click("btnAssignInspection", new { ebInspectionResult = "J8COMP", ebInspBy = "J8INSP" });
+			b = Open(8009).Click("btnAssignInspection", new { ebInspectionResult = "COMPLIED", ebInspBy = "INSP5" });
 			Assert.Contains("CaseComplianceInfo.aspx", b.Url);
-			Assert.Contains("J8AUTO", b.Text);
-			Assert.DoesNotContain("J8VIOL", b.Text);
+			Assert.Contains("AUTOFIXED", b.Text);
+			Assert.DoesNotContain("CITED", b.Text);
 		}
 
 		[Fact]
 		public void ScheduleConditionThatAnswersNoLeavesTheReInspectionUnscheduled()
 		{
-			Browser b = Open(8010).Click("btnAssignInspection", new { ebInspectionResult = "J8PART", ebInspBy = "J8INSP", cbPartial = true });
-			b.Click("btnOK", new { EBViolationStatus = "J8FIXED", EBScheduledDateTime = "12/23/2026 09:00" });
+			Browser b = Open(8010).Click("btnAssignInspection", new { ebInspectionResult = "PARTIAL", ebInspBy = "INSP5", cbPartial = true });
+			b.Click("btnOK", new { EBViolationStatus = "FIXED", EBScheduledDateTime = "12/23/2026 09:00" });
 			Assert.Contains("could not be scheduled because the schedule condition was not met", b.Text);
-			Assert.Equal("J8PART", Value(b, "ebInspectionResult"));
-			Assert.DoesNotContain("J8-8005", Inspections(b));
+			Assert.Equal("PARTIAL", Value(b, "ebInspectionResult"));
+			Assert.DoesNotContain("CE-8005", Inspections(b));
 		}
 
 		[Fact]
@@ -117,8 +117,8 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = Open(8007).Click("ebInspectionResult$pick");
 			Assert.Contains("CaseFilterCodePopupApplet", b.Text);
-			b.Click("btnReturn", new { ebValue = "J8PASS" });
-			Assert.Equal("J8PASS", Value(b, "ebInspectionResult"));
+			b.Click("btnReturn", new { ebValue = "PASS" });
+			Assert.Equal("PASS", Value(b, "ebInspectionResult"));
 			b.Click("ebSameTripInspNo$pick").Click("btnSearch", new { srInspNo__from = "8000", srInspNo__to = "8001" }).Click("btnSelect", new { gdSearch__sel = new[] { "8001" } });
 			Assert.Equal("8001", Value(b, "ebSameTripInspNo"));
 			b.Click("btnCaseViewer");
@@ -129,7 +129,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void CancelReturnsWithoutStoringTheResult()
 		{
-			Browser b = Open(8006).Click("btnCancel", new { ebInspectionResult = "J8PASS", ebInspBy = "J8INSP" });
+			Browser b = Open(8006).Click("btnCancel", new { ebInspectionResult = "PASS", ebInspBy = "INSP5" });
 			Assert.EndsWith("/Default.aspx", b.Url);
 			Assert.Equal("", Value(Open(8006), "ebInspectionResult"));
 		}
@@ -137,12 +137,12 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void ReInspectionModalOffersTheCasesInspectorAndOkSchedulesIt()
 		{
-			Browser b = Open(8002).Click("btnAssignInspection", new { ebInspectionResult = "J8FAIL", ebInspBy = "J8INSP" });
+			Browser b = Open(8002).Click("btnAssignInspection", new { ebInspectionResult = "FAIL", ebInspBy = "INSP5" });
 			Assert.Contains("CaseReInspection.aspx", b.Url);
-			Assert.Equal("J8INSP", Value(b, "EBAssignedTo"));
+			Assert.Equal("INSP5", Value(b, "EBAssignedTo"));
 			b.Click("btnOK", new { EBScheduledDateTime = "12/28/2026 09:00" });
-			Assert.Equal("J8FAIL", Value(Open(8002), "ebInspectionResult"));
-			Assert.Contains("J8-8000 J8ROUT 12/28/2026 09:00 J8INSP", Inspections(b));
+			Assert.Equal("FAIL", Value(Open(8002), "ebInspectionResult"));
+			Assert.Contains("CE-8000 ROUTINE 12/28/2026 09:00 INSP5", Inspections(b));
 		}
 
 		[Fact]
@@ -150,12 +150,12 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = Open(8007).Click("tpResultInfo$tab", null, "tabPage8").Click("btnAddInspectionDetail");
 			b.Click("InspectionDetailTypeGrid$pickrow", null, "8000").Click("NavBarSelectButton");
-			Assert.Contains("J8 Noise", b.Text);
+			Assert.Contains("Noise", b.Text);
 			Assert.Single(b.Rows("gridInspectionDetails"));
 			b.Click("tpResultInfo$tab", null, "tpgCodeViolations").Click("btnUpdateStatus", new { gViolatedCode__sel = new[] { "8004" } });
-			b.Click("btnSave", new { ebStatus = "J8FIXED", ebStatusDate = "12/20/2026 10:00" });
+			b.Click("btnSave", new { ebStatus = "FIXED", ebStatusDate = "12/20/2026 10:00" });
 			b = Open(8007).Click("tpResultInfo$tab", null, "tpgCodeViolations");
-			Assert.Contains("Grass clippings J8FIXED 12/20/2026 10:00", string.Join(" ", b.Text.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries)));
+			Assert.Contains("Grass clippings FIXED 12/20/2026 10:00", string.Join(" ", b.Text.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries)));
 		}
 	}
 }

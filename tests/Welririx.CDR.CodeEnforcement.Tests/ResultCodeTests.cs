@@ -15,7 +15,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		/// <summary>Opens the popup for inspection 10002 (a type without a filter group), listing the codes whose description is like desc.</summary>
 		private Browser Open(string desc, bool effectiveOnly = true)
 		{
-			return new Browser(m_site).Start(Popup, "J10,[10002]").Click("btnSearch", new { ebCodeDesc = desc, ckEffectiveOnly = effectiveOnly });
+			return new Browser(m_site).Start(Popup, "HSG,[10002]").Click("btnSearch", new { ebCodeDesc = desc, ckEffectiveOnly = effectiveOnly });
 		}
 
 		private static string Cell(Browser b, string key, string column)
@@ -28,95 +28,95 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void PickListsTheFilterGroupCodesAndSelectHandsBackTheRow()
 		{
-			Browser b = new Browser(m_site).Start(Popup, "J10,[10001]");
-			Assert.Equal(new[] { "J10B" }, b.Rows("gInspResult"));
+			Browser b = new Browser(m_site).Start(Popup, "HSG,[10001]");
+			Assert.Equal(new[] { "HSGFAIL" }, b.Rows("gInspResult"));
 			b.Click("btnSearch", new { ckEffectiveOnly = false });
-			Assert.Equal(new[] { "J10B", "J10X" }, b.Rows("gInspResult"));
-			Assert.Contains("value=\"J10\"", Regex.Match(b.Html, "<input[^>]*name=\"ebResultCode\"[^>]*>").Value);
+			Assert.Equal(new[] { "HSGFAIL", "HSGVOID" }, b.Rows("gInspResult"));
+			Assert.Contains("value=\"HSG\"", Regex.Match(b.Html, "<input[^>]*name=\"ebResultCode\"[^>]*>").Value);
 			b.Click("btnClear");
-			Assert.DoesNotContain("value=\"J10\"", Regex.Match(b.Html, "<input[^>]*name=\"ebResultCode\"[^>]*>").Value);
-			b.Click("btnSelect", new { gInspResult__sel = new[] { "J10B" } });
+			Assert.DoesNotContain("value=\"HSG\"", Regex.Match(b.Html, "<input[^>]*name=\"ebResultCode\"[^>]*>").Value);
+			b.Click("btnSelect", new { gInspResult__sel = new[] { "HSGFAIL" } });
 			Assert.EndsWith("Default.aspx", b.Url);
 		}
 
 		[Fact]
 		public void EffectiveOnlyHidesExpiredAndFutureCodesButKeepsUndatedOnes()
 		{
-			Browser b = Open("J10 %");
-			Assert.Contains("J10A", b.Rows("gInspResult"));
-			Assert.Contains("J10B", b.Rows("gInspResult"));
-			Assert.DoesNotContain("J10X", b.Rows("gInspResult"));
-			Assert.DoesNotContain("J10F", b.Rows("gInspResult"));
+			Browser b = Open("%");
+			Assert.Contains("HSGPASS", b.Rows("gInspResult"));
+			Assert.Contains("HSGFAIL", b.Rows("gInspResult"));
+			Assert.DoesNotContain("HSGVOID", b.Rows("gInspResult"));
+			Assert.DoesNotContain("HSGFUTURE", b.Rows("gInspResult"));
 			b.Click("btnSearch", new { ckEffectiveOnly = false });
-			Assert.Contains("J10X", b.Rows("gInspResult"));
-			Assert.Contains("J10F", b.Rows("gInspResult"));
+			Assert.Contains("HSGVOID", b.Rows("gInspResult"));
+			Assert.Contains("HSGFUTURE", b.Rows("gInspResult"));
 		}
 
 		[Fact]
 		public void GridSaveAddsUpdatesAndDeletesCodes()
 		{
-			Browser b = Open("J10 To %");
-			Assert.Equal(new[] { "J10D", "J10E" }, b.Rows("gInspResult"));
+			Browser b = Open("To %");
+			Assert.Equal(new[] { "HSGDEL", "HSGEDIT" }, b.Rows("gInspResult"));
 			b.Click("gInspResult$save", new
 			{
-				gInspResult__del = new[] { "J10D" },
-				gInspResult__r1__GDColDescription = "J10 Edited",
-				gInspResult__new__GDColInspectionResult = "J10N",
-				gInspResult__new__GDColDescription = "J10 New code",
+				gInspResult__del = new[] { "HSGDEL" },
+				gInspResult__r1__GDColDescription = "Edited",
+				gInspResult__new__GDColInspectionResult = "HSGNEW",
+				gInspResult__new__GDColDescription = "New code",
 				gInspResult__new__GDColResultAction = "Comply",
 			});
-			Assert.Equal(new[] { "J10E", "J10N" }, b.Rows("gInspResult"));
-			b = Open("J10 %", false);
-			Assert.DoesNotContain("J10D", b.Rows("gInspResult"));
-			Assert.Equal("J10 Edited", Cell(b, "J10E", "GDColDescription"));
-			Assert.Equal("Comply", Cell(b, "J10N", "GDColResultAction"));
+			Assert.Equal(new[] { "HSGEDIT", "HSGNEW" }, b.Rows("gInspResult"));
+			b = Open("%", false);
+			Assert.DoesNotContain("HSGDEL", b.Rows("gInspResult"));
+			Assert.Equal("Edited", Cell(b, "HSGEDIT", "GDColDescription"));
+			Assert.Equal("Comply", Cell(b, "HSGNEW", "GDColResultAction"));
 		}
 
 		[Fact]
 		public void CodeUsedByAnInspectionIsNotDeleted()
 		{
-			Browser b = Open("J10 Used");
-			b.Click("gInspResult$save", new { gInspResult__del = new[] { "J10U" } });
+			Browser b = Open("Used");
+			b.Click("gInspResult$save", new { gInspResult__del = new[] { "HSGUSED" } });
 			Assert.Contains("cannot be deleted because it is currently in use", b.Html);
-			Assert.Equal(new[] { "J10U" }, Open("J10 Used").Rows("gInspResult"));
+			Assert.Equal(new[] { "HSGUSED" }, Open("Used").Rows("gInspResult"));
 		}
 
 		[Fact]
 		public void ConditionFormulaIsRefusedWhenReInspectionIsRequired()
 		{
-			Browser b = Open("J10 Reinspect");
+			Browser b = Open("Reinspect");
 			b.Click("gInspResult$save", new { gInspResult__r0__gcReIspectionFrmlaKey = "10001" });
 			Assert.Contains("Cannot add a ReInspection Condition Formula", b.Html);
-			b.Click("btnConditionFormula", new { gInspResult__sel = new[] { "J10R" } });
+			b.Click("btnConditionFormula", new { gInspResult__sel = new[] { "HSGREINSP" } });
 			Assert.Contains("CaseInspectionResultCodePopup.aspx", b.Url);
-			Assert.Equal("", Cell(Open("J10 Reinspect"), "J10R", "gcReIspectionFrmlaKey"));
+			Assert.Equal("", Cell(Open("Reinspect"), "HSGREINSP", "gcReIspectionFrmlaKey"));
 		}
 
 		[Fact]
 		public void FormulaPickersPutKeyAndNameInTheirOwnColumns()
 		{
-			Browser b = Open("J10 Complied");
-			b.Click("btnConditionFormula", new { gInspResult__sel = new[] { "J10C" } });
-			Assert.Contains("J10 Follow-up needed", b.Html);
-			Assert.DoesNotContain("J10 In one week", b.Html);
+			Browser b = Open("Complied");
+			b.Click("btnConditionFormula", new { gInspResult__sel = new[] { "HSGCOMP" } });
+			Assert.Contains("Follow-up needed", b.Html);
+			Assert.DoesNotContain("In one week", b.Html);
 			b.Click("button3", new { CalcGrid__sel = new[] { "10001" } });
-			b.Click("btnScheduleFormula", new { gInspResult__sel = new[] { "J10C" } });
+			b.Click("btnScheduleFormula", new { gInspResult__sel = new[] { "HSGCOMP" } });
 			Assert.Equal(new[] { "10003" }, b.Rows("CalcGrid"));
 			b.Click("button3", new { CalcGrid__sel = new[] { "10003" } });
 			b.Click("gInspResult$save");
-			b = Open("J10 Complied");
-			Assert.Equal("J10 Follow-up needed", Cell(b, "J10C", "gcAddOnCondition"));
-			Assert.Equal("10001", Cell(b, "J10C", "gcReIspectionFrmlaKey"));
-			Assert.Equal("J10 In one week", Cell(b, "J10C", "gcSheduleFormula"));
-			Assert.Equal("10003", Cell(b, "J10C", "gcScheduleFrmlaKey"));
-			Assert.Equal("", Cell(b, "J10C", "GDColAutoComplianceCodeViolationStatus"));
+			b = Open("Complied");
+			Assert.Equal("Follow-up needed", Cell(b, "HSGCOMP", "gcAddOnCondition"));
+			Assert.Equal("10001", Cell(b, "HSGCOMP", "gcReIspectionFrmlaKey"));
+			Assert.Equal("In one week", Cell(b, "HSGCOMP", "gcSheduleFormula"));
+			Assert.Equal("10003", Cell(b, "HSGCOMP", "gcScheduleFrmlaKey"));
+			Assert.Equal("", Cell(b, "HSGCOMP", "GDColAutoComplianceCodeViolationStatus"));
 		}
 
 		[Fact]
 		public void FormulaPopupCodesEditsAndDeletesHandlers()
 		{
-			Browser b = Open("J10 Passed");
-			b.Click("btnConditionFormula", new { gInspResult__sel = new[] { "J10A" } });
+			Browser b = Open("Passed");
+			b.Click("btnConditionFormula", new { gInspResult__sel = new[] { "HSGPASS" } });
 			b.Click("button1");
 			Assert.Contains("Welririx.EventMaintenance.CodeEventApplet", b.Text);
 			Assert.Contains("Welririx.CDR.CodeEnforcement.Case, FollowUpInspectionConditionFormula, component", b.Text);
@@ -128,8 +128,8 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			b.Click("button2", new { CalcGrid__del = new[] { "10002" } });
 			Assert.DoesNotContain("10002", b.Rows("CalcGrid"));
 			b.Click("button3", new { CalcGrid__sel = new[] { "10001" } });
-			b = Open("J10 Passed");
-			b.Click("btnConditionFormula", new { gInspResult__sel = new[] { "J10A" } });
+			b = Open("Passed");
+			b.Click("btnConditionFormula", new { gInspResult__sel = new[] { "HSGPASS" } });
 			Assert.Equal(new[] { "10001" }, b.Rows("CalcGrid"));
 		}
 	}

@@ -33,7 +33,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		public void SearchListsInspectionsWithoutResultNarrowedByTheBoxes()
 		{
 			Browser b = new Browser(m_site).Start(Search);
-			b.Click("button1", new { ebApNumber = "J11-1001" });
+			b.Click("button1", new { ebApNumber = "CE-11001" });
 			Assert.Equal(new[] { "11001", "11002", "11003", "11004" }, b.Rows("gCaseInspections"));
 			b.Click("button1", new { cbUnscheduledOnly = true });
 			Assert.Equal(new[] { "11002", "11004" }, b.Rows("gCaseInspections"));
@@ -51,15 +51,15 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void ScheduleWritesTheTickedFieldsToEverySelectedInspection()
 		{
-			Browser b = new Browser(m_site).Start(Search).Click("button1", new { ebApNumber = "J11-1002" });
+			Browser b = new Browser(m_site).Start(Search).Click("button1", new { ebApNumber = "CE-11002" });
 			b.Click("btnSchedule", new { gCaseInspections__sel = new[] { "11008", "11009" } });
 			Assert.Contains("CaseInspectionSchedule.aspx", b.Url);
-			b.Click("btnSave", new { cbScheduleDate = true, ebScheduledDateTime = "2031-05-20 08:30", cbAssignedTo = true, ebAssignedTo = "J11INSP", ebTimePreference = "AM" });
+			b.Click("btnSave", new { cbScheduleDate = true, ebScheduledDateTime = "2031-05-20 08:30", cbAssignedTo = true, ebAssignedTo = "INSP6", ebTimePreference = "AM" });
 			Assert.Contains("Host.axd", b.Url);
 			foreach (string key in new[] { "11008", "11009" })
 			{
 				Assert.Contains("05/20/2031 08:30", Row(b, key));
-				Assert.Contains("J11INSP", Row(b, key));
+				Assert.Contains("INSP6", Row(b, key));
 			}
 			Assert.DoesNotContain("AM", Row(b, "11008"));
 			Assert.DoesNotContain("checked", Regex.Match(b.Html, "<table class=\"grid\".*?</table>", RegexOptions.Singleline).Value);
@@ -68,7 +68,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void ScheduleWithNothingSelectedShowsTheMessage()
 		{
-			Browser b = new Browser(m_site).Start(Search).Click("button1", new { ebApNumber = "J11-1002" });
+			Browser b = new Browser(m_site).Start(Search).Click("button1", new { ebApNumber = "CE-11002" });
 			b.Click("btnSchedule");
 			Assert.Contains("A grid entry must be selected.", b.Text);
 			Assert.Contains("Host.axd", b.Url);
@@ -77,7 +77,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void ScheduleRefusesABadDateAndANonInspectorThenSavesTheCorrection()
 		{
-			Browser b = new Browser(m_site).Start(Search).Click("button1", new { ebApNumber = "J11-1002" });
+			Browser b = new Browser(m_site).Start(Search).Click("button1", new { ebApNumber = "CE-11002" });
 			b.Click("btnSchedule", new { gCaseInspections__sel = new[] { "11010" } });
 			b.Click("btnSave", new { cbScheduleDate = true, ebScheduledDateTime = "someday", cbAssignedTo = true, ebAssignedTo = "CLERK1" });
 			Assert.Contains("Invalid date.", b.Text);
@@ -102,11 +102,11 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void CalendarDayReschedulesAnItemUnlessItsConditionAnswersNo()
 		{
-			Browser b = Calendar("2031-04", "INSP1", "J11INSP").Click("btnDay", null, "2031-04-15");
+			Browser b = Calendar("2031-04", "INSP1", "INSP6").Click("btnDay", null, "2031-04-15");
 			Assert.Equal(new[] { "11006", "11007" }, b.Rows("gDay"));
-			Assert.Contains("Inspection Type: J11A", Row(b, "11007"));
+			Assert.Contains("Inspection Type: REGULAR", Row(b, "11007"));
 			b.Click("btnReschedule", new { gDay__sel = "11006", ebNewStart = "2031-04-16" });
-			Assert.Contains("J11B cannot be scheduled.", b.Text);
+			Assert.Contains("ONHOLD cannot be scheduled.", b.Text);
 			b.Click("btnReschedule", new { gDay__sel = "11007", ebNewInspector = "INSP1", ebNewStart = "2031-04-16" });
 			Assert.Equal(new[] { "11006" }, b.Rows("gDay"));
 			b.Click("btnDay", null, "2031-04-16");
@@ -119,8 +119,8 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = new Browser(m_site).Start(Search).Click("ebApNumber$pick");
 			Assert.Contains("CodeEnforcementPopupApplet", b.Text);
-			b.Click("btnReturn", new { ebValue = "J11-1001" });
-			Assert.Contains("value=\"J11-1001\"", b.Html);
+			b.Click("btnReturn", new { ebValue = "CE-11001" });
+			Assert.Contains("value=\"CE-11001\"", b.Html);
 			b.Click("button1");
 			Assert.Equal(new[] { "11001", "11002", "11003", "11004" }, b.Rows("gCaseInspections"));
 		}
@@ -128,7 +128,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void CalendarZoomOpensTheViewerForTheItem()
 		{
-			Browser b = Calendar("2031-04", "INSP1", "J11INSP").Click("btnDay", null, "2031-04-15").Click("btnZoom", null, "11006");
+			Browser b = Calendar("2031-04", "INSP1", "INSP6").Click("btnDay", null, "2031-04-15").Click("btnZoom", null, "11006");
 			Assert.Matches("value=\"11006\"[^>]*name=\"ebInspNo\"", b.Html);
 		}
 	}

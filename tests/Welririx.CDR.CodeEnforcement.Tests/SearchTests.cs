@@ -82,10 +82,10 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = Open();
 			b.Click("button1");
-			b.Click("btnSearch", new { Editbox1 = "J5B" });
-			Assert.Equal(new[] { "J5B" }, b.Rows("gdSearch"));
-			b.Click("btnSelect", new { gdSearch__sel = new[] { "J5B" } });
-			Assert.Equal("J5B", Box(b, "ebInspType"));
+			b.Click("btnSearch", new { Editbox1 = "NUISANCE" });
+			Assert.Equal(new[] { "NUISANCE" }, b.Rows("gdSearch"));
+			b.Click("btnSelect", new { gdSearch__sel = new[] { "NUISANCE" } });
+			Assert.Equal("NUISANCE", Box(b, "ebInspType"));
 		}
 
 		[Fact]
@@ -93,9 +93,9 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = Open();
 			b.Click("ebInspType$pick", new { ebApNumber = "CE-5002" });
-			Assert.Equal(new[] { "J5B" }, b.Rows("gdSearch"));
-			b.Click("btnSelect", new { gdSearch__sel = new[] { "J5B" } });
-			Assert.Equal("J5B", Box(b, "ebInspType"));
+			Assert.Equal(new[] { "NUISANCE" }, b.Rows("gdSearch"));
+			b.Click("btnSelect", new { gdSearch__sel = new[] { "NUISANCE" } });
+			Assert.Equal("NUISANCE", Box(b, "ebInspType"));
 			b.Click("btnSearch");
 			Assert.Equal(new[] { "5003" }, b.Rows("gCaseInspections"));
 		}
@@ -105,11 +105,11 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = Open();
 			b.Click("ebInspType$pick", new { ebApNumber = "CE-5001" });
-			Assert.Contains("J5A", b.Rows("gdSearch"));
-			Assert.DoesNotContain("J5X", b.Rows("gdSearch"));
+			Assert.Contains("DWELLING", b.Rows("gdSearch"));
+			Assert.DoesNotContain("OLDCHECK", b.Rows("gdSearch"));
 			b.Click("btnSearch", new { ckEffectiveOnly = false });
-			Assert.Contains("J5X", b.Rows("gdSearch"));
-			Assert.DoesNotContain("J5B", b.Rows("gdSearch"));
+			Assert.Contains("OLDCHECK", b.Rows("gdSearch"));
+			Assert.DoesNotContain("NUISANCE", b.Rows("gdSearch"));
 		}
 
 		[Fact]
@@ -117,8 +117,8 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = Open();
 			b.Click("ebInspType$pick");
-			Assert.Contains("J5A", b.Rows("gdSearch"));
-			Assert.Contains("J5B", b.Rows("gdSearch"));
+			Assert.Contains("DWELLING", b.Rows("gdSearch"));
+			Assert.Contains("NUISANCE", b.Rows("gdSearch"));
 		}
 
 		[Fact]

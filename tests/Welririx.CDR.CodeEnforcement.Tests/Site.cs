@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Welririx.CDR.CodeEnforcement.Tests
 {
-	/// <summary>Starts the site once (the README's start script) on its own port with the tests' seed data.</summary>
+	/// <summary>Starts the site once (the README's start script) on its own port with the site's seed data plus the tests' own rows (seed.txt).</summary>
 	public class SiteFixture : IDisposable
 	{
 		/// <summary>The port: the setting TEST_PORT, default 8097.</summary>
@@ -25,7 +25,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			while (!File.Exists(Path.Combine(root, "start.sh"))) root = Path.GetDirectoryName(root);
 			ProcessStartInfo psi = new ProcessStartInfo("bash", "start.sh " + arg) { WorkingDirectory = root, UseShellExecute = false, RedirectStandardOutput = true };
 			psi.EnvironmentVariables["PORT"] = Port.ToString();
-			psi.EnvironmentVariables["WELRIRIX_SEED"] = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed");
+			psi.EnvironmentVariables["WELRIRIX_SEED"] = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.txt");
 			using (Process p = Process.Start(psi))
 			{
 				p.StandardOutput.ReadToEnd();

@@ -25,7 +25,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			Browser b = new Browser(m_site).Start("Welririx.CDR.CodeEnforcement.CaseInspectionCheckToDoListApplet");
 			b.Click("mcToDo0", new { gdToDo__sel = "13103" });
 			Assert.Contains("CaseInspectionRecordResult.aspx", b.Url);
-			b.Click("btnSaveClose", new { ebInspectionResult = "J13OK", ebInspBy = "INSP1" });
+			b.Click("btnSaveClose", new { ebInspectionResult = "OK", ebInspBy = "INSP1" });
 			Assert.Contains("ToDo.axd", b.Url);
 			Assert.DoesNotContain("13103", b.Rows("gdToDo"));
 		}
@@ -44,7 +44,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		public void DetailViewerSavesCommentsAndDetailLogListsEntries()
 		{
 			Browser b = new Browser(m_site).Start("Welririx.CDR.CodeEnforcement.CaseInspectionViewerDetailApplet", "13002");
-			Assert.Contains("J13 Measure", b.Html);
+			Assert.Contains("Measure", b.Html);
 			b.Click("tpViewerDetail$tab", value: "tbComment");
 			b.Click("btSaveOnNavBar", new { hcComments = "Fence is 1.8 m high" });
 			b = new Browser(m_site).Start("Welririx.CDR.CodeEnforcement.CaseInspectionViewerDetailApplet", "13002").Click("tpViewerDetail$tab", value: "tbComment");

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Welririx.CDR.CodeEnforcement.Tests
 {
-	/// <summary>The case inspection viewer, on the J7 rows of the tests' seed data.</summary>
+	/// <summary>The case inspection viewer (seed 07-viewer.txt).</summary>
 	[Collection("Site")]
 	public class ViewerTests
 	{
@@ -27,12 +27,12 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		public void ViewShowsTheInspectionItsCaseAndItsType()
 		{
 			Browser b = Open("7001");
-			Assert.Equal("J7INIT", Value(b, "ebInspType"));
+			Assert.Equal("VISIT", Value(b, "ebInspType"));
 			Assert.Equal("12/14/2026 09:00", Value(b, "ebInspSched"));
 			Assert.Contains("tabHistory", Tabs(b));
 			Assert.DoesNotContain("tabPageHidden", Tabs(b));
 			Tab(b, "tabPage2");
-			Assert.Equal("J7-7000", Value(b, "ebCaseNo"));
+			Assert.Equal("CE-7000", Value(b, "ebCaseNo"));
 			Assert.Equal("Housing", Value(b, "ebCaseType"));
 			Tab(b, "tabHistory");
 			Assert.Equal(new[] { "7001", "7002", "7003", "7004" }, b.Rows("historyGrid"));
@@ -60,11 +60,11 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void EditAndSaveStoresTheChanges()
 		{
-			Open("7101").Click("btEdit").Click("btSave", new { ebInspSched = "12/23/2026 14:00", htmlcComments = "J7 rescheduled", ebInspAssignedTo = "INSP2" });
+			Open("7101").Click("btEdit").Click("btSave", new { ebInspSched = "12/23/2026 14:00", htmlcComments = "Rescheduled", ebInspAssignedTo = "INSP2" });
 			Browser b = Open("7101");
 			Assert.Equal("12/23/2026 14:00", Value(b, "ebInspSched"));
 			Assert.Equal("INSP2", Value(b, "ebInspAssignedTo"));
-			Assert.Contains("J7 rescheduled", b.Text);
+			Assert.Contains("Rescheduled", b.Text);
 		}
 
 		[Fact]
@@ -78,7 +78,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = Tab(Open("7201"), "tabPage9");
 			b.Click("gridInspectionDetails$delete", new { gridInspectionDetails__del = new[] { "7202" } });
-			Assert.Contains("User does not have access to delete J7 Locked detail inspection details.", b.Text);
+			Assert.Contains("User does not have access to delete Locked detail inspection details.", b.Text);
 			Assert.Equal(new[] { "7201", "7202" }, b.Rows("gridInspectionDetails"));
 			b.Click("gridInspectionDetails$delete", new { gridInspectionDetails__del = new[] { "7201" } });
 			Assert.Equal(new[] { "7202" }, b.Rows("gridInspectionDetails"));
@@ -135,10 +135,10 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		public void UpdateStatusIsStoredAndRecordedResultShowsBackInTheViewer()
 		{
 			Browser b = Tab(Open("7301"), "tabPage5").Click("btnUpdateStatus", new { gViolatedCode__sel = new[] { "7302" } });
-			b.Click("btnSave", new { ebStatus = "J7VCLOSED", ebStatusDate = "12/20/2026 10:00" });
-			Assert.Contains("J7 Junk car J7VCLOSED 12/20/2026 10:00", Regex.Replace(b.Text, "\\s+", " "));
-			b.Click("mcInspRecordResults").Click("btnSaveClose", new { ebInspectionResult = "J7PASS", ebInspBy = "INSP1" });
-			Assert.Equal("J7PASS", Value(Tab(b, "tabPage4"), "ebInspResult"));
+			b.Click("btnSave", new { ebStatus = "CLOSED", ebStatusDate = "12/20/2026 10:00" });
+			Assert.Contains("Junk car CLOSED 12/20/2026 10:00", Regex.Replace(b.Text, "\\s+", " "));
+			b.Click("mcInspRecordResults").Click("btnSaveClose", new { ebInspectionResult = "SATISFIED", ebInspBy = "INSP1" });
+			Assert.Equal("SATISFIED", Value(Tab(b, "tabPage4"), "ebInspResult"));
 		}
 	}
 }
