@@ -68,8 +68,10 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void NegativeHoursShowTheMessage()
 		{
+			int before = Search("1", "").Rows("gdSearch").Count;
 			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6001", ebInspectionType = "INITIAL", ebInspHrs = "-2" });
 			Assert.Equal("Inspection hours cannot be negative.", Validation(b, "ebInspHrs"));
+			Assert.Equal(before, Search("1", "").Rows("gdSearch").Count);
 		}
 
 		[Fact]
@@ -142,6 +144,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6002", ebInspectionType = "MONTHLY" });
 			Assert.Equal(new[] { "MONTHLY1", "MONTHLY2" }, b.Rows("gdSearch"));
 			Assert.Equal("Monthly second", Box(b.Click("btnSelect", new { gdSearch__sel = new[] { "MONTHLY2" } }), "ebInspectionDescription"));
+			Assert.Equal("MONTHLY2", Box(b, "ebInspectionType"));
 			string key = Created(b.Click("btnSave"));
 			Assert.Contains(key + " CE-6002 MONTHLY2 ", Regex.Replace(Search(key, key).Text, "\\s+", " "));
 		}

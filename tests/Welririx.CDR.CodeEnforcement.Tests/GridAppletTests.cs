@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Welririx.CDR.CodeEnforcement.Tests
@@ -82,6 +83,17 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			b.Click("btnCall", new { ebMethod = "ReloadCodeViolGrid" });
 			Assert.DoesNotContain("class=\"messages\"", b.Html);
 			Assert.Equal(new[] { "12201", "12202" }, b.Rows("gInspCodeViolations"));
+		}
+
+		[Fact]
+		public void ContainedViolationsGridFollowsTheRecordedInspectionAndItsStatusUpdate()
+		{
+			Browser b = new Browser(m_site).Start("Welririx.CDR.CodeEnforcement.CaseInspectionRecordResultSearchApplet").Click("button1", new { ebCaseNumber = "CE-12000" });
+			b.Click("button3", new { gCaseInspections__sel = new[] { "12001" } }).Click("tpResultInfo$tab", null, "tpgCodeViolations");
+			Assert.Equal(new[] { "12201", "12202" }, b.Rows("gInspCodeViolations"));
+			Assert.Equal(new[] { "12203" }, b.Click("btnNext").Rows("gInspCodeViolations"));
+			b.Click("btnUpdateStatus", new { gViolatedCode__sel = new[] { "12203" } }).Click("btnSave", new { ebStatus = "COMPLIANT", ebStatusDate = "12/20/2026 10:00" });
+			Assert.Contains("COMPLIANT", Regex.Match(b.Html, "id=\"[^\"]*gInspCodeViolations\">.*?</table>", RegexOptions.Singleline).Value);
 		}
 
 		[Fact]

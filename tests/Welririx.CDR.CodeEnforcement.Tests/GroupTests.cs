@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Welririx.CDR.CodeEnforcement.Tests
@@ -52,13 +53,18 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = OpenGroup("CE-9020", "9021", "9022");
 			Assert.Equal(new[] { "9021" }, b.Rows("gInspCodeViols"));
-			b.Click("nbSave", new { ebInspResult = "CLEARED", ebInspBy = "INSP1", ebInspStartedDate = "11/05/2026 09:00" });
+			b.Click("nbSave", new { ebInspResult = "CLEARED", ebInspBy = "INSP1", ebInspStartedDate = "11/05/2026 09:00", ebInspOdometerStart = "1200", ebInspOdometerStop = "1234", ebSameTripInspNo = "9021" });
 			Assert.Contains("Host.axd", b.Url);
 			Assert.Empty(b.Rows("gCaseInspections"));
 			Browser p = new Browser(m_site).Start("Welririx.CDR.CodeEnforcement.CaseInspectionPopupApplet")
 				.Click("btnSearch", new { srInspNo__from = "9021", srInspNo__to = "9022" });
 			Assert.Equal(new[] { "9021", "9022" }, p.Rows("gdSearch"));
 			Assert.Equal(2, p.Text.Split(new[] { "CLEARED" }, System.StringSplitOptions.None).Length - 1);
+			// what the page does not set stays, what it sets is stored
+			Browser v = new Browser(m_site).Open("Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseInspectionViewerApplet&args=9022");
+			Assert.Contains("Gate code 1234", v.Text);
+			Assert.Contains("1200 Odometer Stop 1234", Regex.Replace(v.Click("tpCaseInfo$tab", null, "tabPage4").Text, "\\s+", " "));
+			Assert.Matches("value=\"9021\"[^>]*ebInspSameTripInsp\"", v.Html);
 		}
 
 		[Fact]

@@ -117,6 +117,10 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = Open("Passed");
 			b.Click("btnConditionFormula", new { gInspResult__sel = new[] { "HSGPASS" } });
+			Assert.Contains("name=\"CalcGrid$del\" value=\"10002\"", b.Html);
+			Assert.DoesNotContain("CalcGrid$delete", b.Html);
+			b.Click("button2", new { CalcGrid__del = new[] { "10002" } });
+			Assert.DoesNotContain("10002", b.Rows("CalcGrid"));
 			b.Click("button1");
 			Assert.Contains("Welririx.EventMaintenance.CodeEventApplet", b.Text);
 			Assert.Contains("Welririx.CDR.CodeEnforcement.Case, FollowUpInspectionConditionFormula, component", b.Text);
@@ -125,8 +129,6 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			b.Click("CalcGrid$zoom$FormulaName");
 			Assert.Contains("FollowUpInspectionConditionFormula, component, , 10001", b.Text);
 			b.Click("btnCancel");
-			b.Click("button2", new { CalcGrid__del = new[] { "10002" } });
-			Assert.DoesNotContain("10002", b.Rows("CalcGrid"));
 			b.Click("button3", new { CalcGrid__sel = new[] { "10001" } });
 			b = Open("Passed");
 			b.Click("btnConditionFormula", new { gInspResult__sel = new[] { "HSGPASS" } });

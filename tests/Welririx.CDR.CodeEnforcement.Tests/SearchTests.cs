@@ -33,6 +33,8 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			Assert.Equal(new[] { "5001" }, b.Rows("gCaseInspections"));
 			b.Click("btnSearch", new { cbNoResultRecorded = false, ebApNumber = "CE-500", ebAssignedTo = "INSP2", srScheduledDate__from = "2026-11-01", srScheduledDate__to = "2026-11-20" });
 			Assert.Equal(new[] { "5002" }, b.Rows("gCaseInspections"));
+			Assert.DoesNotMatch("srScheduledDate\\$(from|to)\" value=\"[^\"]", b.Click("btnClear").Html);
+			Assert.Equal(new[] { "5003" }, b.Click("btnSearch", new { ebApNumber = "CE-5002" }).Rows("gCaseInspections"));
 		}
 
 		[Fact]

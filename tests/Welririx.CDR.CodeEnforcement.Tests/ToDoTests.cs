@@ -59,6 +59,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = new Browser(m_site).Start("Welririx.CDR.CodeEnforcement.CaseInspectionViewerDetailApplet", "13003");
 			Assert.Matches("name=\"btSaveOnNavBar\"[^>]*disabled", b.Html);
+			Assert.DoesNotContain("There was a problem getting the access id", b.Text);
 		}
 	}
 }

@@ -51,7 +51,8 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = Tab(Open("7001"), "tabHistory").Click("historyGrid$zoom$gcKey");
 			Assert.Equal("7001", Value(b, "ebInspNo"));
-			Assert.Equal("7003", Value(b.Click("btNext").Click("btNext"), "ebInspNo"));
+			Assert.Equal("7003", Value(b.Click("btEdit").Click("btNext").Click("btNext"), "ebInspNo"));
+			Assert.Matches("name=\"[^\"]*ebInspLocation\" disabled", b.Html);
 			Assert.Equal("7002", Value(b.Click("btPrevious"), "ebInspNo"));
 			Assert.Contains("This is the first record.", b.Click("btPrevious").Click("btPrevious").Text);
 			Assert.Equal("7001", Value(b, "ebInspNo"));
@@ -68,19 +69,21 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		}
 
 		[Fact]
-		public void WithoutTheUpdateRightEditShowsNoEditAccess()
+		public void WithoutTheUpdateRightTheFieldsStayReadOnlyAndSaveStoresNothing()
 		{
-			Assert.Contains("You do not have access to edit this inspection.", Open("7003").Click("btEdit").Text);
+			Browser b = Open("7003");
+			Assert.Matches("name=\"[^\"]*ebInspLocation\" disabled", b.Html);
+			Assert.Contains("You do not have access to edit this inspection.", b.Click("btEdit").Text);
+			b.Click("btSave", new { ebInspLocation = "Front porch" });
+			Assert.DoesNotContain("Front porch", Open("7003").Html);
 		}
 
 		[Fact]
 		public void DeleteKeepsTheDetailsTheUserMayNotDelete()
 		{
 			Browser b = Tab(Open("7201"), "tabPage9");
-			b.Click("gridInspectionDetails$delete", new { gridInspectionDetails__del = new[] { "7202" } });
+			b.Click("gridInspectionDetails$delete", new { gridInspectionDetails__del = new[] { "7201", "7202" } });
 			Assert.Contains("User does not have access to delete Locked detail inspection details.", b.Text);
-			Assert.Equal(new[] { "7201", "7202" }, b.Rows("gridInspectionDetails"));
-			b.Click("gridInspectionDetails$delete", new { gridInspectionDetails__del = new[] { "7201" } });
 			Assert.Equal(new[] { "7202" }, b.Rows("gridInspectionDetails"));
 			Tab(b, "tabPage7").Click("btnAddDetail");
 			Assert.Contains("Welririx.CDR.CodeEnforcement.CaseDetailsPopupApplet", b.Html);
