@@ -101,8 +101,10 @@ namespace Welririx.Search
 		/// <summary>The view's first load: the search's root component (the grid's, blank) joins CompList; a search on open reads the view's check boxes as they are first shown.</summary>
 		internal override Result AfterInitialLoad()
 		{
-			Type t = Root == null || CompList.GetByID(Root) != null ? null : Store.ComponentType(Root);
-			if (t != null) CompList.Add(ServerApplication.NewComponent(t, CurrentUser), Root);
+			Grid grid = ResultGrid;
+			string root = grid == null ? null : RootOf(grid);
+			Type t = root == null || CompList.GetByID(root) != null ? null : Store.ComponentType(root);
+			if (t != null) CompList.Add(ServerApplication.NewComponent(t, CurrentUser), root);
 			if (!true.Equals(GetStateValue(m_ONOPEN))) return Result.Success;
 			foreach (Welririx.UI.Web.Controls.CheckBox cb in Welririx.UI.Web.Controls.Page.All<Welririx.UI.Web.Controls.CheckBox>(View))
 				if (AppletOfControl(cb) && !VContext.ControlValues.Contains(cb.UniqueID)) VContext.ControlValues[cb.UniqueID] = cb.Checked;
@@ -127,10 +129,7 @@ namespace Welririx.Search
 			get { return View == null ? null : Welririx.UI.Web.Controls.Page.All<Grid>(View).FirstOrDefault(g => AppletOfControl(g)); }
 		}
 		/// <summary>The component the search runs over: the root of the grid's column paths.</summary>
-		private string Root
-		{
-			get { Grid grid = ResultGrid; return grid == null ? null : grid.AllColumns.Select(c => c.Bind).Where(b => !string.IsNullOrEmpty(b)).Select(b => b.Split('.')[0]).FirstOrDefault(); }
-		}
+		private static string RootOf(Grid grid) { return grid.AllColumns.Select(c => c.Bind).Where(b => !string.IsNullOrEmpty(b)).Select(b => b.Split('.')[0]).FirstOrDefault(); }
 		private bool AppletOfControl(System.Web.UI.Control c) { Welririx.UI.Web.Controls.Page p = c.Page as Welririx.UI.Web.Controls.Page; return p == null || p.AppletOf(c) == this; }
 
 		private object Posted(System.Web.UI.Control c, object fallback)
@@ -188,7 +187,7 @@ namespace Welririx.Search
 			all.AddRange(GetStateValue(m_PRESET) as DBOperativeCollection);
 			all.AddRange(wheres);
 			List<string> cols = grid.AllColumns.Select(c => c.Bind).Where(b => !string.IsNullOrEmpty(b)).ToList();
-			DataTablePager pager = new DataTablePager(Store.Select(Root, cols, all, null));
+			DataTablePager pager = new DataTablePager(Store.Select(RootOf(grid), cols, all, null));
 			GridState gs = GetControlValue(grid.UniqueID) as GridState ?? grid.State;
 			gs.Grid = grid;
 			gs.ID = grid.ID;

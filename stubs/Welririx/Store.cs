@@ -350,10 +350,10 @@ namespace Welririx.Core
 			return t == typeof(string);
 		}
 
-		/// <summary>Selects the components named by the root whose values pass the where-operatives.</summary>
 		/// <summary>The component class of that name.</summary>
 		public static Type ComponentType(string name) { return typeof(Store).Assembly.GetTypes().FirstOrDefault(x => x.Name == name && typeof(ComponentBase).IsAssignableFrom(x)); }
 
+		/// <summary>Selects the components named by the root whose values pass the where-operatives.</summary>
 		public static DataTable Select(string root, IEnumerable<string> columns, DBOperativeCollection where, DBOperativeCollection order)
 		{
 			Type t = ComponentType(root);
