@@ -286,7 +286,7 @@ namespace Welririx.UI.Web.Controls
 						w.Write("<td><input name=\"" + UniqueID + "$r" + r + "$" + (c.ID ?? c.Bind) + "\" value=\"" + v + "\"/></td>");
 					else if (!string.IsNullOrEmpty(c.Zoom) || !string.IsNullOrEmpty(c.Method))
 						w.Write("<td><button type=\"submit\" name=\"" + UniqueID + "$zoom$" + (c.ID ?? c.Bind) + "\" value=\"" + k + "\">" + (v.Length == 0 ? "&gt;" : v) + "</button></td>");
-					else w.Write("<td>" + v + "</td>");
+					else w.Write("<td>" + v.Replace("&lt;br&gt;", "<br>") + "</td>");
 				}
 				if (canEdit) w.Write("<td><button type=\"submit\" name=\"" + UniqueID + "$edit\" value=\"" + k + "\">Edit</button></td>");
 				if (canDelete) w.Write("<td><input type=\"checkbox\" name=\"" + UniqueID + "$del\" value=\"" + k + "\"/></td>");
@@ -593,7 +593,8 @@ namespace Welririx.UI.Web.Controls
 	{
 		public CmdUpdateRecordSuccess() {}
 		public CmdUpdateRecordSuccess(params object[] args) {}
-		public override void Apply(Page page) {}
+		/// <summary>The record is saved: the info viewer ends its edit mode.</summary>
+		public override void Apply(Page page) { InfoViewerApplet v = page.HostedApplet as InfoViewerApplet; if (v != null) v.Editing = false; }
 	}
 
 	public class CmdSetActionButtonCommandsVisibility : PageCommand

@@ -161,10 +161,18 @@ namespace Welririx.UI.Web.Controls
 					foreach (VisualApplet c in Contained()) { c.VContext.Page = this; Register(c, this); }
 					Register(HostedApplet, this);
 				}
-				else foreach (string id in (IEnumerable<string>)HostedApplet.GetStateValue("Page.Disabled:" + view) ?? new string[0])
+				else
 				{
-					WC.WebControl wc = FindDeep(this, id) as WC.WebControl;
-					if (wc != null) wc.Enabled = false;
+					foreach (string id in (IEnumerable<string>)HostedApplet.GetStateValue("Page.Disabled:" + view) ?? new string[0])
+					{
+						WC.WebControl wc = FindDeep(this, id) as WC.WebControl;
+						if (wc != null) wc.Enabled = false;
+					}
+					foreach (KeyValuePair<string, int[]> ids in (Dictionary<string, int[]>)HostedApplet.GetStateValue("Page.GridAccess:" + view) ?? new Dictionary<string, int[]>())
+					{
+						Grid g = FindDeep(this, ids.Key) as Grid;
+						if (g != null) { g.AddAccessID = ids.Value[0]; g.EditAccessID = ids.Value[1]; g.DeleteAccessID = ids.Value[2]; g.ViewAccessID = ids.Value[3]; }
+					}
 				}
 				foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()).ToList())
 					try { Check(a.RunPending()); }
@@ -432,12 +440,13 @@ namespace Welririx.UI.Web.Controls
 			}
 			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained())) { a.CallSaveStateSettings(false); Show(a); }
 			HostedApplet.SaveStateValue("Page.Disabled:" + ViewPath, All<WC.WebControl>(this).Where(c => !c.Enabled && c.ID != null).Select(c => c.UniqueID).ToList());
+			HostedApplet.SaveStateValue("Page.GridAccess:" + ViewPath, All<Grid>(this).Where(g => g.ID != null).ToDictionary(g => g.UniqueID, g => new[] { g.AddAccessID, g.EditAccessID, g.DeleteAccessID, g.ViewAccessID }));
 			foreach (TabPane pane in All<TabPane>(this))
 				foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
 					if (a.Contents.Contains("tab:" + pane.UniqueID)) pane.Current = (string)a.Contents["tab:" + pane.UniqueID];
 			foreach (PageCommand cmd in HostedApplet.Commands.Cast<PageCommand>().Concat(Contained().SelectMany(a => a.Commands.Cast<PageCommand>())).ToList()) cmd.Apply(this);
 			foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()))
-				foreach (CmdSetValidationMsg once in a.Commands.OfType<CmdSetValidationMsg>().ToList()) a.Commands.Remove(once);
+				foreach (PageCommand once in a.Commands.OfType<PageCommand>().Where(c => c is CmdSetValidationMsg || c is CmdUpdateRecordSuccess).ToList()) a.Commands.Remove(once);
 			string msgs = string.Join("", HostedApplet.Messages.Concat(Contained().SelectMany(a => a.Messages)).Select(m => "<li>" + HttpUtility.HtmlEncode(m) + "</li>"));
 			HostedApplet.Messages.Clear();
 			foreach (VisualApplet a in Contained()) a.Messages.Clear();

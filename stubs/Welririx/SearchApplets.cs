@@ -56,7 +56,7 @@ namespace Welririx.UI.Web
 		public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed) { return Show(val); }
 		public virtual Result InfoEditButtonClicked(string editID) { SaveStateValue(m_EDITING, true); return Result.Success; }
 		/// <summary>Whether Edit was pressed on the record shown.</summary>
-		internal bool Editing { get { return true.Equals(GetStateValue(m_EDITING)); } }
+		internal bool Editing { get { return true.Equals(GetStateValue(m_EDITING)); } set { SaveStateValue(m_EDITING, value); } }
 		protected virtual Result InitialLoad(string id) { return Result.Success; }
 
 		/// <summary>Loads the component InitInfoViewer named with the key, and shows the view again.</summary>

@@ -13,9 +13,11 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		public ResultCodeTests(SiteFixture site) { m_site = site; }
 
 		/// <summary>Opens the popup for inspection 10002 (a type without a filter group), listing the codes whose description is like desc.</summary>
-		private Browser Open(string desc, bool effectiveOnly = true)
+		private Browser Open(string desc, bool effectiveOnly = true, string user = null)
 		{
-			return new Browser(m_site).Start(Popup, "HSG,[10002]").Click("btnSearch", new { ebCodeDesc = desc, ckEffectiveOnly = effectiveOnly });
+			Browser b = new Browser(m_site);
+			if (user != null) b.Open("SignIn.axd?user=" + user);
+			return b.Start(Popup, "HSG,[10002]").Click("btnSearch", new { ebCodeDesc = desc, ckEffectiveOnly = effectiveOnly });
 		}
 
 		private static string Cell(Browser b, string key, string column)
@@ -133,6 +135,9 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			b = Open("Passed");
 			b.Click("btnConditionFormula", new { gInspResult__sel = new[] { "HSGPASS" } });
 			Assert.Equal(new[] { "10001" }, b.Rows("CalcGrid"));
+			b = Open("Passed", user: "USER1").Click("btnConditionFormula", new { gInspResult__sel = new[] { "HSGPASS" } });
+			Assert.DoesNotContain("CalcGrid$del\"", b.Click("CalcGrid$zoom$FormulaName").Click("btnCancel").Html);
+			Assert.Contains("CaseReInspectionFrmlaPopup.aspx", b.Url);
 		}
 	}
 }

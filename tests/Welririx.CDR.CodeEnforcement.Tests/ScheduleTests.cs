@@ -130,6 +130,9 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		{
 			Browser b = Calendar("2031-04", "INSP1", "INSP6").Click("btnDay", null, "2031-04-15").Click("btnZoom", null, "11006");
 			Assert.Matches("value=\"11006\"[^>]*name=\"ebInspNo\"", b.Html);
+			b.Click("btEdit").Click("btSave", new { ebInspSched = "04/20/2031 10:00" });
+			Assert.Contains("ONHOLD cannot be scheduled.", b.Text);
+			Assert.Matches("name=\"[^\"]*ebInspSched\" id=", b.Html);
 		}
 	}
 }

@@ -61,8 +61,10 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		[Fact]
 		public void EditAndSaveStoresTheChanges()
 		{
-			Open("7101").Click("btEdit").Click("btSave", new { ebInspSched = "12/23/2026 14:00", htmlcComments = "Rescheduled", ebInspAssignedTo = "INSP2" });
-			Browser b = Open("7101");
+			Browser b = Open("7101").Click("btEdit").Click("btSave", new { ebInspSched = "12/23/2026 14:00", htmlcComments = "Rescheduled", ebInspAssignedTo = "INSP2" });
+			Assert.Matches("value=\"12/23/2026 14:00\" name=\"[^\"]*ebInspSched\" disabled", b.Html);
+			Assert.Matches("name=\"[^\"]*ebInspSched\" id=", b.Click("btEdit").Html);
+			b = Open("7101");
 			Assert.Equal("12/23/2026 14:00", Value(b, "ebInspSched"));
 			Assert.Equal("INSP2", Value(b, "ebInspAssignedTo"));
 			Assert.Contains("Rescheduled", b.Text);
