@@ -227,11 +227,11 @@ namespace Welririx.UI.Web.Controls
 		public string SelectMethod { get; set; }
 		public bool Editable { get; set; }
 		public bool MultiSelect { get; set; } = true;
-		/// <summary>Access IDs of the grid's commands; like a control's other properties they survive postbacks.</summary>
-		public int AddAccessID { get { return (int)(ViewState["AddAccessID"] ?? 0); } set { ViewState["AddAccessID"] = value; } }
-		public int EditAccessID { get { return (int)(ViewState["EditAccessID"] ?? 0); } set { ViewState["EditAccessID"] = value; } }
-		public int DeleteAccessID { get { return (int)(ViewState["DeleteAccessID"] ?? 0); } set { ViewState["DeleteAccessID"] = value; } }
-		public int ViewAccessID { get { return (int)(ViewState["ViewAccessID"] ?? 0); } set { ViewState["ViewAccessID"] = value; } }
+		/// <summary>Access IDs of the grid's commands; the page keeps them with the applet's state from one request to the next.</summary>
+		public int AddAccessID { get; set; }
+		public int EditAccessID { get; set; }
+		public int DeleteAccessID { get; set; }
+		public int ViewAccessID { get; set; }
 		public bool CanEdit { get { return State.CanEdit; } set { State.CanEdit = value; } }
 		/// <summary>Applet methods of the grid's add and delete commands and of a row's edit command (given the row key).</summary>
 		public string AddMethod { get; set; }

@@ -148,6 +148,11 @@ namespace Welririx.UI.Web.Controls
 			Register(HostedApplet, this);
 			StartContained();
 			string view = ViewPath;
+			foreach (KeyValuePair<string, int[]> ids in (Dictionary<string, int[]>)HostedApplet.GetStateValue("Page.GridAccess:" + view) ?? new Dictionary<string, int[]>())
+			{
+				Grid g = FindDeep(this, ids.Key) as Grid;
+				if (g != null) { g.AddAccessID = ids.Value[0]; g.EditAccessID = ids.Value[1]; g.DeleteAccessID = ids.Value[2]; g.ViewAccessID = ids.Value[3]; }
+			}
 			if (!IsPostBack)
 			{
 				if (!HostedApplet.IsLoaded(view))
@@ -161,18 +166,10 @@ namespace Welririx.UI.Web.Controls
 					foreach (VisualApplet c in Contained()) { c.VContext.Page = this; Register(c, this); }
 					Register(HostedApplet, this);
 				}
-				else
+				else foreach (string id in (IEnumerable<string>)HostedApplet.GetStateValue("Page.Disabled:" + view) ?? new string[0])
 				{
-					foreach (string id in (IEnumerable<string>)HostedApplet.GetStateValue("Page.Disabled:" + view) ?? new string[0])
-					{
-						WC.WebControl wc = FindDeep(this, id) as WC.WebControl;
-						if (wc != null) wc.Enabled = false;
-					}
-					foreach (KeyValuePair<string, int[]> ids in (Dictionary<string, int[]>)HostedApplet.GetStateValue("Page.GridAccess:" + view) ?? new Dictionary<string, int[]>())
-					{
-						Grid g = FindDeep(this, ids.Key) as Grid;
-						if (g != null) { g.AddAccessID = ids.Value[0]; g.EditAccessID = ids.Value[1]; g.DeleteAccessID = ids.Value[2]; g.ViewAccessID = ids.Value[3]; }
-					}
+					WC.WebControl wc = FindDeep(this, id) as WC.WebControl;
+					if (wc != null) wc.Enabled = false;
 				}
 				foreach (VisualApplet a in new[] { HostedApplet }.Concat(Contained()).ToList())
 					try { Check(a.RunPending()); }

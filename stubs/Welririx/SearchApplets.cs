@@ -54,7 +54,7 @@ namespace Welririx.UI.Web
 
 		public virtual Result InfoNextButtonClicked(object val, bool windowClosed) { return Show(val); }
 		public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed) { return Show(val); }
-		public virtual Result InfoEditButtonClicked(string editID) { SaveStateValue(m_EDITING, true); return Result.Success; }
+		public virtual Result InfoEditButtonClicked(string editID) { Editing = true; return Result.Success; }
 		/// <summary>Whether Edit was pressed on the record shown.</summary>
 		internal bool Editing { get { return true.Equals(GetStateValue(m_EDITING)); } set { SaveStateValue(m_EDITING, value); } }
 		protected virtual Result InitialLoad(string id) { return Result.Success; }
@@ -63,7 +63,7 @@ namespace Welririx.UI.Web
 		private Result Show(object key)
 		{
 			SaveStateValue("InfoViewer.Key", key);
-			SaveStateValue(m_EDITING, false);
+			Editing = false;
 			Welririx.Core.Business.ComponentBase comp = CompList.GetByID((string)GetStateValue(m_COMP) ?? "") as Welririx.Core.Business.ComponentBase;
 			if (comp != null && !(key is string))
 			{
