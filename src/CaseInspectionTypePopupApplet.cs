@@ -282,7 +282,7 @@ namespace Welririx.CDR.CodeEnforcement
                                                     ((IComponentCode)((ICase)insp.Case).CaseInfoStatus).Code 
                                                };
 
-                        if (!CurrentUser.HasAccess(accessRight) && !CurrentUser.HasAccess(statusRight))
+                        if (!CurrentUser.HasAccess(accessRight) || !CurrentUser.HasAccess(statusRight))
                         {
                             rowsToDel.Add(row);
                         }

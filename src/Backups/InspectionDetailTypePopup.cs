@@ -264,7 +264,7 @@ namespace Welririx.CDR.CodeEnforcement
 						else
 							accessExclusion.Add(accessItemKey);
 					}
-					else
+					else if (accPathKey == (int)AccessType.NoRights)
 						accessExclusion.Add(accessItemKey);
 				}
 				if (result.IsSuccess && accessExclusion.Count > 0)

@@ -58,7 +58,8 @@ namespace Welririx.CDR.CodeEnforcement
             else
             {
                 gs.Refresh(true);
-                OpenMessageBox(CODEINUSE);
+                if (poResult.IsSuccess)
+                    OpenMessageBox(CODEINUSE);
             }
 
 			return poResult;
@@ -160,7 +161,8 @@ namespace Welririx.CDR.CodeEnforcement
             else
             {
                 gs.Refresh(true);
-                OpenMessageBox(CODEINUSE);
+                if (poResult.IsSuccess)
+                    OpenMessageBox(CODEINUSE);
             }
 
 			return poResult;
@@ -325,7 +327,7 @@ namespace Welririx.CDR.CodeEnforcement
                 }
 
                 // Open this page in a modal window (a popup)
-                poResult = this.OpenModalWindow(this.PageUrl, 800, 536, "Result Code Popup");
+                poResult += this.OpenModalWindow(this.PageUrl, 800, 536, "Result Code Popup");
             }
 
             return poResult;
@@ -648,7 +650,7 @@ namespace Welririx.CDR.CodeEnforcement
 
 
         /// <summary>
-        /// Checks whether the result code of the deleted grid row
+        /// Checks whether the result code of any deleted grid row
         /// is still used by any case inspection
         /// </summary>
         /// <returns>
@@ -666,26 +668,34 @@ namespace Welririx.CDR.CodeEnforcement
                 return new Result(100L, ResultSeverity.FatalError, "Could not find grid or grids deleted keys in control list");
             }
 
-            string strIRKey = (string)gsInspResult.DeletedKeys[0];
-
-            if (strIRKey != null && strIRKey.Length > 0 && strIRKey.CompareTo(" ") != 0)
+            foreach (object oIRKey in gsInspResult.DeletedKeys)
             {
-                IInspectionCollection inspCollectionCase =
-                    (IInspectionCollection)this.NewComponent("Welririx.CDR.CodeEnforcement.InspectionCollection");
+                string strIRKey = (string)oIRKey;
 
-                if (inspCollectionCase != null)
+                if (strIRKey != null && strIRKey.Length > 0 && strIRKey.CompareTo(" ") != 0)
                 {
+                    IInspectionCollection inspCollectionCase =
+                        (IInspectionCollection)this.NewComponent("Welririx.CDR.CodeEnforcement.InspectionCollection");
 
-                    DBOperativeCollection filter1 = new DBOperativeCollection();
-                    DBOperativeCollection filter6 = new DBOperativeCollection();
-
-                    if (filter1 != null && filter6 != null)
+                    if (inspCollectionCase != null)
                     {
-                        filter1.Add(new IDOperative("CDR.CodeEnforcement", "CASEINSP"));
-                        filter6.Add(new IDOpFreeForm(" CASEINSP.RESULT = '" + strIRKey.Replace("'", "''") + "'"));
 
-                        poResult = inspCollectionCase.Load(filter1, filter6);
+                        DBOperativeCollection filter1 = new DBOperativeCollection();
+                        DBOperativeCollection filter6 = new DBOperativeCollection();
+
+                        if (filter1 != null && filter6 != null)
+                        {
+                            filter1.Add(new IDOperative("CDR.CodeEnforcement", "CASEINSP"));
+                            filter6.Add(new IDOpFreeForm(" CASEINSP.RESULT = '" + strIRKey.Replace("'", "''") + "'"));
+
+                            poResult = inspCollectionCase.Load(filter1, filter6);
+                        }
                     }
+                }
+
+                if (!poResult.IsNoDataFound)
+                {
+                    break;
                 }
             }
 

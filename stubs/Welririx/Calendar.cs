@@ -135,7 +135,7 @@ namespace Welririx.UI.Web
 			h.Append("</p><p><label><input type=\"checkbox\" name=\"cbCompleted\"" + (completed ? " checked" : "") + "/> Show completed</label> ");
 			h.Append("<label><input type=\"checkbox\" name=\"cbUnassigned\"" + (unassigned ? " checked" : "") + "/> Show unassigned</label></p>");
 
-			CalendarItems sum = new CalendarItems(month, month.AddMonths(1));
+			CalendarItems sum = new CalendarItems(month, month.AddMonths(1).AddDays(-1));
 			Check(applet, cal.GetSummaryCalendarItems(sum, emps, completed, unassigned));
 			CalendarItems det = day.HasValue ? Details(applet, cal, day.Value, emps, completed, unassigned) : null;
 			if (applet.Messages.Count > 0)

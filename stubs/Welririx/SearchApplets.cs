@@ -59,7 +59,7 @@ namespace Welririx.UI.Web
 		internal bool Editing { get { return true.Equals(GetStateValue(m_EDITING)); } set { SaveStateValue(m_EDITING, value); } }
 		protected virtual Result InitialLoad(string id) { return Result.Success; }
 
-		/// <summary>Loads the component InitInfoViewer named with the key, and shows the view again.</summary>
+		/// <summary>Loads the component InitInfoViewer named with the key; the page shows it without running InitialLoad again (the viewer's own handlers set what changes).</summary>
 		private Result Show(object key)
 		{
 			SaveStateValue("InfoViewer.Key", key);
@@ -71,7 +71,6 @@ namespace Welririx.UI.Web
 				comp.LoadByKey();
 			}
 			UpdateGridStates();
-			ReloadView();
 			return Result.Success;
 		}
 	}

@@ -83,6 +83,12 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		}
 
 		[Fact]
+		public void TypePopupOffersOnlyTheTypesTheUserMayCreate()
+		{
+			Assert.Equal(new[] { "INITIAL" }, Form("USER1").Click("ebInspectionType$pick", new { ebCaseNumber = "CE-6001" }).Rows("gdSearch"));
+		}
+
+		[Fact]
 		public void ResultThatCreatesAReinspectionOpensTheModalAndOkSchedulesIt()
 		{
 			Browser b = Form().Click("btnSave", new { ebCaseNumber = "CE-6002", ebInspectionType = "INITIAL", ebAssignedTo = "INSP3", ebInspectionResult = "REINSPECT" });

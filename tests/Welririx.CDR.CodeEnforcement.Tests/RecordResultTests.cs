@@ -146,9 +146,19 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 		}
 
 		[Fact]
+		public void NextInspectionOfTheSameTypeKeepsSaveOffWithoutTheRecordRight()
+		{
+			Browser b = new Browser(m_site).Start("Welririx.CDR.CodeEnforcement.CaseInspectionRecordResultSearchApplet").Click("button1", new { ebCaseNumber = "CE-103" });
+			b.Click("button3", new { gCaseInspections__sel = new[] { "103" } });
+			Assert.Matches("name=\"btnSaveClose\"[^>]*disabled", b.Html);
+			Assert.Matches("name=\"btnSaveClose\"[^>]*disabled", b.Click("btnNext").Html);
+		}
+
+		[Fact]
 		public void DetailAddedThroughTheTypePopupAndViolationStatusUpdateAreStored()
 		{
 			Browser b = Open(8007).Click("tpResultInfo$tab", null, "tabPage8").Click("btnAddInspectionDetail");
+			Assert.Contains("8003", b.Rows("InspectionDetailTypeGrid"));
 			b.Click("InspectionDetailTypeGrid$pickrow", null, "8000").Click("NavBarSelectButton");
 			Assert.Contains("Noise", b.Text);
 			Assert.Single(b.Rows("gridInspectionDetails"));

@@ -81,6 +81,8 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			b.Click("gInspResult$save", new { gInspResult__del = new[] { "HSGUSED" } });
 			Assert.Contains("cannot be deleted because it is currently in use", b.Html);
 			Assert.Equal(new[] { "HSGUSED" }, Open("Used").Rows("gInspResult"));
+			Open("%", false).Click("gInspResult$save", new { gInspResult__del = new[] { "HSGVOID", "HSGUSED" } });
+			Assert.Contains("HSGVOID", Open("%", false).Rows("gInspResult"));
 		}
 
 		[Fact]
@@ -138,6 +140,8 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			b = Open("Passed", user: "USER1").Click("btnConditionFormula", new { gInspResult__sel = new[] { "HSGPASS" } });
 			Assert.DoesNotContain("CalcGrid$del\"", b.Click("CalcGrid$zoom$FormulaName").Click("btnCancel").Html);
 			Assert.Contains("CaseReInspectionFrmlaPopup.aspx", b.Url);
+			b = new Browser(m_site).Open("Applet.axd?moniker=Welririx.CDR.CodeEnforcement.CaseReInspectionFrmlaPopupApplet&args=Welririx.CDR.CodeEnforcement.Case,FollowUpInspectionConditionFormula");
+			Assert.Equal(new[] { "10001" }, b.Rows("CalcGrid"));
 		}
 	}
 }

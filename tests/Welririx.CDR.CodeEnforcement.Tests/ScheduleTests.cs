@@ -94,6 +94,7 @@ namespace Welririx.CDR.CodeEnforcement.Tests
 			Browser b = Calendar("2031-03", "INSP1");
 			Assert.Equal("1 Inspection(s)", Total(b, "2031-03-10"));
 			Assert.Equal("", Total(b, "2031-03-11"));
+			Assert.Equal("1 Inspection(s)", Total(b, "2031-03-31"));
 			b.Click("btnShow", new { cbCompleted = true, cbUnassigned = true });
 			Assert.Equal("2 Inspection(s)", Total(b, "2031-03-10"));
 			Assert.Equal("1 Inspection(s)", Total(b, "2031-03-11"));

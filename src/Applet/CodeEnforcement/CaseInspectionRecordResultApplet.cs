@@ -584,7 +584,7 @@ namespace Welririx.CDR.CodeEnforcement
                 {
                     obInspection.CaseInspectionKey = (int)val;
 
-                    obInspection.LoadByKey();
+                    retResult += obInspection.LoadByKey();
 
                     this.InitialResultCode = obInspection.InspectionResult.Code;
                 }
@@ -622,7 +622,7 @@ namespace Welririx.CDR.CodeEnforcement
                 {
                     obInspection.CaseInspectionKey = (int)val;
 
-                    obInspection.LoadByKey();
+                    retResult += obInspection.LoadByKey();
 
                     this.InitialResultCode = obInspection.InspectionResult.Code;
                 }
@@ -1493,7 +1493,8 @@ namespace Welririx.CDR.CodeEnforcement
                 }
                 else if(cameFromNextPrevious)   // Because this function is also called on results keying, we want to make sure we dont override the DisableSaveButton state (ie. CurrentInspType will still be the same)
                 {
-                    this.DisableSaveButton(false);
+                    hasAccess = this.CurrentUser.HaveAccRight("CDR/Code Enforcement/Case Types/" + strCaseType + "/Inspection/" + strInspType + "/Record Inspection Results/Record Inspection Results", "CDR/Code Enforcement/Status Codes/Inspection/Record Inspection Results/View/Status/" + obInspection.Case.CaseInfoStatus.Code);
+                    this.DisableSaveButton(!hasAccess);
                 }
                 result += this.SetAccessOnUpdateStatusLink();
             }
@@ -1615,7 +1616,7 @@ namespace Welririx.CDR.CodeEnforcement
                     ICaseDetail cd = (ICaseDetail)this.NewComponent("Welririx.CDR.CodeEnforcement.CaseDetail");
                     cd.CaseDetailKey = caseDetailKey;
 
-                    result = cd.LoadByKey();
+                    result += cd.LoadByKey();
                     if(result.IsSuccess)
                     {
                         int accID = cd.CaseDetailType.AccessItem.AccessId;
@@ -1662,7 +1663,7 @@ namespace Welririx.CDR.CodeEnforcement
                     IInspectionDetail id = (IInspectionDetail)this.NewComponent(CaseInspectionRecordResultApplet.InspectionDetailMoniker);
                     id.InspDetailKey = inspDetailKey;
 
-                    result = id.LoadByKey();
+                    result += id.LoadByKey();
                     if(result.IsSuccess)
                     {
                         int accID = id.InspectionDetailType.AccessItem.AccessId;

@@ -50,7 +50,7 @@ namespace Welririx.CDR.CodeEnforcement
 
 				if (oResult.IsSuccess == true && oCaseViols.Count > 0)
 				{
-					for(DateTime i= oItems.BeginRange; i < oItems.EndRange; i = i.AddDays(1.0f))
+					for(DateTime i= oItems.BeginRange; i <= oItems.EndRange; i = i.AddDays(1.0f))
 					{
 						int nCount = 0;
 						foreach (IInspection oInspection in oCaseViols)

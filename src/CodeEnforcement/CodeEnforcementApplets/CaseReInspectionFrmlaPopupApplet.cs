@@ -159,9 +159,9 @@ namespace Welririx.CDR.CodeEnforcement
 			string owner=(string)this.GetStateValue("owner");
 			string evtName=(string)this.GetStateValue("event");
 			int selectedIdent=(int)this.GetStateValue("selIdent");
-            int nAddAccess=(int)this.GetStateValue("AddAccess");
-            int nUpdAccess=(int)this.GetStateValue("UpdAccess");
-            int nDelAccess=(int)this.GetStateValue("DelAccess");
+            int nAddAccess=Converter.CastToInt(this.GetStateValue("AddAccess"));
+            int nUpdAccess=Converter.CastToInt(this.GetStateValue("UpdAccess"));
+            int nDelAccess=Converter.CastToInt(this.GetStateValue("DelAccess"));
 
 
 
@@ -260,9 +260,10 @@ namespace Welririx.CDR.CodeEnforcement
 						oEventHandler.RollBackTransaction();
 					}
 				}
-				catch
+				catch(Exception exp)
 				{
 					oEventHandler.RollBackTransaction();
+					oResult += new Result(100L, ResultSeverity.Error, exp.Message);
 				}
 			}
 			return oResult + RefreshGrid();

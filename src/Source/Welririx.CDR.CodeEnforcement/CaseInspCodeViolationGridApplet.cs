@@ -104,6 +104,7 @@ namespace Welririx.CDR.CodeEnforcement {
 				IInspection compInsp = (IInspection)CompList.GetByID(m_CaseInsp);
 				compInsp.Clear();
 				compInsp.InspectionCodeViolations.Inspection = (int)key;
+				compInsp.CaseInspectionKey = (int)key;
 				res = compInsp.LoadByKey();
 			}
 

@@ -430,7 +430,7 @@ namespace Welririx.CDR.CodeEnforcement
                 {
                     ICaseDetail caseDetail = (ICaseDetail)NewComponent("Welririx.CDR.CodeEnforcement.CaseDetail");
                     caseDetail.CaseDetailKey = nKey;
-                    ret = caseDetail.LoadByKey();
+                    ret += caseDetail.LoadByKey();
                     if (ret.IsSuccess)
                     {
                         int nAccessId = caseDetail.CaseDetailType.AccessItem.AccessId;
@@ -472,7 +472,7 @@ namespace Welririx.CDR.CodeEnforcement
                 {
                     IInspectionDetail inspectionDetail = (IInspectionDetail)NewComponent(InspectionDetailMoniker);
                     inspectionDetail.InspDetailKey = nKey;
-                    ret = inspectionDetail.LoadByKey();
+                    ret += inspectionDetail.LoadByKey();
                     if (ret.IsSuccess)
                     {
                         int nAccessId = inspectionDetail.InspectionDetailType.AccessItem.AccessId;

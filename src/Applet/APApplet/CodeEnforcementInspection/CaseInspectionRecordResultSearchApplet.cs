@@ -134,9 +134,9 @@ namespace Welririx.CDR.CodeEnforcement
             if (keys != null)
             {
                 if (keys.Length == 1)
-                    CallChildApplet("CaseInspectionRecordResultApplet", new EventDelegate(OnUpdateGrid),new object[] { keys[0] });
+                    result = CallChildApplet("CaseInspectionRecordResultApplet", new EventDelegate(OnUpdateGrid),new object[] { keys[0] });
                 else
-                    CallChildApplet("CaseInspectionRecordResultGroupApplet", new EventDelegate(OnUpdateGrid), new object[] { keys });
+                    result = CallChildApplet("CaseInspectionRecordResultGroupApplet", new EventDelegate(OnUpdateGrid), new object[] { keys });
             }
             else
                 OpenMessageBox(NOINSPECTIONMSG);

@@ -693,6 +693,7 @@ namespace Welririx.CDR.CodeEnforcement
 				{
 					GridState.GridRowCollection SelectedRows = grdCodeViolationState.SelectedRows;
 					string strErrorMsg = NullDefault.StringDefault;
+					List<int> lstCaseKeys = new List<int>();
 
 					IViolatedCode compInfo = (IViolatedCode)NewComponent(INSPECTIONCODEVIOLATIONMONIKER, CurrentUser);
 					if (compInfo != null)
@@ -739,6 +740,10 @@ namespace Welririx.CDR.CodeEnforcement
 										compInfo.Comments = strUpdatedComment;
 									}
 									result += compInfo.Update();
+									if (!lstCaseKeys.Contains(compInfo.Case.CaseKey))
+									{
+										lstCaseKeys.Add(compInfo.Case.CaseKey);
+									}
 								}
 							}
 							if (result.IsSuccess)
@@ -747,7 +752,17 @@ namespace Welririx.CDR.CodeEnforcement
 
 								if (result.IsSuccess)
 								{
-									result += compInfo.Case.ProcessNextState();
+									// the rows may belong to several cases: each of them moves to its next state
+									foreach (int nCaseKey in lstCaseKeys)
+									{
+										ICase compCase = (ICase)NewComponent("Welririx.CDR.CodeEnforcement.Case", CurrentUser);
+										compCase.CaseKey = nCaseKey;
+										result += compCase.LoadByKey();
+										if (result.IsSuccess)
+										{
+											result += compCase.ProcessNextState();
+										}
+									}
 									if (result.IsSuccess)
 									{
 										result += RefreshGrids(grdCodeViolationState);

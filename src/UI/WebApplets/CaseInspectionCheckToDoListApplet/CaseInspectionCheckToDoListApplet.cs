@@ -81,9 +81,11 @@ namespace Welririx.CDR.CodeEnforcement
         public Result UpdateToDoListGrid(string gridId, Welririx.UI.Web.Controls.GridState gstate, Welririx.Core.AccessControl.IAccessUser user, System.Collections.Specialized.StringDictionary parameters)
         {
             DataTablePager pager = null;
-            pager = SearchToDoList(user.Employee.EmployeeID).Tables[0];
+            DataSetPager dataSetPager = SearchToDoList(user.Employee.EmployeeID);
+            if (dataSetPager != null)
+                pager = dataSetPager.Tables[0];
 
-            if (gstate != null)
+            if (gstate != null && pager != null)
             {
                 gstate.AddData(pager, false);
             }
@@ -108,7 +110,9 @@ namespace Welririx.CDR.CodeEnforcement
             string InspectorID = user.Employee.EmployeeID;
             SaveStateValue("InspectorID", InspectorID);
             DataTablePager pager = null;
-            pager = SearchToDoList(user.Employee.EmployeeID).Tables[0];
+            DataSetPager dataSetPager = SearchToDoList(user.Employee.EmployeeID);
+            if (dataSetPager != null)
+                pager = dataSetPager.Tables[0];
 
             GridColumn col = new GridColumn("APCASEINSPKEY",
               "Inspection #", "Inspection.CaseInspectionKey");
@@ -159,7 +163,8 @@ namespace Welririx.CDR.CodeEnforcement
             gd.Columns.Add(col);
 
             gd.KeyColumn = "APCASEINSPKEY";
-            gd.AddData(pager);
+            if (pager != null)
+                gd.AddData(pager);
 
             return Result.Success;
         }

@@ -52,7 +52,8 @@ using Welririx.Core;
                             result = invDetailColl.Load();
                         }
                     }
-                    OpenWindow(PagePath + "/CaseInspectionDetailLog.aspx", 673, 536);
+                    if (result.IsSuccess)
+                        OpenWindow(PagePath + "/CaseInspectionDetailLog.aspx", 673, 536);
                 }
             }
             catch (Exception exp) { OpenErrorBox(exp); }
