@@ -253,8 +253,6 @@ namespace Welririx.UI.Web
 		public virtual Result OnValidate() { return Result.Success; }
 		public virtual Result GetMainBusObjPageCollection(out BusObjPageCollection BusObjColl) { BusObjColl = new BusObjPageCollection(); return Result.Success; }
 		internal virtual Result AfterInitialLoad() { return Result.Success; }
-		/// <summary>Shows the current view again from its InitialLoad.</summary>
-		public void ReloadView() { m_loaded.Remove(ViewPage); NextUrl = ViewUrl; }
 		#endregion
 
 		#region State
