@@ -1481,6 +1481,7 @@ namespace Welririx.CDR.CodeEnforcement
             {
                 string strCaseType = obInspection.Case.CaseType.CaseType;
                 string strInspType = obInspection.InspectionType.Code;
+                hasAccess = this.CurrentUser.HaveAccRight("CDR/Code Enforcement/Case Types/" + strCaseType + "/Inspection/" + strInspType + "/Record Inspection Results/Record Inspection Results", "CDR/Code Enforcement/Status Codes/Inspection/Record Inspection Results/View/Status/" + obInspection.Case.CaseInfoStatus.Code);
 
                 if(CurrentInspType == null || CurrentInspType != strCaseType + "/" + strInspType)
                 {
@@ -1488,12 +1489,10 @@ namespace Welririx.CDR.CodeEnforcement
 
                     result += SetAccessOnTabPanes(strCaseType, strInspType);
 
-                    hasAccess = this.CurrentUser.HaveAccRight("CDR/Code Enforcement/Case Types/" + strCaseType + "/Inspection/" + strInspType + "/Record Inspection Results/Record Inspection Results", "CDR/Code Enforcement/Status Codes/Inspection/Record Inspection Results/View/Status/" + obInspection.Case.CaseInfoStatus.Code);
                     this.DisableSaveButton(!hasAccess);
                 }
                 else if(cameFromNextPrevious)   // Because this function is also called on results keying, we want to make sure we dont override the DisableSaveButton state (ie. CurrentInspType will still be the same)
                 {
-                    hasAccess = this.CurrentUser.HaveAccRight("CDR/Code Enforcement/Case Types/" + strCaseType + "/Inspection/" + strInspType + "/Record Inspection Results/Record Inspection Results", "CDR/Code Enforcement/Status Codes/Inspection/Record Inspection Results/View/Status/" + obInspection.Case.CaseInfoStatus.Code);
                     this.DisableSaveButton(!hasAccess);
                 }
                 result += this.SetAccessOnUpdateStatusLink();
