@@ -40,7 +40,7 @@ namespace Welririx.CDR.CodeEnforcement {
 		{
 			get 
 			{
-				return ((Context)VContext).InstanceId + "_SOURCE";
+				return VContext.InstanceId + "_SOURCE";
 			}
 		}
 
@@ -119,8 +119,8 @@ namespace Welririx.CDR.CodeEnforcement {
 			
 			if (res.IsSuccess) {
 				if(ucc.Controls.Count > 0) {
-					foreach(Control ctloc in ucc.Controls) {
-						foreach(Control ctrl in ctloc.Controls) {
+					foreach(Control ctrlChild in ucc.Controls) {
+						foreach(Control ctrl in ctrlChild.Controls) {
 							if(ctrl != null) {
 								Grid grdTemp = ctrl as Grid;
 								if(grdTemp != null && m_GridNamesList != null && grdTemp.ClientID.Length > 0) {
@@ -245,14 +245,14 @@ namespace Welririx.CDR.CodeEnforcement {
 
 		private Result RefreshComplist() {
 			Result lresult = Result.Success;
-			IInspection compViolation = (IInspection)CompList.GetByID(m_CaseInsp);
-			if (compViolation != null) {
-				if(compViolation.CaseInspectionKey > 1) {
-					int lInspCVKey = compViolation.CaseInspectionKey;
-					lresult = lresult + compViolation.Clear();
+			IInspection compInsp = (IInspection)CompList.GetByID(m_CaseInsp);
+			if (compInsp != null) {
+				if(compInsp.CaseInspectionKey > 1) {
+					int lInspKey = compInsp.CaseInspectionKey;
+					lresult = lresult + compInsp.Clear();
 					if(lresult.IsSuccess) {
-						compViolation.CaseInspectionKey = lInspCVKey;
-						lresult = lresult + compViolation.LoadByKey();
+						compInsp.CaseInspectionKey = lInspKey;
+						lresult = lresult + compInsp.LoadByKey();
 					}
 				}
 			}

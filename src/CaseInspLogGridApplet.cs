@@ -217,8 +217,8 @@ public class CaseInspLogGridApplet : ContainedVisualApplet
 				IInspection app = (IInspection)CompList.GetByID(m_CaseInsp);
 				if ((app != null) && (this.GetStateValue(m_STATE_IsAddNotUpdate) != null)) 
 				{
-					bool m_IsAddNotUpdate = (bool)this.GetStateValue(m_STATE_IsAddNotUpdate);
-					if (!m_IsAddNotUpdate)//Update
+					bool bIsAddNotUpdate = (bool)this.GetStateValue(m_STATE_IsAddNotUpdate);
+					if (!bIsAddNotUpdate)//Update
 					{
 						result += UpdateEventLog(eventlog,app);	
 					}	
@@ -462,7 +462,7 @@ public class CaseInspLogGridApplet : ContainedVisualApplet
 						{
 							foreach (Welririx.UI.Web.Controls.GridState.GridCell gridDataCell in gridRow.Cells)
 							{
-								gridCell = gridDataCell as Welririx.UI.Web.Controls.GridState.GridCell;
+								gridCell = gridDataCell;
 								if (gridCell.Column.ID != null)
 								{
 									sCurrentBind = gridCell.Column.Bind;

@@ -38,22 +38,22 @@ namespace Welririx.CDR.CodeEnforcement
 				}
 				if (showUnassigned)
 					listOfEmployees.Add(" ");
-				IInspectionCollection oCaseViols = (IInspectionCollection)NewComponent("Welririx.CDR.CodeEnforcement.InspectionCollection");
-				oCaseViols.Clear();
+				IInspectionCollection oInspections = (IInspectionCollection)NewComponent("Welririx.CDR.CodeEnforcement.InspectionCollection");
+				oInspections.Clear();
 				DBOperativeCollection oOperCol = new DBOperativeCollection();
 				oOperCol.Add(new IDOperativeByCommonID( "CDR.CodeEnforcement", "Inspection.AssignedTo.EmployeeID", ComparisonOperator.In, listOfEmployees ));
 				oOperCol.Add(new IDOperativeByCommonID( "CDR.CodeEnforcement", "Inspection.ScheduledDateTime",  ComparisonOperator.Greater,new DateTime( oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0,0,0 )));
 				oOperCol.Add(new IDOperativeByCommonID( "CDR.CodeEnforcement", "Inspection.ScheduledDateTime",  ComparisonOperator.Less,new DateTime( oItems.EndRange.Year,oItems.EndRange.Month,oItems.EndRange.Day, 23,59,59 )));
 				if (showCompleted == false)
 					oOperCol.Add(new IDOperativeByCommonID( "CDR.CodeEnforcement", "Inspection.InspectionResult.Code",  ComparisonOperator.Equal," "));
-				oResult += oCaseViols.Load( oOperCol );
+				oResult += oInspections.Load( oOperCol );
 
-				if (oResult.IsSuccess == true && oCaseViols.Count > 0)
+				if (oResult.IsSuccess == true && oInspections.Count > 0)
 				{
 					for(DateTime i= oItems.BeginRange; i <= oItems.EndRange; i = i.AddDays(1.0f))
 					{
 						int nCount = 0;
-						foreach (IInspection oInspection in oCaseViols)
+						foreach (IInspection oInspection in oInspections)
 						{
 							if(oInspection.ScheduledDateTime.Date == i.Date)
 								nCount++;
@@ -87,20 +87,20 @@ namespace Welririx.CDR.CodeEnforcement
 				}
 				if (showUnassigned)
 					listOfEmployees.Add(" ");
-				IInspectionCollection oCaseViols = (IInspectionCollection)NewComponent("Welririx.CDR.CodeEnforcement.InspectionCollection");
-				if (oCaseViols != null)
+				IInspectionCollection oInspections = (IInspectionCollection)NewComponent("Welririx.CDR.CodeEnforcement.InspectionCollection");
+				if (oInspections != null)
 				{
-					oCaseViols.Clear();
+					oInspections.Clear();
 					DBOperativeCollection oOperCol = new DBOperativeCollection();
 					oOperCol.Add(new IDOperativeByCommonID( "CDR.CodeEnforcement", "Inspection.ScheduledDateTime",  ComparisonOperator.Greater,new DateTime( oItems.BeginRange.Year, oItems.BeginRange.Month,oItems.BeginRange.Day,0,0,0)));
 					oOperCol.Add(new IDOperativeByCommonID( "CDR.CodeEnforcement", "Inspection.ScheduledDateTime",  ComparisonOperator.Less,new DateTime(oItems.EndRange.Year, oItems.EndRange.Month,oItems.EndRange.Day, 23,59,59)));
 					oOperCol.Add(new IDOperativeByCommonID( "CDR.CodeEnforcement", "Inspection.AssignedTo.EmployeeID",  ComparisonOperator.In, listOfEmployees ));
 					if (showCompleted == false)
 						oOperCol.Add(new IDOperativeByCommonID( "CDR.CodeEnforcement", "Inspection.InspectionResult.Code",  ComparisonOperator.Equal," "));
-					 oResult += oCaseViols.Load( oOperCol );
-					if (oResult.IsSuccess == true && oCaseViols.Count > 0)
+					 oResult += oInspections.Load( oOperCol );
+					if (oResult.IsSuccess == true && oInspections.Count > 0)
 					{
-						foreach (IInspection oInspection in oCaseViols)
+						foreach (IInspection oInspection in oInspections)
 						{
 							sDisplayName = "InspectionAssignedDailyType";
 							sDescription = "InspectionAssignedDailyDesc";

@@ -182,7 +182,7 @@ namespace Welririx.CDR.CodeEnforcement
 
             int selectedId = 0;
 
-            object o = (object)gdInspection.SelectedKey;
+            object o = gdInspection.SelectedKey;
             if (o != null)
             {
                 selectedId = (int)o;
@@ -221,7 +221,7 @@ namespace Welririx.CDR.CodeEnforcement
         }
         public Result InspectorPopupSearch()
         {
-            return (Result)CallChildApplet(
+            return CallChildApplet(
                 "Welririx.Resources.InspectorPopupApplet",
                  new EventDelegate(this.SystemPopupClosed),
                  true,

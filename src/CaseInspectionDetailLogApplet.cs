@@ -30,26 +30,26 @@ using Welririx.Core;
             Result result = Result.Success;
             try
             {
-                string CompId = oKey.ToString();
-                IInspectionDetail invDetail = 
+                string sDetailKey = oKey.ToString();
+                IInspectionDetail inspDetail = 
                     (IInspectionDetail) NewComponent(
                     "Welririx.CDR.CodeEnforcement.InspectionDetail");
-                IInspectionDetailLogCollection invDetailColl = 
+                IInspectionDetailLogCollection inspDetailLogColl = 
                     (IInspectionDetailLogCollection)NewComponent(
                     "Welririx.CDR.CodeEnforcement.InspectionDetailLogCollection");
-                if (invDetail != null && invDetailColl != null)
+                if (inspDetail != null && inspDetailLogColl != null)
                 {
-                    CompList.Add(invDetail, m_DETAIL);
-                    CompList.Add(invDetailColl, m_DETAILLOG);
+                    CompList.Add(inspDetail, m_DETAIL);
+                    CompList.Add(inspDetailLogColl, m_DETAILLOG);
 
-                    if (CompId.Length > 0)
+                    if (sDetailKey.Length > 0)
                     {
-                        invDetail.InspDetailKey = int.Parse(CompId);
-                        invDetailColl.InspectionDetail = int.Parse(CompId);
-                        result = invDetail.LoadByKey();
+                        inspDetail.InspDetailKey = int.Parse(sDetailKey);
+                        inspDetailLogColl.InspectionDetail = int.Parse(sDetailKey);
+                        result = inspDetail.LoadByKey();
                         if (result.IsSuccess)
                         {
-                            result = invDetailColl.Load();
+                            result = inspDetailLogColl.Load();
                         }
                     }
                     if (result.IsSuccess)

@@ -162,15 +162,15 @@ namespace Welririx.CDR.CodeEnforcement
 		public Result OnRowSelected()
 		{
 			Result result = Result.Success;
-			bool state = false;
+			bool bSelectDisabled = false;
 
 			GridState gs = (GridState)GetControlValueContaining(InspectionDetailTypeGridID);
 			if (gs != null)
 			{
-				state = (gs.SelectedRows.Count > 0 ? false : true);
+				bSelectDisabled = (gs.SelectedRows.Count > 0 ? false : true);
 			}
-			SelectBtnDisabled = state;
-			result += Page.AddCommand(new CmdSetInternalButtonDisabled(NavigationBarSelectButtonID, state));
+			SelectBtnDisabled = bSelectDisabled;
+			result += Page.AddCommand(new CmdSetInternalButtonDisabled(NavigationBarSelectButtonID, bSelectDisabled));
 			return result;
 		}
 
@@ -181,7 +181,7 @@ namespace Welririx.CDR.CodeEnforcement
 			GridState gs = (GridState)GetControlValue(InspectionDetailTypeGridID);
 			if (gs.SelectedRows.Count > 0)
 			{
-				string className = ((System.Object)gs.SelectedRows[0].Cells["InspectionDetailType.ClassName"].Value).ToString();
+				string className = gs.SelectedRows[0].Cells["InspectionDetailType.ClassName"].Value.ToString();
 
 				if (className.Length > 0)
 				{
@@ -246,7 +246,7 @@ namespace Welririx.CDR.CodeEnforcement
 				IInspection iInsp = (IInspection)CompList.GetByID("Inspection");
 				foreach (System.Data.DataRow dr in pager.Rows)
 				{
-					int accessItemKey = Converter.CastToInt(dr["INSPDETAILTYPEKEY"]);
+					int inspDetailTypeKey = Converter.CastToInt(dr["INSPDETAILTYPEKEY"]);
 					int accPathKey = CurrentUser.GetProvider().GetInt(dr["ACCESSID"]);
 
 					if (accPathKey != (int)AccessType.NoRights && accPathKey != (int)AccessType.FullRights)
@@ -259,13 +259,13 @@ namespace Welririx.CDR.CodeEnforcement
 							accPath = accPath.Remove(_lastIndex, accPath.Length - _lastIndex);
 							deleteAccState = CurrentUser.HaveAccRight(accPath + "/Delete", "CDR/Code Enforcement/Status Codes/Inspection/Inspection Detail/Delete/Status/" + iInsp.Case.CaseInfoStatus.Code);
 							if (!deleteAccState)
-								accessExclusion.Add(accessItemKey);
+								accessExclusion.Add(inspDetailTypeKey);
 						}
 						else
-							accessExclusion.Add(accessItemKey);
+							accessExclusion.Add(inspDetailTypeKey);
 					}
 					else if (accPathKey == (int)AccessType.NoRights)
-						accessExclusion.Add(accessItemKey);
+						accessExclusion.Add(inspDetailTypeKey);
 				}
 				if (result.IsSuccess && accessExclusion.Count > 0)
 				{
@@ -283,14 +283,14 @@ namespace Welririx.CDR.CodeEnforcement
 			if (result.IsSuccess)
 			{
 				// Bind data to the Grid
-				GridState inspectionDetailTypegGridState = (GridState)GetControlValue(InspectionDetailTypeGridID);
+				GridState inspectionDetailTypeGridState = (GridState)GetControlValue(InspectionDetailTypeGridID);
 				if (dataSetPager.Tables.Count > 0)
 				{
 					DataTablePager pager = dataSetPager.Tables[0];
 
-					if (inspectionDetailTypegGridState != null)
-						inspectionDetailTypegGridState.AddData(pager);
-					else if (inspectionDetailTypegGridState == null)
+					if (inspectionDetailTypeGridState != null)
+						inspectionDetailTypeGridState.AddData(pager);
+					else if (inspectionDetailTypeGridState == null)
 					{
 						Grid grid = (Grid)FindControl(InspectionDetailTypeGridID);
 						if (grid != null)

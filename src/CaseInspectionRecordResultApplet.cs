@@ -122,8 +122,7 @@ namespace Welririx.CDR.CodeEnforcement
 
         protected override Result RetrieveStateSettings()
         {
-            Result result = base.RetrieveStateSettings();
-            return result;
+            return base.RetrieveStateSettings();
         }
 
 
@@ -218,13 +217,13 @@ namespace Welririx.CDR.CodeEnforcement
             }
         }
 
-        private Result DisableSaveButton(bool Enable)
+        private Result DisableSaveButton(bool Disable)
         {
             Result result = Result.Success;
 
 
-            result += this.Page.AddCommand(new CmdSetInternalButtonDisabled("nbCaseInspectionRecordResult", "btnAssignInspection", Enable));
-            result += this.Page.AddCommand(new CmdSetInternalButtonDisabled("nbCaseInspectionRecordResult", "btnSaveClose", Enable));
+            result += this.Page.AddCommand(new CmdSetInternalButtonDisabled("nbCaseInspectionRecordResult", "btnAssignInspection", Disable));
+            result += this.Page.AddCommand(new CmdSetInternalButtonDisabled("nbCaseInspectionRecordResult", "btnSaveClose", Disable));
 
             return result;
         }
@@ -334,8 +333,7 @@ namespace Welririx.CDR.CodeEnforcement
                     if(tabPage.Moniker == "Welririx.CDR.CodeEnforcement.CaseInspectionRecordResultApplet")
                     {
                         tabPage.AppletId = this.VContext.InstanceId;
-                        string ctrlMethod = tabPage.Method;
-                        switch(ctrlMethod)
+                        switch(tabPage.Method)
                         {
                             case "Rule_swpResults":
                                 result = tabPage.LoadContent(this.PagePath + "/CaseInspRecResultsTabResults.ascx");
@@ -765,8 +763,7 @@ namespace Welririx.CDR.CodeEnforcement
                         if(!bOk)
                         {
                             obReInspection.ScheduledDateTime = NullDefault.DateTimeDefault;
-                            string key = "sNotSchedule";
-                            string strErr = this.LoadLocalString(key);
+                            string strErr = this.LoadLocalString("sNotSchedule");
                             result = this.OpenMessageBox(strErr);
                         }
                     }
@@ -824,8 +821,7 @@ namespace Welririx.CDR.CodeEnforcement
 
                 if((obInspection.InspectionResult.Code).Trim() != "" && !CDRUtils.ValidateFilterCode(CDRProductFamily.CaseInspections, CDRFilterCodeGroupType.CaseInspResultCode, obInspection.InspectionType.CaseInspTypeKey, obInspection.InspectionResult.Code, this.CurrentUser))
                 {
-                    string strInvalidInspectionResult = "Invalid Inspection Result";
-                    result += this.SetValidationMessage(this.GetDecoratedName("ebInspectionResult"), strInvalidInspectionResult);
+                    result += this.SetValidationMessage(this.GetDecoratedName("ebInspectionResult"), "Invalid Inspection Result");
 
                     bValid = false;
                 }
@@ -857,21 +853,21 @@ namespace Welririx.CDR.CodeEnforcement
 
                             result = obInspection.InspectionResult.LoadByKey();
 
-                            bool birop = false;
+                            bool bHasOpenViolations = false;
                             if(obInspection.GetOpenCodeViolationCount() > 0)
                             {
-                                birop = true;
+                                bHasOpenViolations = true;
                             }
-                            bool bicfp = false;
+                            bool bIsPartial = false;
                             if(obInspection.InspectionResult.CheckForPartial && (obInspection.IsPartial))
                             {
-                                bicfp = true;
+                                bIsPartial = true;
                             }
                             if(result.IsSuccess)
                             {
-                                if((obInspection.InspectionResult.ResultAction == CaseInspectionResultAction.INITCreateComplianceInfo) || bicfp == true)
+                                if((obInspection.InspectionResult.ResultAction == CaseInspectionResultAction.INITCreateComplianceInfo) || bIsPartial == true)
                                 {
-                                    if((obInspection.InspectionResult.ResultAction == CaseInspectionResultAction.UPDUpdateCIInfo) && ((System.String.IsNullOrEmpty((obInspection.InspectionResult.AutoComplianceCodeViolationStatus.Code).Trim()) && birop != false)))
+                                    if((obInspection.InspectionResult.ResultAction == CaseInspectionResultAction.UPDUpdateCIInfo) && ((System.String.IsNullOrEmpty((obInspection.InspectionResult.AutoComplianceCodeViolationStatus.Code).Trim()) && bHasOpenViolations != false)))
                                     {
                                         result = this.OpenModalWindow(this.PagePath + "/CaseComplianceInfoReInspection.aspx", 700, 636, "Schedule Re-Inspection");
                                         this.SaveStateValue("CurrentPage", "CaseComplianceInfoReInspection.aspx");
@@ -886,7 +882,7 @@ namespace Welririx.CDR.CodeEnforcement
                                 }
                             }
 
-                            if((result.IsSuccess) && (obInspection.InspectionResult.ResultAction == CaseInspectionResultAction.UPDUpdateCIInfo) && (birop != false))
+                            if((result.IsSuccess) && (obInspection.InspectionResult.ResultAction == CaseInspectionResultAction.UPDUpdateCIInfo) && (bHasOpenViolations != false))
                             {
                                 if((obInspection.InspectionResult.AutoComplianceCodeViolationStatus.Code).Length == 0 || (obInspection.InspectionResult.AutoComplianceCodeViolationStatus.Code).CompareTo(" ") == 0)
                                 {
@@ -896,7 +892,7 @@ namespace Welririx.CDR.CodeEnforcement
                                 }
                                 else
                                 {
-                                    IViolatedCode obInspComplianceInfo = (IViolatedCode)this.NewComponent<IViolatedCode>();
+                                    IViolatedCode obInspComplianceInfo = this.NewComponent<IViolatedCode>();
                                     if(obInspComplianceInfo != null)
                                     {
                                         obInspComplianceInfo.ViolationStatus.Code = obInspection.InspectionResult.AutoComplianceCodeViolationStatus.Code;
@@ -1619,7 +1615,7 @@ namespace Welririx.CDR.CodeEnforcement
                     if(result.IsSuccess)
                     {
                         int accID = cd.CaseDetailType.AccessItem.AccessId;
-                        if(accID != 0 && accID != 1)
+                        if(accID != (int)Welririx.Core.AccessType.NoRights && accID != (int)Welririx.Core.AccessType.FullRights)
                         {
                             string accessPath = "";
                             Result accJoinRes = this.CurrentUser.GetAccPath(accID, ref accessPath);
@@ -1666,7 +1662,7 @@ namespace Welririx.CDR.CodeEnforcement
                     if(result.IsSuccess)
                     {
                         int accID = id.InspectionDetailType.AccessItem.AccessId;
-                        if(accID != 0 && accID != 1)
+                        if(accID != (int)Welririx.Core.AccessType.NoRights && accID != (int)Welririx.Core.AccessType.FullRights)
                         {
                             string accessPath = "";
                             Result accJoinRes = this.CurrentUser.GetAccPath(accID, ref accessPath);

@@ -72,9 +72,7 @@ namespace Welririx.CDR.CodeEnforcement
 
 		protected override Result RetrieveStateSettings()
 		{
-			Result result = base.RetrieveStateSettings();
-
-			return result;
+			return base.RetrieveStateSettings();
 		}
 
 		protected override void CleanUpStateSettings()
@@ -148,7 +146,7 @@ namespace Welririx.CDR.CodeEnforcement
 			{
 				IInspectionCollection insps = (IInspectionCollection)CompList.GetByID(m_INSPECTIONS);
 				IInspection insp = (IInspection)CompList.GetByID(m_INSPECTION);
-				bool bDisableButtons = true;
+				bool bAllLoaded = true;
 				string strErrorMsg;
 
 				if (insps != null && insp != null)
@@ -169,7 +167,7 @@ namespace Welririx.CDR.CodeEnforcement
 								{
 									strErrorMsg = string.Format(strErrorMsg, InspectionKeys[i].ToString()); 
 									OpenMessageBox(strErrorMsg, CmdShowMessageBox.MessageBoxType.Exclamation);
-									bDisableButtons = false;
+									bAllLoaded = false;
 									break;
 								}
 								else
@@ -184,7 +182,7 @@ namespace Welririx.CDR.CodeEnforcement
 					}
 					if (result.IsSuccess)
 					{
-						if (bDisableButtons)
+						if (bAllLoaded)
 						{
 							SaveStateValue(M_SVCURRENTPAGE, "CaseInspectionRecordResultGroup.aspx");
 							result = OpenWindow(this.PagePath + "/CaseInspectionRecordResultGroup.aspx", 800, 586);
@@ -275,7 +273,7 @@ namespace Welririx.CDR.CodeEnforcement
 				HashSet<string> NoAccessCaseInspectionIDs = new HashSet<string>();
 				bool bNoAccessFound = false;
 				bool bCaseRequiresCompliance = false;
-				bool bInspectionNeedsCompliance = false;
+				bool bRecordNow = false;
 
 				IInspectionCollection insps = (IInspectionCollection)CompList.GetByID(m_INSPECTIONS);
 				IInspection Insp = (IInspection)CompList.GetByID(m_INSPECTION);
@@ -289,7 +287,7 @@ namespace Welririx.CDR.CodeEnforcement
 					{
 						foreach (IInspection ins in insps)
 						{
-							ins.ResultBy.EmployeeID = ((AccessUser)CurrentUser).Employee.EmployeeID;
+							ins.ResultBy.EmployeeID = CurrentUser.Employee.EmployeeID;
 						}
 
 						if (Insp.InspectionResult.Code.Length > 0 && Insp.InspectionResult.Code.CompareTo(" ") != 0)
@@ -356,15 +354,15 @@ namespace Welririx.CDR.CodeEnforcement
 								}
 								else
 								{
-									bInspectionNeedsCompliance = true;
+									bRecordNow = true;
 								}
 							}
 							else
 							{
-								bInspectionNeedsCompliance = true;
+								bRecordNow = true;
 							}
 
-							if (bInspectionNeedsCompliance)
+							if (bRecordNow)
 							{
 								string strNotScheduledList = "";
 								string strNotRecordedList = "";
@@ -454,7 +452,7 @@ namespace Welririx.CDR.CodeEnforcement
 		public Result OnReInspectionOkay()
 		{
 			Result result = Result.Success;
-			bool bAssignedTobIsInspector = true;
+			bool bAssignedToIsInspector = true;
 
 			if (ValidatePageControls())
 			{
@@ -469,7 +467,7 @@ namespace Welririx.CDR.CodeEnforcement
 						}
 						else
 						{
-							bAssignedTobIsInspector = false;
+							bAssignedToIsInspector = false;
 							result += DisplayMessage("NotAnInspector", GetDecoratedName("EBAssignedTo"));
 						}
 					}
@@ -478,7 +476,7 @@ namespace Welririx.CDR.CodeEnforcement
 						ReInsp.IsAssigned = false;
 					}
 
-					if (bAssignedTobIsInspector)
+					if (bAssignedToIsInspector)
 					{
 						SaveStateValue(UPDATED, true);
 						result = CloseModalView("SaveInspection", false, false);
@@ -505,7 +503,7 @@ namespace Welririx.CDR.CodeEnforcement
 		public Result SaveInspection(bool bUseDefault, bool bCloseStatus)
 		{
 			Result result = Result.Success;
-			bool bAssignedTobIsInspector = true;
+			bool bAssignedToIsInspector = true;
 
 			if (ValidatePageControls())
 			{
@@ -522,7 +520,7 @@ namespace Welririx.CDR.CodeEnforcement
 						}
 						else
 						{
-							bAssignedTobIsInspector = false;
+							bAssignedToIsInspector = false;
 							result += DisplayMessage("NotAnInspector", GetDecoratedName("ebInspBy"));
 						}
 					}
@@ -531,15 +529,15 @@ namespace Welririx.CDR.CodeEnforcement
 						ReInsp.IsAssigned = false;
 					}
 
-					if (bAssignedTobIsInspector)
+					if (bAssignedToIsInspector)
 					{
 						IInspection Insp = (IInspection)CompList.GetByID(m_INSPECTION);
 						IInspectionCollection insps = (IInspectionCollection)CompList.GetByID(m_INSPECTIONS);
 						IViolatedCode CompInfo = (IViolatedCode)CompList.GetByID(m_CASECOMPLIANCEINFO);
 						if (Insp != null && ReInsp != null && insps != null && CompInfo != null)
 						{
-							string scheduledCaseInspectionKeys = "";
-							string InspecCaseInspectionKeys = "";
+							string notScheduledCaseInspectionKeys = "";
+							string notRecordedCaseInspectionKeys = "";
 							foreach (IInspection ins in insps)
 							{
 								ins.ProcessCollectionsRecursively = true;
@@ -551,7 +549,7 @@ namespace Welririx.CDR.CodeEnforcement
 										result = ServerApplication.InvokeSpecificEvent(ins.InspectionType.ScheduleConditionFormula.HandlerKey, CurrentUser.UserInfo, out outValue, ins.Case, ReInsp);
 										if (result.IsSuccess && outValue != null && outValue.GetType() == typeof(bool) && (bool)outValue == false)
 										{
-											scheduledCaseInspectionKeys += " " + ins.CaseInspectionKey + " ";
+											notScheduledCaseInspectionKeys += " " + ins.CaseInspectionKey + " ";
 										}
 									}
 
@@ -577,7 +575,7 @@ namespace Welririx.CDR.CodeEnforcement
 								}
 								else
 								{
-									InspecCaseInspectionKeys += " " +  ins.CaseInspectionKey + " ";
+									notRecordedCaseInspectionKeys += " " +  ins.CaseInspectionKey + " ";
 								}
 							}
 							if (bNoAccessFound)
@@ -588,7 +586,7 @@ namespace Welririx.CDR.CodeEnforcement
 							}
 							if (result.IsSuccess)
 							{
-								if (scheduledCaseInspectionKeys != "" || InspecCaseInspectionKeys != "")
+								if (notScheduledCaseInspectionKeys != "" || notRecordedCaseInspectionKeys != "")
 								{
 									string strMsgKey;
 									string strScheduled;
@@ -598,13 +596,13 @@ namespace Welririx.CDR.CodeEnforcement
 									strMsgKey = "NotRecordGroup";
 									strRecorded = LoadLocalString(strMsgKey);
 									string strAllMsg = "";
-									if (scheduledCaseInspectionKeys != "")
+									if (notScheduledCaseInspectionKeys != "")
 									{
-										strAllMsg += string.Format(strScheduled, scheduledCaseInspectionKeys);
+										strAllMsg += string.Format(strScheduled, notScheduledCaseInspectionKeys);
 									}
-									if (InspecCaseInspectionKeys != "")
+									if (notRecordedCaseInspectionKeys != "")
 									{
-										strAllMsg += string.Format(strRecorded, Insp.InspectionResult.Code, InspecCaseInspectionKeys);
+										strAllMsg += string.Format(strRecorded, Insp.InspectionResult.Code, notRecordedCaseInspectionKeys);
 									}
 									if (strAllMsg != "")
 									{

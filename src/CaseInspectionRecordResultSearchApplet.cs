@@ -80,13 +80,13 @@ namespace Welririx.CDR.CodeEnforcement
         public Result OnGroupNamePopup()
         {
             Result result = Result.Success;
-            string sTemp = GetControlValueContaining("ebGroupName").ToString();
+            string sGroupName = GetControlValueContaining("ebGroupName").ToString();
             result += CallChildApplet("Welririx.CDR.ApplicationGroupPopupApplet",
                 new EventDelegate(OnGroupClosePopup),
                 new object[] { 
                     true,
                     Welririx.CDR.CDRProductFamily.CodeEnforcement,
-                    sTemp});
+                    sGroupName});
             return result;
         }
 

@@ -248,7 +248,7 @@ namespace Welririx.CDR.CodeEnforcement
 
                 if (filterGroupList != null && inspTypeList != null)
                 {
-                    IInspectionType InspectionTypeAdd = null;
+                    IInspectionType inspTypeAlreadyInList = null;
 
                     //find the list of inspection types
                     foreach (IInspection inspBase in objInspections)
@@ -256,9 +256,9 @@ namespace Welririx.CDR.CodeEnforcement
                         inspTypeKey = Converter.CastToInt(inspBase.InspectionType.CaseInspTypeKey);
                         if (inspTypeKey > 1)
                         {
-                            inspTypeList.FindByKey<IInspectionType>(inspTypeKey, ref InspectionTypeAdd);
+                            inspTypeList.FindByKey<IInspectionType>(inspTypeKey, ref inspTypeAlreadyInList);
 
-                            if (InspectionTypeAdd == null)
+                            if (inspTypeAlreadyInList == null)
                             {
                                 inspTypeList.Add(inspBase.InspectionType);
                             }
@@ -372,11 +372,11 @@ namespace Welririx.CDR.CodeEnforcement
 			{
 				if (grid != null)
 				{
-					int extensionModelKey = int.Parse(((GridState)val[0]).SelectedKey.ToString());
-					if (extensionModelKey > 1)
+					int handlerKey = int.Parse(((GridState)val[0]).SelectedKey.ToString());
+					if (handlerKey > 1)
 					{
 						base.SetControlValue("gInspResult!AddFollowUpInspectionFormula.HandlerDisplayName", ((GridState)val[0]).SelectedRows[0].Cells.GetByInternalColumnID("FormulaName").Value.ToString());
-                        grid.SetCellValue("_EDITOR_RECORD_", grid.Columns["AddFollowUpInspectionFormula.HandlerKey"], extensionModelKey);
+                        grid.SetCellValue("_EDITOR_RECORD_", grid.Columns["AddFollowUpInspectionFormula.HandlerKey"], handlerKey);
 						grid.GridCommand.PostData = false;
 					}
 				}
@@ -414,11 +414,11 @@ namespace Welririx.CDR.CodeEnforcement
 			{
 				if (grid != null)
 				{
-					int extensionModelKey = int.Parse(((GridState)val[0]).SelectedKey.ToString());
-					if (extensionModelKey > 1)
+					int handlerKey = int.Parse(((GridState)val[0]).SelectedKey.ToString());
+					if (handlerKey > 1)
 					{
 						base.SetControlValue("gInspResult!InspScheduleDateFormula.HandlerDisplayName", ((GridState)val[0]).SelectedRows[0].Cells.GetByInternalColumnID("FormulaName").Value.ToString());
-						grid.SetCellValue("_EDITOR_RECORD_", grid.Columns["InspScheduleDateFormula.HandlerKey"], extensionModelKey);
+						grid.SetCellValue("_EDITOR_RECORD_", grid.Columns["InspScheduleDateFormula.HandlerKey"], handlerKey);
 						grid.GridCommand.PostData = false;
 					}
 				}

@@ -49,7 +49,7 @@ namespace Welririx.CDR.CodeEnforcement
         {
             get
             {
-                return ((Context)VContext).InstanceId + "_SOURCE";
+                return VContext.InstanceId + "_SOURCE";
             }
         }
 
@@ -243,8 +243,7 @@ namespace Welririx.CDR.CodeEnforcement
             }
             else
             {
-                string msg = this.LoadLocalString("GridEntryMustBeSelected");
-                this.OpenMessageBox(msg);
+                this.OpenMessageBox(this.LoadLocalString("GridEntryMustBeSelected"));
             }
             return res;
         }
@@ -267,7 +266,7 @@ namespace Welririx.CDR.CodeEnforcement
             ArrayList inspKeys = this.GetInspectionKeys(complist);
 
             return this.CallChildApplet("Welririx.CDR.CodeEnforcement.CaseInspectionScheduleApplet", (EventDelegate)null,
-                        new object[] {inspKeys as ArrayList });
+                        new object[] {inspKeys });
         }
 
         private ArrayList GetSelectedInspections()
@@ -369,13 +368,13 @@ namespace Welririx.CDR.CodeEnforcement
             if (info != null && info.Length > 0 && info[0] is GridState)
             {
                 GridState grid = info[0] as GridState;
-                string desc = "InspectionType.Code";
-                if (grid.SelectedKey != null && desc != null && grid.SelectedRows.Count > 0)
+                string codeBind = "InspectionType.Code";
+                if (grid.SelectedKey != null && codeBind != null && grid.SelectedRows.Count > 0)
                 {
                     int colIndex = 0;
                     for (colIndex = 0; colIndex < grid.Columns.Count; colIndex++)
                     {
-                        if (grid.Columns[colIndex].Bind == desc)
+                        if (grid.Columns[colIndex].Bind == codeBind)
                         {
                             break;
                         }

@@ -54,7 +54,7 @@ namespace Welririx.CDR.CodeEnforcement
         {
             get
             {
-                return ((Context)VContext).InstanceId + "_CASETYPEKEY";
+                return VContext.InstanceId + "_CASETYPEKEY";
             }
         }
 
@@ -156,7 +156,7 @@ namespace Welririx.CDR.CodeEnforcement
                 res = InitView(modal);
             }
             this.RestrictResults = restrictResults;
-            VContext.Session[this.SessionTypeKey] = ((ICaseType)((ICase)oInspection.Case).CaseType).CaseTypeKey;
+            VContext.Session[this.SessionTypeKey] = oInspection.Case.CaseType.CaseTypeKey;
             CompList.Add(oInspection, m_Inspection);
 
             return res;
@@ -188,8 +188,7 @@ namespace Welririx.CDR.CodeEnforcement
                     wheres.RemoveAt(0); //removes the content evaluator 
                 else if (wheres.Count > 0)
                 {
-                    IDOperativeByCommonID iBYId = wheres[0] as IDOperativeByCommonID;
-                    iBYId.QualifiedCommonID = "InspectionType.Code";
+                    wheres[0].QualifiedCommonID = "InspectionType.Code";
                 }
                     
             }
@@ -205,18 +204,18 @@ namespace Welririx.CDR.CodeEnforcement
                 if (keyName == null || (Boolean)GetControlValue(keyName) == true)
                 {
                     
-                    string QualifiedCommonId = "CDR.CodeEnforcement";
+                    string family = "CDR.CodeEnforcement";
                     string TableCommonId = "InspectionType";
 
                     DBOperativeCollection Wheres1 = new DBOperativeCollection();
-                    Wheres1.Add(new IDOperativeByCommonID(QualifiedCommonId, TableCommonId + ".EffectiveDate", ComparisonOperator.IsNull, "null"));
-                    Wheres1.Add(new IDOperativeByCommonID(QualifiedCommonId, TableCommonId + ".EffectiveDate", ComparisonOperator.LessThanClosed, Welririx.Core.ServerApplication.GetDateToday()));
+                    Wheres1.Add(new IDOperativeByCommonID(family, TableCommonId + ".EffectiveDate", ComparisonOperator.IsNull, "null"));
+                    Wheres1.Add(new IDOperativeByCommonID(family, TableCommonId + ".EffectiveDate", ComparisonOperator.LessThanClosed, Welririx.Core.ServerApplication.GetDateToday()));
 
                     wheres.Add(new IDOpNestCollection(Wheres1));
 
                     DBOperativeCollection Wheres2 = new DBOperativeCollection();
-                    Wheres2.Add(new IDOperativeByCommonID(QualifiedCommonId, TableCommonId + ".ExpireDate", ComparisonOperator.IsNull, "null"));
-                    Wheres2.Add(new IDOperativeByCommonID(QualifiedCommonId, TableCommonId + ".ExpireDate", ComparisonOperator.GreaterThan, Welririx.Core.ServerApplication.GetDateToday()));
+                    Wheres2.Add(new IDOperativeByCommonID(family, TableCommonId + ".ExpireDate", ComparisonOperator.IsNull, "null"));
+                    Wheres2.Add(new IDOperativeByCommonID(family, TableCommonId + ".ExpireDate", ComparisonOperator.GreaterThan, Welririx.Core.ServerApplication.GetDateToday()));
 
                     wheres.Add(new IDOpNestCollection(Wheres2));
                 }
@@ -253,19 +252,17 @@ namespace Welririx.CDR.CodeEnforcement
 
             ArrayList rowsToDel = new ArrayList();
 
-            ICaseType caseComp = (ICaseType)NewComponent("Welririx.CDR.CodeEnforcement.CaseType");
+            ICaseType caseTypeComp = (ICaseType)NewComponent("Welririx.CDR.CodeEnforcement.CaseType");
 
-            if (caseComp != null && VContext.Session[SessionTypeKey] != null)
+            if (caseTypeComp != null && VContext.Session[SessionTypeKey] != null)
             {
                 IInspection insp = (IInspection)CompList.GetByID(m_Inspection);
                 if (insp != null)
                 {
-                    int caseTypeKey = (int)VContext.Session[SessionTypeKey];
+                    caseTypeComp.CaseTypeKey = (int)VContext.Session[SessionTypeKey];
+                    caseTypeComp.LoadByKey();
 
-                    caseComp.CaseTypeKey = caseTypeKey;
-                    caseComp.LoadByKey();
-
-                    String strCaseType = caseComp.CaseType;
+                    String strCaseType = caseTypeComp.CaseType;
 
                     foreach (DataRow row in table.Rows)
                     {
@@ -279,7 +276,7 @@ namespace Welririx.CDR.CodeEnforcement
                         string[] statusRight = { "CDR", "Code Enforcement", "Status Codes",
                                                     "Inspection", "Create Inspection", 
                                                     "Create", "Status", 
-                                                    ((IComponentCode)((ICase)insp.Case).CaseInfoStatus).Code 
+                                                    ((IComponentCode)insp.Case.CaseInfoStatus).Code 
                                                };
 
                         if (!CurrentUser.HasAccess(accessRight) || !CurrentUser.HasAccess(statusRight))
@@ -292,7 +289,7 @@ namespace Welririx.CDR.CodeEnforcement
                         table.Rows.Remove(rowItem);
                     }
                 }//end if insp != null
-            }//end if caseComp != null
+            }//end if caseTypeComp != null
 
             return res;
         }//end of RemoveTypesWithoutAccess

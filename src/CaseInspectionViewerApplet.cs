@@ -94,9 +94,7 @@ namespace Welririx.CDR.CodeEnforcement
 			}
 			else
 			{
-				string strKey = "NoEditAccess";
-				string strLocMsg = LoadLocalString(strKey);
-				ret = OpenMessageBox(strLocMsg);
+				ret = OpenMessageBox(LoadLocalString("NoEditAccess"));
 			}
 
 			return ret;
@@ -434,7 +432,7 @@ namespace Welririx.CDR.CodeEnforcement
                     if (ret.IsSuccess)
                     {
                         int nAccessId = caseDetail.CaseDetailType.AccessItem.AccessId;
-                        if(nAccessId != 0 && nAccessId!= 1)
+                        if(nAccessId != (int)Welririx.Core.AccessType.NoRights && nAccessId!= (int)Welririx.Core.AccessType.FullRights)
                         {
                             string path = "";
                             Result pathRet = CurrentUser.GetAccPath(nAccessId, ref path);
@@ -476,7 +474,7 @@ namespace Welririx.CDR.CodeEnforcement
                     if (ret.IsSuccess)
                     {
                         int nAccessId = inspectionDetail.InspectionDetailType.AccessItem.AccessId;
-                        if (nAccessId != 0 && nAccessId != 1)
+                        if (nAccessId != (int)Welririx.Core.AccessType.NoRights && nAccessId != (int)Welririx.Core.AccessType.FullRights)
                         {
                             string path = "";
                             Result pathRet = CurrentUser.GetAccPath(nAccessId, ref path);
@@ -2055,8 +2053,7 @@ namespace Welririx.CDR.CodeEnforcement
 				{
 					comp.Case.LoadByKey();
 				}
-				int aKey = comp.Case.Asset.AssetKey;
-                if (aKey > 1)
+                if (comp.Case.Asset.AssetKey > 1)
                 {
 					if ((comp.Case.LinearFromFeet <= 0) && (comp.Case.LinearToFeet <= 0))
 					{

@@ -41,7 +41,7 @@ namespace Welririx.CDR.CodeEnforcement
 
     protected string SessionPopupSource
     {
-      get { return ((Welririx.Core.Context) this.VContext).InstanceId + "_SOURCE"; }
+      get { return this.VContext.InstanceId + "_SOURCE"; }
     }
 
     /// <summary>
@@ -51,8 +51,7 @@ namespace Welririx.CDR.CodeEnforcement
     /// <returns></returns>
     protected override Result RetrieveStateSettings()
     {
-      Result res = base.RetrieveStateSettings();
-      return res;
+      return base.RetrieveStateSettings();
     }
 
     /// <summary>
@@ -259,8 +258,7 @@ namespace Welririx.CDR.CodeEnforcement
       Result res = CurrentUser.GetAccessPath(dtl.InspectionDetailType.AccessItem.AccessId, out accessPath);
       if (res.IsSuccess)
       {
-        int count = accessPath.Count - 1;
-        accessPath.RemoveAt(count);
+        accessPath.RemoveAt(accessPath.Count - 1);
         accessPath.Add(UpdateView);
         if (CurrentUser.HasAccess(accessPath) && CurrentUser.HasAccess(toCheck))
         {
@@ -281,9 +279,9 @@ namespace Welririx.CDR.CodeEnforcement
     public Result Rule_swpDetails()
     {
       Result res = Result.Success;
-      string UCCId = "tbDetail";
+      string DetailsId = "tbDetail";
       //create tabpage
-      res += FillTab(GetDecoratedName("tpViewerDetail"), UCCId, PagePath + "/CaseInspectionViewerDetailsTab.ascx");
+      res += FillTab(GetDecoratedName("tpViewerDetail"), DetailsId, PagePath + "/CaseInspectionViewerDetailsTab.ascx");
 
       if (res.IsSuccess)
       {
@@ -304,7 +302,7 @@ namespace Welririx.CDR.CodeEnforcement
               {
                 UserControlContainer ucc = crtls as UserControlContainer;
 
-                ucc.AppletId = ((Welririx.Core.Context)VContext).InstanceId;
+                ucc.AppletId = VContext.InstanceId;
                 ucc.AppletMoniker = "Welririx.CDR.CodeEnforcement.CaseInspectionViewerDetailApplet";
                 res += ServerControlUtils.AddPageExtensionCollection(PageExtensions, "CaseInspectionViewerDetail.aspx", crtls);
               }
@@ -337,8 +335,7 @@ namespace Welririx.CDR.CodeEnforcement
       Result res = Result.Success;
 
       Welririx.CDR.CodeEnforcement.IInspectionDetail detail = (Welririx.CDR.CodeEnforcement.IInspectionDetail)CompList.GetByID(m_DETAIL_ID);
-      Control crtl = FindControl("hcComments");
-      HTMLComments comments = crtl as HTMLComments;
+      HTMLComments comments = FindControl("hcComments") as HTMLComments;
       if (comments != null)
       {
         comments.Visible = HasAccess("View", detail);

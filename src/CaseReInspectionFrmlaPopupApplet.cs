@@ -30,9 +30,7 @@ namespace Welririx.CDR.CodeEnforcement
 		protected override Welririx.Core.Result RetrieveStateSettings()
 		{
 
-			Result oResult=base.RetrieveStateSettings();
-
-			return oResult;
+			return base.RetrieveStateSettings();
 
 		}
 
@@ -239,10 +237,10 @@ namespace Welririx.CDR.CodeEnforcement
 			string evtName =(string)this.GetStateValue("event");
 			GridState state = (GridState)GetControlValue("CalcGrid");
 
-			int intName=int.Parse(state.DeletedKeys[0].ToString());
+			int nHandlerKey=int.Parse(state.DeletedKeys[0].ToString());
 
 			IEventHandler oEventHandler = (IEventHandler)ServerApplication.NewComponent("Welririx.Core.EventHandler",null,this.CurrentUser);
-			oEventHandler.HandlerKey=intName;
+			oEventHandler.HandlerKey=nHandlerKey;
 
 			Result oResult = oEventHandler.Load();
 			if (oResult.IsSuccess)

@@ -38,10 +38,10 @@ namespace Welririx.CDR.CodeEnforcement
 
 			if (oResult.IsSuccess == true)
 			{
-                IViolatedCode oComponet = (IViolatedCode)ServerApplication.NewComponent(@"Welririx.CDR.CodeEnforcement.ViolatedCode",null,this.CurrentUser);
+                IViolatedCode oComponent = (IViolatedCode)ServerApplication.NewComponent(@"Welririx.CDR.CodeEnforcement.ViolatedCode",null,this.CurrentUser);
 
-				if(oComponet != null)
-					this.CompList.Add(oComponet, m_CASECODEVIOLATIONInfo);
+				if(oComponent != null)
+					this.CompList.Add(oComponent, m_CASECODEVIOLATIONInfo);
 
 
 			}

@@ -295,18 +295,18 @@ namespace Welririx.CDR.CodeEnforcement
                             }
                             if(oResult.IsSuccess)
                             {
-                                int caseModNo = oCaseInspection.Case.CaseKey;
+                                int caseKey = oCaseInspection.Case.CaseKey;
                                 string iNo = oCaseInspection.CaseInspectionKey.ToString();
                                 int iKey = oCaseInspection.CaseInspectionKey;
                                 /*Closes the active window and send the case number of the saved inspection back to the calling class*/
                                 if (ParentDelegate != null)
                                 {
-                                    CloseView(caseModNo, null, true, true, caseModNo, "Successfully created Inspection #", iNo, "", "Welririx.CDR.CodeEnforcement.CaseInspectionViewerApplet", iKey);
+                                    CloseView(caseKey, null, true, true, caseKey, "Successfully created Inspection #", iNo, "", "Welririx.CDR.CodeEnforcement.CaseInspectionViewerApplet", iKey);
                                 }
                                 else
                                 {
                                     ReturnToHomePage();
-                                    CallChildApplet("Welririx.CDR.CodeEnforcement.CodeEnforcementStatusApplet", null, true, true, caseModNo, "Successfully created Inspection #", iNo, "", "Welririx.CDR.CodeEnforcement.CaseInspectionViewerApplet", iKey);
+                                    CallChildApplet("Welririx.CDR.CodeEnforcement.CodeEnforcementStatusApplet", null, true, true, caseKey, "Successfully created Inspection #", iNo, "", "Welririx.CDR.CodeEnforcement.CaseInspectionViewerApplet", iKey);
                                 }
                             }
                         }                        

@@ -91,8 +91,7 @@ namespace Welririx.CDR.CodeEnforcement
                                 result = comp.LoadByKey();
                                 if (result.IsSuccess)
                                 {
-                                    string text = "  Delete Inspection # " + comp.CaseInspectionKey + "?";
-                                    label.Text = text;
+                                    label.Text = "  Delete Inspection # " + comp.CaseInspectionKey + "?";
                                 }
                             }
                         }
