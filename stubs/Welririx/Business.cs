@@ -224,7 +224,7 @@ namespace Welririx.CDR.CodeEnforcement
 
 		public Result ValidateInspectionType()
 		{
-			return Store.Find(typeof(InspectionType), CaseInspTypeKey) != null || Load().ResultCode == 0 ? Result.Success : new Result(3507003, ResultSeverity.Error, "Invalid inspection type.");
+			return Store.Find(typeof(InspectionType), CaseInspTypeKey) != null || Load().ResultCode == (long)ReturnCode.Success ? Result.Success : new Result(3507003, ResultSeverity.Error, "Invalid inspection type.");
 		}
 	}
 
@@ -335,16 +335,12 @@ namespace Welririx.CDR.CodeEnforcement
 
 		public override Result Add()
 		{
-			IsAssigned = AssignedTo != null && !Compare.Blank(AssignedTo.EmployeeID);
-			IsScheduled = ScheduledDateTime != NullDefault.DateTimeDefault;
 			LastModifiedDateTime = DateTime.Now;
 			return base.Add();
 		}
 
 		public override Result Update()
 		{
-			IsAssigned = AssignedTo != null && !Compare.Blank(AssignedTo.EmployeeID);
-			IsScheduled = ScheduledDateTime != NullDefault.DateTimeDefault;
 			LastModifiedDateTime = DateTime.Now;
 			return base.Update();
 		}

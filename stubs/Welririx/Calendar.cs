@@ -121,17 +121,17 @@ namespace Welririx.UI.Web
 			Check(applet, cal.OnRescheduleItem(item.Key, emp, start, new CalendarItems(start.Date, start.Date)));
 		}
 
-		private static string E(object o) { return HttpUtility.HtmlEncode(Converter.CastToString(o)); }
+		private static string Encode(object o) { return HttpUtility.HtmlEncode(Converter.CastToString(o)); }
 
 		private static string Render(VisualApplet applet, ICalendarPopulator cal, DateTime month, DateTime? day, string[] emps, bool completed, bool unassigned)
 		{
 			StringBuilder h = new StringBuilder();
-			h.Append("<!DOCTYPE html><html><head><title>" + E(applet.Title ?? "Calendar") + "</title></head><body><h2>Calendar</h2>");
-			h.Append("<form method=\"post\" action=\"Calendar.axd?aid=" + E(applet.AppletID) + "\">");
+			h.Append("<!DOCTYPE html><html><head><title>" + Encode(applet.Title ?? "Calendar") + "</title></head><body><h2>Calendar</h2>");
+			h.Append("<form method=\"post\" action=\"Calendar.axd?aid=" + Encode(applet.AppletID) + "\">");
 			h.Append("<p>Month <input name=\"ebMonth\" value=\"" + month.ToString("yyyy-MM", CultureInfo.InvariantCulture) + "\"/> ");
 			h.Append("<input type=\"submit\" name=\"btnPrevious\" value=\"&lt;\"/> <input type=\"submit\" name=\"btnShow\" value=\"Show\"/> <input type=\"submit\" name=\"btnNext\" value=\"&gt;\"/></p><p>Inspectors:");
 			foreach (Welririx.Resources.Employee e in Store.All<Welririx.Resources.Employee>().Where(x => x.IsInspector).OrderBy(x => x.EmployeeID))
-				h.Append(" <label><input type=\"checkbox\" name=\"cbInspector\" value=\"" + E(e.EmployeeID) + "\"" + (emps.Contains(e.EmployeeID) ? " checked" : "") + "/> " + E(e.EmployeeID) + " " + E(e.Name) + "</label>");
+				h.Append(" <label><input type=\"checkbox\" name=\"cbInspector\" value=\"" + Encode(e.EmployeeID) + "\"" + (emps.Contains(e.EmployeeID) ? " checked" : "") + "/> " + Encode(e.EmployeeID) + " " + Encode(e.Name) + "</label>");
 			h.Append("</p><p><label><input type=\"checkbox\" name=\"cbCompleted\"" + (completed ? " checked" : "") + "/> Show completed</label> ");
 			h.Append("<label><input type=\"checkbox\" name=\"cbUnassigned\"" + (unassigned ? " checked" : "") + "/> Show unassigned</label></p>");
 
@@ -139,7 +139,7 @@ namespace Welririx.UI.Web
 			Check(applet, cal.GetSummaryCalendarItems(sum, emps, completed, unassigned));
 			CalendarItems det = day.HasValue ? Details(applet, cal, day.Value, emps, completed, unassigned) : null;
 			if (applet.Messages.Count > 0)
-				h.Append("<ul class=\"messages\">" + string.Join("", applet.Messages.Select(m => "<li>" + E(m) + "</li>")) + "</ul>");
+				h.Append("<ul class=\"messages\">" + string.Join("", applet.Messages.Select(m => "<li>" + Encode(m) + "</li>")) + "</ul>");
 			applet.Messages.Clear();
 
 			h.Append("<table class=\"month\" id=\"gMonth\"><tr>");
@@ -151,7 +151,7 @@ namespace Welririx.UI.Web
 				if (d.DayOfWeek == DayOfWeek.Sunday && d != month) h.Append("</tr><tr>");
 				string ds = d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 				h.Append("<td id=\"d" + ds + "\"><button type=\"submit\" name=\"btnDay\" value=\"" + ds + "\">" + d.Day + "</button>");
-				foreach (SummaryCalendarItem s in sum.Summary.Where(x => x.Day.Date == d)) h.Append(" <span class=\"total\">" + E(s.Text) + "</span>");
+				foreach (SummaryCalendarItem s in sum.Summary.Where(x => x.Day.Date == d)) h.Append(" <span class=\"total\">" + Encode(s.Text) + "</span>");
 				h.Append("</td>");
 			}
 			h.Append("</tr></table>");
@@ -160,8 +160,8 @@ namespace Welririx.UI.Web
 			{
 				h.Append("<h3>" + day.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "</h3><table class=\"grid\" id=\"gDay\"><tr><th></th><th>Start</th><th>Type</th><th>Inspector</th><th>Description</th><th></th></tr>");
 				foreach (DetailCalendarItem it in det.Details.OrderBy(x => x.Start))
-					h.Append("<tr><td><input type=\"radio\" name=\"gDay$sel\" value=\"" + E(it.Key) + "\"/></td><td>" + it.Start.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + "</td><td>" + E(it.Type)
-						+ "</td><td>" + E(it.EmployeeID) + "</td><td>" + E(it.Description) + "</td><td><button type=\"submit\" name=\"btnZoom\" value=\"" + E(it.Key) + "\">Zoom</button></td></tr>");
+					h.Append("<tr><td><input type=\"radio\" name=\"gDay$sel\" value=\"" + Encode(it.Key) + "\"/></td><td>" + it.Start.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + "</td><td>" + Encode(it.Type)
+						+ "</td><td>" + Encode(it.EmployeeID) + "</td><td>" + Encode(it.Description) + "</td><td><button type=\"submit\" name=\"btnZoom\" value=\"" + Encode(it.Key) + "\">Zoom</button></td></tr>");
 				h.Append("</table><p>Reschedule the chosen item: inspector <input name=\"ebNewInspector\" value=\"\"/> date (yyyy-MM-dd [HH:mm]) <input name=\"ebNewStart\" value=\"\"/> ");
 				h.Append("<input type=\"submit\" name=\"btnReschedule\" value=\"Reschedule\"/></p>");
 			}

@@ -29,7 +29,7 @@ namespace Welririx.Core
 
 		private static ResultSeverity Sev(long code)
 		{
-			return code == 0 ? ResultSeverity.Success : code == (long)ReturnCode.NoDataFound ? ResultSeverity.Information : ResultSeverity.Error;
+			return code == (long)ReturnCode.Success ? ResultSeverity.Success : code == (long)ReturnCode.NoDataFound ? ResultSeverity.Information : ResultSeverity.Error;
 		}
 
 		public ResultCodeValue Code { get { return new ResultCodeValue(m_code); } }
@@ -38,7 +38,7 @@ namespace Welririx.Core
 		public ResultSeverity Severity { get { return m_severity; } }
 		public string Message { get { return m_message; } }
 		/// <summary>No data found is a success too (the project's code tests "IsSuccess &amp;&amp; IsNoDataFound").</summary>
-		public bool IsSuccess { get { return m_severity == ResultSeverity.Success || m_severity == ResultSeverity.Information && (m_code == 0 || IsNoDataFound); } }
+		public bool IsSuccess { get { return m_severity == ResultSeverity.Success || m_severity == ResultSeverity.Information && (m_code == (long)ReturnCode.Success || IsNoDataFound); } }
 		public bool HasFailed { get { return m_severity == ResultSeverity.Error || m_severity == ResultSeverity.FatalError; } }
 		public bool IsNoDataFound { get { return m_code == (long)ReturnCode.NoDataFound; } }
 
@@ -48,8 +48,7 @@ namespace Welririx.Core
 			if (a == null) return b;
 			if (b == null) return a;
 			Result worse = b.m_severity > a.m_severity || a.IsSuccess && !b.IsSuccess ? b : a;
-			Result sum = new Result(worse.m_code, worse.m_severity, a.m_message.Length > 0 && b.m_message.Length > 0 && a.m_message != b.m_message ? a.m_message + "\n" + b.m_message : a.m_message + b.m_message);
-			return sum;
+			return new Result(worse.m_code, worse.m_severity, a.m_message.Length > 0 && b.m_message.Length > 0 && a.m_message != b.m_message ? a.m_message + "\n" + b.m_message : a.m_message + b.m_message);
 		}
 
 		public override string ToString() { return m_code + " " + m_message; }

@@ -51,7 +51,7 @@ namespace Welririx.UI.Web
 			{
 				ComponentBase c = (ComponentBase)ServerApplication.NewComponent(t, applet.CurrentUser);
 				c.PrimaryKey = row.Key;
-				if (!c.LoadByKey().IsSuccess) { r += new Result(1L, ResultSeverity.Error, Converter.CastToString(row.Key) + " no longer exists."); continue; }
+				if (!c.LoadByKey().IsSuccess) { r += new Result((long)ReturnCode.NoDataFound, ResultSeverity.Error, Converter.CastToString(row.Key) + " no longer exists."); continue; }
 				Result set = Write(c, row);
 				if (!set.IsSuccess) { r += set; continue; }
 				if (!Compare.Eq(c.PrimaryKey, row.Key))
@@ -129,7 +129,7 @@ namespace Welririx.UI.Web
 				object v;
 				if (last.PropertyType.IsEnum && Compare.Blank(cell.Value)) v = Activator.CreateInstance(last.PropertyType);
 				else if (!PathBinder.TryConvert(cell.Value, last.PropertyType, out v))
-					return new Result(3L, ResultSeverity.Error, Converter.CastToString(cell.Value) + " is not a valid " + (cell.Column.ID ?? last.Name) + ".");
+					return new Result((long)ReturnCode.Error, ResultSeverity.Error, Converter.CastToString(cell.Value) + " is not a valid " + (cell.Column.ID ?? last.Name) + ".");
 				last.SetValue(target, v, null);
 			}
 			return Result.Success;

@@ -505,7 +505,6 @@ namespace Welririx.UI.Web.Controls
 						if (PathBinder.TryGetPath(a.CompList, g.Bind, out coll) && coll is IEnumerable)
 						{
 							s = new GridState(g.ID) { Grid = g, KeyColumn = g.KeyColumn, CanAdd = g.State.CanAdd, CanEdit = g.State.CanEdit, CanDelete = g.State.CanDelete };
-							GridState bound = s;
 							s.AddData(PathBinder.ToTable((IEnumerable)coll, g.AllColumns));
 							s.Source = () => { object o; PathBinder.TryGetPath(a.CompList, g.Bind, out o); return PathBinder.ToTable((IEnumerable)o, g.AllColumns); };
 						}
@@ -607,7 +606,6 @@ namespace Welririx.UI.Web
 	/// <summary>The plain page of an applet of another module: its moniker and arguments, and a value to hand back.</summary>
 	public class HostAppletPage : Welririx.UI.Web.Controls.Page
 	{
-		private System.Web.UI.WebControls.TextBox m_value;
 
 		protected override void FrameworkInitialize()
 		{
@@ -618,7 +616,7 @@ namespace Welririx.UI.Web
 			form.Controls.Add(new LiteralControl("<h2>Applet of another module</h2><p>Moniker: <span id=\"moniker\">" + HttpUtility.HtmlEncode(a.AppletMoniker)
 				+ "</span></p><p>Arguments: <span id=\"args\">" + HttpUtility.HtmlEncode(string.Join(", ", (a.Arguments ?? new object[0]).Select(x => x is ICollection && !(x is string) ? "[" + string.Join(";", ((ICollection)x).Cast<object>()) + "]" : Converter.CastToString(x)))) + "</span></p>"));
 			form.Controls.Add(new LiteralControl("<p>Value to return: "));
-			form.Controls.Add(m_value = new System.Web.UI.WebControls.TextBox { ID = "ebValue" });
+			form.Controls.Add(new System.Web.UI.WebControls.TextBox { ID = "ebValue" });
 			form.Controls.Add(new LiteralControl("</p>"));
 			form.Controls.Add(new Welririx.UI.Web.Controls.Button { ID = "btnReturn", Text = "Return", Method = "ReturnValue" });
 			form.Controls.Add(new Welririx.UI.Web.Controls.Button { ID = "btnReturnValues", Text = "Return values", Method = "ReturnValues" });

@@ -62,7 +62,7 @@ namespace Welririx.UI.Web
 			HtmlForm form = AddForm("Parent host");
 			if (a == null) return;
 			form.Controls.Add(new LiteralControl("<h2>Parent host</h2><p>Applet: <span id=\"moniker\">" + HttpUtility.HtmlEncode(a.ChildMoniker) + "</span>, key: <span id=\"key\">"
-				+ HttpUtility.HtmlEncode(AppletHostArgs(a.Key)) + "</span></p>"));
+				+ HttpUtility.HtmlEncode(FormatKey(a.Key)) + "</span></p>"));
 			if (a.Contains)
 			{
 				form.Controls.Add(new UserControlContainer { ID = "uccHost", AppletMoniker = a.ChildMoniker });
@@ -74,7 +74,7 @@ namespace Welririx.UI.Web
 			else form.Controls.Add(new LiteralControl("<p>Returned: <span id=\"returned\">" + (a.Returned == null ? "" : HttpUtility.HtmlEncode(a.Returned.Length == 0 ? "(nothing)" : a.Returned)) + "</span></p>"));
 		}
 
-		private static string AppletHostArgs(object key)
+		private static string FormatKey(object key)
 		{
 			System.Collections.ICollection c = key as System.Collections.ICollection;
 			return c != null && !(key is string) ? "[" + string.Join(";", c.Cast<object>()) + "]" : Converter.CastToString(key);

@@ -106,7 +106,7 @@ namespace Welririx.Search
 			if (t != null) CompList.Add(ServerApplication.NewComponent(t, CurrentUser), root);
 			if (!true.Equals(GetStateValue(m_ONOPEN))) return Result.Success;
 			foreach (Welririx.UI.Web.Controls.CheckBox cb in Welririx.UI.Web.Controls.Page.All<Welririx.UI.Web.Controls.CheckBox>(View))
-				if (AppletOfControl(cb) && !VContext.ControlValues.Contains(cb.UniqueID)) VContext.ControlValues[cb.UniqueID] = cb.Checked;
+				if (IsOwnControl(cb) && !VContext.ControlValues.Contains(cb.UniqueID)) VContext.ControlValues[cb.UniqueID] = cb.Checked;
 			return PerformSearch();
 		}
 
@@ -118,18 +118,18 @@ namespace Welririx.Search
 			get
 			{
 				System.Web.UI.Page cur = VContext.Page;
-				if (cur != null && Welririx.UI.Web.Controls.Page.All<Grid>(cur).Any(g => AppletOfControl(g))) m_view = cur;
+				if (cur != null && Welririx.UI.Web.Controls.Page.All<Grid>(cur).Any(g => IsOwnControl(g))) m_view = cur;
 				return m_view ?? cur;
 			}
 		}
 
 		private Grid ResultGrid
 		{
-			get { return View == null ? null : Welririx.UI.Web.Controls.Page.All<Grid>(View).FirstOrDefault(g => AppletOfControl(g)); }
+			get { return View == null ? null : Welririx.UI.Web.Controls.Page.All<Grid>(View).FirstOrDefault(g => IsOwnControl(g)); }
 		}
 		/// <summary>The component the search runs over: the root of the grid's column paths.</summary>
 		private static string RootOf(Grid grid) { return grid.AllColumns.Select(c => c.Bind).Where(b => !string.IsNullOrEmpty(b)).Select(b => b.Split('.')[0]).FirstOrDefault(); }
-		private bool AppletOfControl(System.Web.UI.Control c) { Welririx.UI.Web.Controls.Page p = c.Page as Welririx.UI.Web.Controls.Page; return p == null || p.AppletOf(c) == this; }
+		private bool IsOwnControl(System.Web.UI.Control c) { Welririx.UI.Web.Controls.Page p = c.Page as Welririx.UI.Web.Controls.Page; return p == null || p.AppletOf(c) == this; }
 
 		private object Posted(System.Web.UI.Control c, object fallback)
 		{
@@ -143,7 +143,7 @@ namespace Welririx.Search
 			if (View == null) return ops;
 			foreach (System.Web.UI.Control c in Welririx.UI.Web.Controls.Page.All<System.Web.UI.Control>(View))
 			{
-				if (!AppletOfControl(c) || !c.Visible) continue;
+				if (!IsOwnControl(c) || !c.Visible) continue;
 				if (c is EditBox && !string.IsNullOrEmpty(((EditBox)c).Bind))
 				{
 					EditBox eb = (EditBox)c;

@@ -320,7 +320,7 @@ namespace Welririx.Core
 
 		public static AccessUser DemoUser()
 		{
-			object t = Tables;
+			_ = Tables;
 			return new AccessUser(DemoEmployee ?? "DEMO", DemoRights.Count == 0 ? new[] { "CDR" } : DemoRights.ToArray());
 		}
 
